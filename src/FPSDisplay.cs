@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class FPSDisplay : MonoBehaviour
+{
+    float deltaTime = 0.0f;
+
+    void Update()
+    {
+        // Moving average: each frame moves the estimate 10% toward the latest frame time, which
+        // steadies the readout.
+        deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
+    }
+
+    void OnGUI()
+    {
+        if (GameConfig.isDebug)
+        {
+            int w = Screen.width, h = Screen.height;
+
+            // Label height and font size are 2% of screen height, e.g. 21 px at 1080 high.
+            Rect rect = new Rect(0, 0, w, h * 2 / 100);
+            GUIStyle style = new GUIStyle();
+
+            style.alignment = TextAnchor.UpperLeft;
+            style.fontSize = h * 2 / 100;
+            style.normal.textColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+            float msec = deltaTime * 1000.0f;
+            float fps = 1.0f / deltaTime;
+            string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);
+            GUI.Label(rect, text, style);
+        }
+    }
+}

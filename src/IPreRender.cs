@@ -1,0 +1,7 @@
+/// <summary>
+/// Hook called before rendering.
+/// </summary>
+public interface IPreRender
+{
+    void OnPreRender();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A readable and writable value.
+/// </summary>
+public interface IValuable<T> {
+    T Value {get;set;}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Overall play state.
+/// </summary>
+public enum PlayModeState
+{
+	Stopped,
+	Playing,
+	Paused
+}

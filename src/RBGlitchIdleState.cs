@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Idle starting state of the glitch machine.
+/// </summary>
+public class RBGlitchIdleState : RBGlitchSubState
+{
+    
+}

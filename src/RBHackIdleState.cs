@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Idle starting state of the hack machine.
+/// </summary>
+public class RBHackIdleState : RBHackSubState
+{
+    
+}

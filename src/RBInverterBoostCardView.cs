@@ -1,0 +1,7 @@
+public class RBInverterBoostCardView : RBNoFuelBoostCardView
+{
+	/// <summary>
+	/// Boost card view exposing the card as RBInverterBoostCard.
+	/// </summary>
+	public new RBInverterBoostCard Card => model as RBInverterBoostCard;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Idle starting state of the lock machine.
+/// </summary>
+public class RBLockIdleState : RBLockSubState
+{
+    
+}

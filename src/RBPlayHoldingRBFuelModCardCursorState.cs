@@ -1,0 +1,94 @@
+using CardGame;
+using CardGameDef;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Shared drop checks for fuel-changing mod cards. The slot must be filled, boost slots are always
+/// refused, and a target card must also be a mod card.
+/// </summary>
+public abstract class RBPlayHoldingRBFuelModCardCursorState : RBPlayHoldingRBActionCardCursorState
+{
+    protected RBPlayHoldingRBFuelModCardCursorState()
+    {
+
+    }
+
+    protected override string GetMoveErrorFromHit(RaycastResult _hit)
+    {
+        // The base error wins. After that, empty-slot, boost-slot and card errors are checked in
+        // that order.
+        string errorMessage = base.GetMoveErrorFromHit(_hit);
+
+        if (errorMessage == string.Empty)
+        {
+
+            string localErrorMessage = string.Empty;
+
+            RBCircuitLayoutSlotView circuitSlotView = GetCircuitSlotViewFromHit(_hit);
+            if (circuitSlotView != null)
+            {
+                GetMoveErrorFromSlotView(circuitSlotView, out localErrorMessage);
+            }
+
+            if (localErrorMessage != string.Empty)
+            {
+                return localErrorMessage;
+            }
+
+            RBBoostSlotView boostSlot = GetBoostSlotViewFromHit(_hit);
+            if (boostSlot != null)
+            {
+                GetMoveErrorFromBoostSlotView(boostSlot, out localErrorMessage);
+            }
+
+            if (localErrorMessage != string.Empty)
+            {
+                return localErrorMessage;
+            }
+
+            RBActionCard card = GetActionCardFromHit(_hit);
+            if (card != null)
+            {
+                GetMoveErrorFromCard(card, out localErrorMessage);
+            }
+
+            if (localErrorMessage != string.Empty)
+            {
+                return localErrorMessage;
+            }
+        }
+        else
+        {
+            return errorMessage;
+        }
+
+        return string.Empty;
+    }
+
+    void GetMoveErrorFromSlotView(RBCircuitLayoutSlotView slotView, out string errorMessage)
+    {
+        errorMessage = string.Empty;
+
+        if (!slotView.model.Filled)
+        {
+            errorMessage = MonoSingleton<LocalizedTextDatabase>.Instance.Get("rb_error_mod_empty_slot");
+        }
+    }
+
+    void GetMoveErrorFromBoostSlotView(RBBoostSlotView boostSlotView, out string errorMessage)
+    {
+        // Boost slots are never valid targets for mod cards.
+        errorMessage = MonoSingleton<LocalizedTextDatabase>.Instance.Get("rb_error_mod_boost_slot");
+    }
+
+    void GetMoveErrorFromCard(RBCard card, out string errorMessage)
+    {
+        errorMessage = string.Empty;
+
+        if (!card.IsModCard())
+        {
+            errorMessage = MonoSingleton<LocalizedTextDatabase>.Instance.Get("rb_error_combo_mod_card_with_nomod_card");
+        }
+    }
+}

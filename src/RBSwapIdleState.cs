@@ -1,0 +1,7 @@
+/// <summary>
+/// Idle starting state of the swap machine.
+/// </summary>
+public class RBSwapIdleState : RBSwapSubState
+{
+    
+}

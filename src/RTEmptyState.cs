@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Placeholder state with no behaviour of its own.
+/// </summary>
+public class RTEmptyState : RTState
+{
+    public RTEmptyState()
+    {
+
+    }
+}

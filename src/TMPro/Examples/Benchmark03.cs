@@ -1,0 +1,55 @@
+using UnityEngine;
+
+namespace TMPro.Examples
+{
+    public class Benchmark03 : MonoBehaviour
+    {
+        public int SpawnType = 0;
+        public int NumberOfNPC = 12;
+        public Font TheFont;
+
+        private void Awake()
+        {
+            
+        }
+
+        void Start()
+        {
+            for (int i = 0; i < NumberOfNPC; i++)
+            {
+                // 0 spawns TextMeshPro labels. Any other value spawns legacy TextMesh, which needs
+                // TheFont assigned.
+                if (SpawnType == 0)
+                {
+                    GameObject go = new GameObject();
+                    // All labels sit at the origin and overlap, so only drawing cost differs
+                    // between modes.
+                    go.transform.position = new Vector3(0, 0, 0);
+
+                    TextMeshPro textMeshPro = go.AddComponent<TextMeshPro>();
+
+                    textMeshPro.alignment = TextAlignmentOptions.Center;
+                    textMeshPro.fontSize = 96;
+                    textMeshPro.text = "@";
+                    textMeshPro.color = new Color32(255, 255, 0, 255);
+                }
+                else
+                {
+                    GameObject go = new GameObject();
+                    go.transform.position = new Vector3(0, 0, 0);
+
+                    TextMesh textMesh = go.AddComponent<TextMesh>();
+
+                    // The renderer must use the font's material so glyphs come from TheFont.
+                    textMesh.GetComponent<Renderer>().sharedMaterial = TheFont.material;
+                    textMesh.font = TheFont;
+
+                    textMesh.anchor = TextAnchor.MiddleCenter;
+                    textMesh.fontSize = 96;
+                    textMesh.color = new Color32(255, 255, 0, 255);
+                    textMesh.text = "@";
+                }
+            }
+        }
+    }
+}

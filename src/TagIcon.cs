@@ -1,0 +1,6 @@
+/// <summary>
+/// Icon shown on a tournament tag.
+/// </summary>
+public enum TagIcon {
+	Multiplayer, Crown, Labyrinth, Islands, QuickBattles, DeadlyMode, TextTag
+}
