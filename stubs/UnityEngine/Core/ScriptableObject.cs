@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine: ScriptableObject, a data asset that lives outside the scene.
+using System;
+
+namespace UnityEngine {
+	public class ScriptableObject : Object {
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
+	}
+}
