@@ -6,7 +6,7 @@ using UnityEngine;
 /// Applies each uber mod entry after the intro, slot by slot with pauses, then sends analytics and
 /// returns to play.
 /// </summary>
-public class RBUberModAnimationState : CardGame.State<RBUberModState>
+public class RBUberModAnimationState : State<RBUberModState>
 {
     private bool hasToMod;
 
@@ -323,7 +323,7 @@ public class RBUberModState : RBPanelAnimationState
     }
 }
 
-public class RBUberModSubState : CardGame.State<RBUberModState>
+public class RBUberModSubState : State<RBUberModState>
 {
 
 }

@@ -146,12 +146,12 @@ public class RT2POnlineSelectRobotState : RTState {
 		if (multiplayerSelectRobotUIView != null) {
 			multiplayerSelectRobotUIView.OnBack -= HandleOnMultiplayerSelectRobotUIBack;
 			multiplayerSelectRobotUIView.OnReady -= HandleOnMultiplayerSelectRobotUIReady;
-			Destroy(multiplayerSelectRobotUIView.gameObject);
+			Object.Destroy(multiplayerSelectRobotUIView.gameObject);
 			multiplayerSelectRobotUIView = null;
 		}
 
 		if (messageFadeUIView != null) {
-			Destroy(messageFadeUIView.gameObject);
+			Object.Destroy(messageFadeUIView.gameObject);
 		}
 
 		RobotSelectNetworkController robotSelectNetworkController = NetworkUtil.RetrieveOpponentController<RobotSelectNetworkController>();
@@ -215,7 +215,7 @@ public class RT2POnlineSelectRobotState : RTState {
 
 		PersistentMonoSingleton<Main>.Instance.networkManager.LeaveRoom();
 
-		Destroy(multiplayerSelectRobotUIView.gameObject);
+		Object.Destroy(multiplayerSelectRobotUIView.gameObject);
 
 		context.stateMachine.ChangeState("RTTitleMenuState");
 	}
@@ -317,7 +317,7 @@ public class RT2POnlineSelectRobotState : RTState {
 			}
 
 			if (messageFadeUIView != null) {
-				Destroy(messageFadeUIView.gameObject);
+				Object.Destroy(messageFadeUIView.gameObject);
 			}
 		}
 		else if (!string.IsNullOrEmpty(p1RobotId) && !string.IsNullOrEmpty(p2RobotId)) {
@@ -327,7 +327,7 @@ public class RT2POnlineSelectRobotState : RTState {
 			battleIsStarting = true;
 
 			if (messageFadeUIView != null) {
-				Destroy(messageFadeUIView.gameObject);
+				Object.Destroy(messageFadeUIView.gameObject);
 			}
 
 			// cannot use tutorial in MP mode

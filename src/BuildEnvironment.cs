@@ -1,0 +1,7 @@
+/// <summary>
+/// Environment the build is made for (GameConfig.buildEnvironment).
+/// </summary>
+public enum BuildEnvironment
+{
+	PROD
+}

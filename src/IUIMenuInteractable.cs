@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a UI element that UIMenuInteractableCursor reports when the cursor hovers it.
+/// </summary>
+public interface IUIMenuInteractable
+{
+}
