@@ -26,11 +26,11 @@ public class Ps4Save : ISaveDataApi
 		
 		// Handlers are attached once per instance and never detached, so a second instance would
 		// get every callback too.
-		Main.Initialise();
+		Sony.PS4.SavedGame.Main.Initialise();
 		
-		Main.OnLog += OnLog;
-		Main.OnLogWarning += OnLogWarning;
-		Main.OnLogError += OnLogError;
+		Sony.PS4.SavedGame.Main.OnLog += OnLog;
+		Sony.PS4.SavedGame.Main.OnLogWarning += OnLogWarning;
+		Sony.PS4.SavedGame.Main.OnLogError += OnLogError;
 
 		SaveLoad.OnGameSaved += OnSavedGameSaved;
 		SaveLoad.OnGameLoaded += OnSavedGameLoaded;
@@ -46,7 +46,7 @@ public class Ps4Save : ISaveDataApi
 	/// </summary>
 	public void Loop()
 	{
-		Main.Update();
+		Sony.PS4.SavedGame.Main.Update();
 	}
 
 	/// <summary>
