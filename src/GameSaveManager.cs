@@ -383,7 +383,7 @@ public static class GameSaveManager
         JsonObject jsonObject                   = JsonValue.Parse(json) as JsonObject;
         // Expects {"values":[{"k":"v"}, ...]}. Only the first pair of each object is read, and a
         // duplicate key throws from Add.
-        JsonArray jsonArray                     = JsonValue.Parse(jsonObject["values"]+"") as JsonArray;
+        JsonArray jsonArray                     = JsonValue.Parse(jsonObject["values"].ToString()) as JsonArray;
 
         foreach (JsonObject jsonValue in jsonArray)
         {
@@ -412,7 +412,7 @@ public static class GameSaveManager
 
         jsonObject.Add("values", jsonArray);
 
-        return jsonObject+"";
+        return jsonObject.ToString();
     }
 
     private static string jsonValueToString(string jsonString)

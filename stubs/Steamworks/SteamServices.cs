@@ -96,6 +96,7 @@ namespace Steamworks {
 
 		/// <summary>The app is never owned here, so the licence check stays in force.</summary>
 		public static bool BIsSubscribedApp(AppId_t appID) {
+			Debug.Log("Steam: app " + appID.m_AppId + " is not owned by this user (licence refused)");
 			return false;
 		}
 

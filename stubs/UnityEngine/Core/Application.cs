@@ -24,7 +24,7 @@ namespace UnityEngine {
 		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
 
 		// The frame loop ends after the current frame.
-		public static void Quit() { EngineLoop.quitRequested = true; }
+		public static void Quit() { Debug.Log("Application.Quit: the player stops after this frame"); EngineLoop.quitRequested = true; }
 
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 

@@ -159,7 +159,19 @@ namespace UnityEngine {
 		static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
 
 		static void CopyFields(object src, object dst, Dictionary<Object, Object> map) {
-			foreach (FieldInfo f in CopiedFields(src.GetType())) f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
+			foreach (FieldInfo f in CopiedFields(src.GetType())) f.SetValue(dst, CopyValue(f.GetValue(src), map, 0) ?? Deserialized(f.FieldType, 0));
+		}
+
+		// What Unity's deserializer leaves in a serialized field that held nothing: an empty array or list,
+		// and a new instance of a plain serializable class; references to engine objects stay null.
+		static object Deserialized(Type t, int depth) {
+			if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+			if (IsList(t)) return Activator.CreateInstance(t);
+			if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || depth > 5) return null;
+			object result = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(t, true) : FormatterServices.GetUninitializedObject(t);
+			foreach (FieldInfo f in CopiedFields(t)) if (f.GetValue(result) == null) f.SetValue(result, Deserialized(f.FieldType, depth + 1));
+			return result;
 		}
 
 		// References into the cloned tree point at the clones; plain serializable values are copied deeply.
@@ -183,7 +195,7 @@ namespace UnityEngine {
 			}
 			object result = t.IsValueType ? value : (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 				? Activator.CreateInstance(t, true) : FormatterServices.GetUninitializedObject(t));
-			foreach (FieldInfo f in CopiedFields(t)) f.SetValue(result, CopyValue(f.GetValue(value), map, depth + 1));
+			foreach (FieldInfo f in CopiedFields(t)) f.SetValue(result, CopyValue(f.GetValue(value), map, depth + 1) ?? Deserialized(f.FieldType, depth + 1));
 			return result;
 		}
 		#endregion
