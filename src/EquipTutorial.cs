@@ -103,7 +103,7 @@ public class EquipTutorial {
         AugmentUISlot slot;
         PopUpArrowPosition arrowPosition;
 
-        if (augment.augmentData.type == AugmentType.Battle) {
+        if (augment.augmentData.type == AugmentData.Type.Battle) {
             arrowPosition = PopUpArrowPosition.UpLeft;
             // Assumes a free slot of the matching type; a null slot would throw on the next line.
             slot = shopMenu.customiseMenu.equippedPanel.RetrieveFirstEmptyBattleSlot();

@@ -1,14 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// None comes last, so its number is the count of real modes (3); any mode added after it shifts
-/// that.
+/// None follows the three modes that are set, so its number is their count (3); SplitXP, added
+/// after it, is never set.
 /// </summary>
 public enum GameMode {
     Tournament,
     QuickBattle,
     Tutorial,
-    None
+    None,
+    SplitXP
 }
 
 /// <summary>

@@ -12,7 +12,7 @@ public class HazardRankManager
     /// </summary>
     public static int CheckRankIncrease(int rank)
     {
-        if (PersistentMonoSingleton<Main>.Instance.GetDifficultyLevel() != DifficultyLevel.Normal)
+        if (PersistentMonoSingleton<Main>.Instance.GetDifficultyLevel() != Main.DifficultyLevel.Normal)
         {
             return rank + 1;
         }

@@ -277,7 +277,7 @@ public class HexData : IHasNeighbours<HexData>
     /// </summary>
     public TreasureData RetrieveTreasureData()
     {
-		if(treasureData.type == TreasureData.Type.None ||
+		if(treasureData.type == TreasureData.Type.Cash ||
 			PersistentMonoSingleton<Main>.Instance.currentTournament.HasUnlockedAllSBs())
 		{
 			treasureData.type = TreasureData.Type.Cash;

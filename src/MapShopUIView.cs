@@ -227,7 +227,7 @@ public class MapShopUIView : SlideUIMenu
     /// </summary>
     private void OnBuyItem(ShopItemData itemData)
     {
-        if (itemData.type == ShopItemData.Type.Item)
+        if (itemData.type == ShopItemData.Type.Health)
         {
             BuyHealthItem(itemData);
         }

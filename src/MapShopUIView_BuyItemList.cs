@@ -7,6 +7,8 @@ using System.Collections.Generic;
 
 public class MapShopUIView_BuyItemList : MonoBehaviour
 {
+    const float ItemHeight = 100f;
+
     public event Action<MapShopUIView_ItemButton> OnItemClick;
 
     public MapShopUIView_ItemButton refillButton;
@@ -126,7 +128,7 @@ public class MapShopUIView_BuyItemList : MonoBehaviour
         itemButtonList.Add(healthUpgradeButton);
         itemButtonList.Add(augmentUpgradeButton);
 
-        gamePadListHandler = new MenuItemListGamePadHandler<MapShopUIView_ItemButton>(itemContainer, scrollRect);
+        gamePadListHandler = new MenuItemListGamePadHandler<MapShopUIView_ItemButton>(itemContainer, scrollRect, ItemHeight);
     }
 
     private void Update()

@@ -110,7 +110,7 @@ public class MapShopUIView_SellItemList : MonoBehaviour
             indexIncrementer++;
         }
 
-        gamePadListHandler.UpdateGrid(itemButtonList, numItemColumns, numItemRows, snapMovementHorizontal: true);
+        gamePadListHandler.UpdateGrid(itemButtonList, numItemColumns, numItemRows, updateIndex: true);
     }
 
     Vector3 CalculateItemButtonLocalPosition(float initialPosY, int index)

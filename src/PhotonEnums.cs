@@ -130,7 +130,8 @@ public enum ScreenDimensionModes{
 public enum StandalonePlatform {
 	None,
 	Steam,
-	Gog
+	Gog,
+	Playstation
 }
 /// <summary>
 /// Byte-backed; the target group for a sent event.

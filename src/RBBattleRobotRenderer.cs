@@ -731,7 +731,7 @@ public class RBBattleRobotRenderer : RBMVCView<RBRobot> {
             // While the target lives, cash equals damage times 10 times the combo; e.g. damage 2
             // on the third hit gives 2*10*3 = 60.
             cashValue = damageValue * 10 * attackRobot.incrementalAttackHitBonus;
-            attackRobot.AddDamageCash(cashValue);
+            attackRobot.AddDamageCash(cashValue, false);
 
             // Add for hit combos
             attackRobot.incrementalAttackHitBonus++;

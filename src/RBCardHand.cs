@@ -19,4 +19,21 @@ public class RBCardHand : CardGameDeck<RBActionCard> {
         }
         return fuelCardList;
     }
+
+    /// <summary>
+    /// The model-side twin of DockActionCardLayoutRowView.RetrieveHighestFueldCardByType: null when
+    /// no card of type C has fuel, and the first card wins a tie.
+    /// </summary>
+    public C RetrieveHighestFueldCardByType<C>() where C : RBActionCard {
+        var highestFuelValue = 0;
+        C highestValueCard = null;
+        var list = GetCards<C>();
+        for (var i = 0; i < list.Count; i++) {
+            if (list[i].FuelValue > highestFuelValue) {
+                highestFuelValue = list[i].FuelValue;
+                highestValueCard = list[i];
+            }
+        }
+        return highestValueCard;
+    }
 }

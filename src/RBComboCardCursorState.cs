@@ -184,8 +184,8 @@ public class RBComboCardCursorState : RBGamePadCursorSubState
 
     void HandleOnInputMethodChange(InputMode inputMode)
     {
-        // When input switches to PC, gamepad combo selection is abandoned.
-        if(inputMode == InputMode.PC)
+        // When input switches to the mouse, gamepad combo selection is abandoned.
+        if(inputMode == InputMode.Mouse)
         {
             context.stateMachine.ChangeState("RBSelectCardCursorState");
         }

@@ -138,7 +138,7 @@ public class RBDebugView : RBMVCView
                 // The holding line appears only while something is slotted, so the "-" branch
                 // inside it is never reached.
                 if (cursor.slotView.SlottedObject != null)
-                    GUILayout.Label("Holding: " + (cursor.slotView.SlottedObject == null ? "-" : cursor.slotView.SlottedObject.gameObject.name));
+                    GUILayout.Label("Holding: " + (cursor.slotView.SlottedObject == null ? "-" : ((MonoBehaviour)cursor.slotView.SlottedObject).gameObject.name));
             }
         }
         GUILayout.EndVertical();

@@ -21,7 +21,7 @@ public abstract class RBInitiateUberModMove : RBMove {
 	protected override void CreateInvalidReasons() {
 		// Only the energy shortfall is reported here; other reasons come from the base class.
 		if (player.model.Energy < energyCost) {
-			invalidReasons.Add(new RBMoveError(RBMoveErrorType.CostsEnergy, "Uber mod costs " + energyCost));
+			invalidReasons.Add(new RBMoveError(1, "Uber mod costs " + energyCost));
 		}
 
 		base.CreateInvalidReasons();

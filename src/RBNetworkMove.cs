@@ -272,7 +272,7 @@ public class RBNetworkMove
 		RBCardType cardType = (RBCardType)networkMove.cardType;
 		int cardFuel = networkMove.cardFuel;
 		int cardValue = networkMove.cardValue;
-		if (type == RBNetworkMoveType.Draw) {
+		if (type == RBNetworkMoveType.DrawCard) {
 			if (cardFuel > 0)
 				move = new RBDrawActionCardByTypeMoveAndFuelValueMove (userController, networkMove.energyCost, cardType, cardFuel);
 			else if (cardValue > 0)

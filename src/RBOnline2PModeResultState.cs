@@ -47,7 +47,7 @@ public class RBOnline2PModeResultState : RBState
             p1Robot.robot.augmentManager.RemoveAllOwnedAugments();
             List<string> currentOwnedAugmentIDs = new List<string>();
             var numAugRolls = 20; // How many augment tokens to roll (spin)
-            augmentDataList = AugmentDatabase.RetrieveRandomAugmentListForMPBattle(totalAugments, numAugRolls, useOnlyTier1, modeOption.winRule, out currentOwnedAugmentIDs);
+            augmentDataList = AugmentDatabase.RetrieveRandomAugmentListForMPBattle(totalAugments, numAugRolls, useOnlyTier1, modeOption.winRule, ref currentOwnedAugmentIDs);
             // Expects the rolled list to hold at least totalAugments entries.
             for (int i = 0; i < totalAugments; i++)
             {

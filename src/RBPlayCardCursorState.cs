@@ -150,7 +150,7 @@ public abstract class RBPlayCardCursorState : RBGamePadCursorSubState
 
     private void HandleOnInputMethodChange(InputMode inputMode)
     {
-        if (inputMode == InputMode.MouseAndKeyboard)
+        if (inputMode == InputMode.Mouse)
         {
             context.stateMachine.ChangeState("RBSelectCardCursorState");
 

@@ -73,7 +73,7 @@ public class RBPlayDraggingRobotCursorState : RBPlayCursorSubState
             {
                 if (this.GetAttackMoveFromRBRobot(robotSlotView.model) != null)
                 {
-                    robotSlotView.pedestal.SetAsTarget();
+                    robotSlotView.pedestal.SetAsTarget(true);
                 }
             }
         }

@@ -191,7 +191,7 @@ public abstract class RBPlayHoldingRBCardCursorState : RBPlayCursorSubState
         }
     }
 
-    protected virtual void UpdateCircuitSlotAnimationFromHit(UnityEngine.EventSystems.RaycastResult hit, bool show)
+    protected virtual void UpdateCircuitSlotAnimationFromHit(RaycastResult hit, bool show)
     {
     }
 

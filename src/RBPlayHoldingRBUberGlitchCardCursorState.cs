@@ -32,7 +32,7 @@ public class RBPlayHoldingRBUberGlitchCardCursorState : RBPlayHoldingRBUberModCa
         }
     }
 
-    public override RBMove GetValidMoveFromHit(UnityEngine.EventSystems.RaycastResult hit, bool checkEnergy)
+    public override RBMove GetValidMoveFromHit(RaycastResult hit, bool checkEnergy)
     {
         var robot = GetRobotFromHit(hit);
         // A hit that resolves to no robot still goes to the move manager, which decides whether a

@@ -38,7 +38,7 @@ public class RBPlayHoldingRBUberHackCardCursorState : RBPlayHoldingRBUberModCard
         }
     }
 
-    public override RBMove GetValidMoveFromHit(UnityEngine.EventSystems.RaycastResult hit, bool checkEnergy)
+    public override RBMove GetValidMoveFromHit(RaycastResult hit, bool checkEnergy)
     {
         var robot = GetRobotFromHit(hit);
         return RBMoveManager.RetrieveValidUberHackMove(context.owner, robot, Card.Card, checkEnergy);

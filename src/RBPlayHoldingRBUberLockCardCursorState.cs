@@ -33,7 +33,7 @@ public class RBPlayHoldingRBUberLockCardCursorState : RBPlayHoldingRBUberModCard
         }
     }
 
-    public override RBMove GetValidMoveFromHit(UnityEngine.EventSystems.RaycastResult hit, bool checkEnergy)
+    public override RBMove GetValidMoveFromHit(RaycastResult hit, bool checkEnergy)
     {
         var robot = GetRobotFromHit(hit);
         return RBMoveManager.RetrieveValidUberLockMove(this.context.owner, robot, Card.Card, checkEnergy);

@@ -20,7 +20,7 @@ public abstract class RBPlayHoldingRBUberModCardCursorState : RBPlayHoldingRBNoF
         }
     }
 
-    protected override void UpdateCircuitSlotAnimationFromHit(UnityEngine.EventSystems.RaycastResult hit, bool show)
+    protected override void UpdateCircuitSlotAnimationFromHit(RaycastResult hit, bool show)
     {
         var view = GetRobotSlotViewFromHit(hit);
         if (view != null) {

@@ -40,7 +40,7 @@ public class RBPlayHoldingRBUberSwapCardCursorState : RBPlayHoldingRBUberModCard
         }
     }
 
-    public override RBMove GetValidMoveFromHit(UnityEngine.EventSystems.RaycastResult hit, bool checkEnergy)
+    public override RBMove GetValidMoveFromHit(RaycastResult hit, bool checkEnergy)
     {
         var robot = GetRobotFromHit(hit);
         return RBMoveManager.RetrieveValidUberSwapMove(context.owner, robot, Card.Card, checkEnergy);

@@ -16,7 +16,7 @@ public class RBPlayHoldingRBUpgradeAttackCardCursorState : RBPlayHoldingRBUpgrad
     /// Adds one rule after the base checks: an attack upgrade can't go on the owner's defence slot.
     /// Base errors win.
     /// </summary>
-    protected override string GetMoveErrorFromHit(UnityEngine.EventSystems.RaycastResult _hit)
+    protected override string GetMoveErrorFromHit(RaycastResult _hit)
     {
         var baseError = base.GetMoveErrorFromHit(_hit);
         if (baseError == string.Empty)

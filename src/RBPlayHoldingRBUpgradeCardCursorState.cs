@@ -39,7 +39,7 @@ public abstract class RBPlayHoldingRBUpgradeCardCursorState : RBPlayHoldingRBAct
     /// Both moves are built on every call; a plain upgrade wins over a reupgrade when both are
     /// valid.
     /// </summary>
-    public override RBMove GetValidMoveFromHit(UnityEngine.EventSystems.RaycastResult hit, bool checkEnergy)
+    public override RBMove GetValidMoveFromHit(RaycastResult hit, bool checkEnergy)
     {
         var circuitSlot = GetCircuitSlotFromHit(hit);
         var upgradeMove = RBMoveManager.RetrieveValidUpgradeMove(context.owner, circuitSlot, CardView.Card, checkEnergy);
@@ -54,7 +54,7 @@ public abstract class RBPlayHoldingRBUpgradeCardCursorState : RBPlayHoldingRBAct
     /// Checks run in a fixed order, circuit slot, then boost slot, then card, and the first
     /// non-empty message is returned. An empty string means no error.
     /// </summary>
-    protected override string GetMoveErrorFromHit(UnityEngine.EventSystems.RaycastResult _hit)
+    protected override string GetMoveErrorFromHit(RaycastResult _hit)
     {
         var baseError = base.GetMoveErrorFromHit(_hit);
         if (baseError == string.Empty)

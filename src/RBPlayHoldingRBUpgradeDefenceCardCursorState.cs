@@ -15,7 +15,7 @@ public class RBPlayHoldingRBUpgradeDefenceCardCursorState : RBPlayHoldingRBUpgra
     /// <summary>
     /// Mirror of the attack rule: a defence upgrade can't go on the owner's attack slot.
     /// </summary>
-    protected override string GetMoveErrorFromHit(UnityEngine.EventSystems.RaycastResult _hit)
+    protected override string GetMoveErrorFromHit(RaycastResult _hit)
     {
         var baseError = base.GetMoveErrorFromHit(_hit);
         if (baseError == string.Empty)

@@ -243,7 +243,7 @@ public class RBPlayState : RBState
 
             GameSaveManager.StoreBoolValue(GameSaveDataId.hasSeenHelpModeMessage, true);
         }
-        else if (checkForNewCard && actionCard.cardId.IsNewCard())
+        else if (checkForNewCard && RBCardFactory.IsNewCard(actionCard.cardId))
         {
             ShowNewCardMessage(actionCard);
         }

@@ -48,8 +48,8 @@ public static class RBPoolDeckDatabase {
     public static List<RBCardType> startGameDeckCardList_Standard {
         get {
             return new List<RBCardType>() {
-                RBCardType.Step, RBCardType.Step, RBCardType.Step,
-                RBCardType.Jump, RBCardType.Jump, RBCardType.Jump,
+                RBCardType.UpgradeAttack, RBCardType.UpgradeAttack, RBCardType.UpgradeAttack,
+                RBCardType.UpgradeDefence, RBCardType.UpgradeDefence, RBCardType.UpgradeDefence,
             };
         }
     }
@@ -100,7 +100,7 @@ public static class RBPoolDeckDatabase {
     public static List<RBCardType> startGameDeckCardList_Boost {
         get {
             return new List<RBCardType>(startGameDeckCardList_Lock) {
-                 RBCardType.Boost
+                 RBCardType.StandardBoost
             };
         }
     }
@@ -183,41 +183,41 @@ public static class RBPoolDeckDatabase {
     /// for every later lookup.
     /// </summary>
     public static List<RBCardType> AIFuelCardList_L1 = new List<RBCardType>() {
-        RBCardType.Block, RBCardType.Beat
+        RBCardType.FuelCell1, RBCardType.FuelCell2
     };
 
     public static List<RBCardType> AIFuelCardList_L2 = new List<RBCardType>() {
-        RBCardType.Block, RBCardType.Beat,
-        RBCardType.Block, RBCardType.Beat,
-        RBCardType.Jam
+        RBCardType.FuelCell1, RBCardType.FuelCell2,
+        RBCardType.FuelCell1, RBCardType.FuelCell2,
+        RBCardType.FuelCell3
     };
 
     public static List<RBCardType> AIFuelCardList_L3 = new List<RBCardType>() {
-        RBCardType.Block, RBCardType.Beat, RBCardType.Jam
+        RBCardType.FuelCell1, RBCardType.FuelCell2, RBCardType.FuelCell3
     };
 
     public static List<RBCardType> AIFuelCardList_L4 = new List<RBCardType>() {
-        RBCardType.Block, RBCardType.Beat, RBCardType.Jam,
-        RBCardType.Block, RBCardType.Beat, RBCardType.Jam,
-        RBCardType.Dodge
+        RBCardType.FuelCell1, RBCardType.FuelCell2, RBCardType.FuelCell3,
+        RBCardType.FuelCell1, RBCardType.FuelCell2, RBCardType.FuelCell3,
+        RBCardType.FuelCell4
     };
 
     public static List<RBCardType> AIFuelCardList_L5 = new List<RBCardType>() {
-        RBCardType.Block, RBCardType.Beat, RBCardType.Jam, RBCardType.Dodge
+        RBCardType.FuelCell1, RBCardType.FuelCell2, RBCardType.FuelCell3, RBCardType.FuelCell4
     };
 
     public static List<RBCardType> AIFuelCardList_L6 = new List<RBCardType>() {
-        RBCardType.Block, RBCardType.Beat, RBCardType.Jam, RBCardType.Dodge,
-        RBCardType.Block, RBCardType.Beat, RBCardType.Jam, RBCardType.Dodge,
-        RBCardType.Reactor
+        RBCardType.FuelCell1, RBCardType.FuelCell2, RBCardType.FuelCell3, RBCardType.FuelCell4,
+        RBCardType.FuelCell1, RBCardType.FuelCell2, RBCardType.FuelCell3, RBCardType.FuelCell4,
+        RBCardType.FuelCell5
     };
 
     public static List<RBCardType> UserFuelCardList_Easy = new List<RBCardType>() {
-        RBCardType.Jam, RBCardType.Dodge, RBCardType.Reactor
+        RBCardType.FuelCell3, RBCardType.FuelCell4, RBCardType.FuelCell5
     };
 
     public static List<RBCardType> DefaultFuelCardList = new List<RBCardType>() {
-        RBCardType.Block, RBCardType.Beat, RBCardType.Jam, RBCardType.Dodge, RBCardType.Reactor
+        RBCardType.FuelCell1, RBCardType.FuelCell2, RBCardType.FuelCell3, RBCardType.FuelCell4, RBCardType.FuelCell5
     };
 
     /// <summary>
@@ -240,8 +240,8 @@ public static class RBPoolDeckDatabase {
     }
 
     public static List<RBCardType> RetrieveUserFuelDeckByBattleIndex() {
-        // When the AI cannot attack, the player gets the easier Jam, Dodge and Reactor list
-        // without Block or Beat.
+        // When the AI cannot attack, the player gets the easier list of fuel cells 3 to 5, without
+        // cells 1 and 2.
         if (!PersistentMonoSingleton<Main>.Instance.CanAIAttack) {
             return UserFuelCardList_Easy;
         } else {
@@ -254,13 +254,13 @@ public static class RBPoolDeckDatabase {
     public static List<RBCardType> startGameDeckCardList_Loading {
         get {
             return new List<RBCardType>() {
-                RBCardType.Step,
-                RBCardType.Jump,
+                RBCardType.UpgradeAttack,
+                RBCardType.UpgradeDefence,
                 RBCardType.Hack,
                 RBCardType.Swap,
                 RBCardType.Glitch,
                 RBCardType.Lock,
-                RBCardType.Boost,
+                RBCardType.StandardBoost,
                 RBCardType.Energy,
                 RBCardType.Damage,
                 RBCardType.Cash

@@ -32,7 +32,7 @@ public class RBReUpgradeCardMove : RBMove {
 	protected override void CreateInvalidReasons() {
 		// Energy is the only reason reported, even when the slot is empty or the card has no fuel.
 		if (player.model.Energy < energyCost) {
-			invalidReasons.Add(new RBMoveError(RBMoveErrorType.CostsEnergy, "Re-upgrading costs " + energyCost));
+			invalidReasons.Add(new RBMoveError(1, "Re-upgrading costs " + energyCost));
 		}
 
 		base.CreateInvalidReasons();

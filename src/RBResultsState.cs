@@ -278,7 +278,7 @@ public class RBResultsState : RBState
 		
 		MPModeOption modeOption = versusBattle.versusConfig.modeOption;
 
-		if (modeOption.winRule == MultiplayerWinRule.Cash)
+		if (modeOption.winRule == MultiplayerWinRule.Money)
 		{
 			return false;
 		}

@@ -138,7 +138,7 @@ public class RBRobotFistView : MonoBehaviour
             currentPos = currentPos.AddY(heightOffset);
         }
         
-        if (attackRobot.Character.fistProperties.projectileType == CharacterFistProperties.ProjectileType.Direction)
+        if (attackRobot.Character.fistProperties.projectileType == CharacterFistProperties.ProjectileType.Follow)
         {
             // Direction is taken before the position is moved, so the fist faces its motion; on a
             // frame with no movement the vector is zero.

@@ -28,7 +28,7 @@ public class RBTreasurePopUpUIView : SlideUIMenu
         Intro();
         this.onCloseAction = onCloseAction;
 
-        if (treasureData.type == TreasureType.Cash) {
+        if (treasureData.type == TreasureData.Type.Cash) {
             cashIcon.SetActive(true);
             boostIcon.SetActive(false);
 

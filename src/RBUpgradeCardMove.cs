@@ -32,11 +32,11 @@ public class RBUpgradeCardMove : RBMove {
 		// The fuel check comes before the energy check, but the final order is set by priority
 		// when the reasons are sorted.
 		if (!upgradeCard.Fueled) {
-			invalidReasons.Add(new RBMoveError(RBMoveErrorType.CardNotFueled, "Actions must be fueled before they can be played."));
+			invalidReasons.Add(new RBMoveError(5, "Actions must be fueled before they can be played."));
 		}
 
 		if (player.model.Energy < energyCost) {
-			invalidReasons.Add(new RBMoveError(RBMoveErrorType.CostsEnergy, "Upgrading costs " + energyCost));
+			invalidReasons.Add(new RBMoveError(1, "Upgrading costs " + energyCost));
 		}
 
 		base.CreateInvalidReasons();

@@ -346,7 +346,7 @@ public class RMArenaWinState : RMState
                 PersistentMonoSingleton<PlatformManager>.Instance.UnlockAchievement(completedEventList[i]);
             }
         }
-        PersistentMonoSingleton<PlatformManager>.Instance.UpdateStatValue("CompletedTournament", tournamentData.index);
+        PersistentMonoSingleton<PlatformManager>.Instance.UpdateStatValue("CompletedTournament", tournamentData.index, false);
     }
 
     void CheckGainedStarsAchievementUnlocked(int totalNumStars)
@@ -361,7 +361,7 @@ public class RMArenaWinState : RMState
                 PersistentMonoSingleton<PlatformManager>.Instance.UnlockAchievement(gainedStarsEventList[i]);
             }
         }
-        PersistentMonoSingleton<PlatformManager>.Instance.UpdateStatValue("TournamentStars", totalNumStars);
+        PersistentMonoSingleton<PlatformManager>.Instance.UpdateStatValue("TournamentStars", totalNumStars, false);
     }
 
     int RetrieveTournamentTotalGainedStarsExcludingTutorial()

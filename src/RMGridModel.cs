@@ -470,8 +470,8 @@ public class RMGridModel : MVCModelBase
 		bool shouldSpawnSB = tournament.tournamentData.hasSpecialBoosts && numDrawnBoosts >= 3 && !tournament.HasUnlockedAllSBs();
 		int numTreasures = tournament.tournamentData.numTreasureCash + tournament.tournamentData.numTreasureBoost;
 
-		// Outside casual difficulty one more treasure is added to carry the special boost.
-		if (shouldSpawnSB && Main.Instance.GetDifficultyLevel() != GameDifficulty.Casual)
+		// Outside Normal difficulty one more treasure is added to carry the special boost.
+		if (shouldSpawnSB && Main.Instance.GetDifficultyLevel() != Main.DifficultyLevel.Normal)
 		{
 			++numTreasures;
 		}
@@ -1561,12 +1561,12 @@ public class RMGridModel : MVCModelBase
 		}
 
 		// A new hex is created at a seam coordinate only when the hex one row back along r exists.
-		// It is a fence if that hex is a fence, otherwise open ground.
+		// It is a fence if that hex is a fence, otherwise grass.
 		foreach (AxCoord seamCoord in seamCoordList) {
 			AxCoord neighbourCoord = seamCoord - new AxCoord (0, 1);	
 			HexData neighbourData = this.RetrieveHexData (neighbourCoord);
 			if (neighbourData != null) {
-				LocationType type = neighbourData.IsFence ? LocationType.Fence : LocationType.Open;
+				LocationType type = neighbourData.IsFence ? LocationType.Fence : LocationType.Grass;
 				HexProperties hexProperties = RAssetDatabase.Instance.hexPropertiesDatabase.RetrieveHexPropertiesByLocationType(type);
 				HexData hexData = this.InstantiateHex (seamCoord, hexProperties);
 				if (OnAddHex != null) {

@@ -9,7 +9,7 @@ public class RMRobot
 	public RMRobot(RMScene scene, RUser user, RMGrid grid)
 	{
 		// init view
-		view = ObjectX.Instantiate(user.Robot.Character.mapPrefab);
+		view = ObjectX.Instantiate(user.Robot.Character.mapPrefab).GetComponent<RMRobotView>();
 
 		// Model is built on the new view's transform, so the view must be instantiated first.
 		model = new RMRobotModel(user, view.transform, grid, user.Robot.mapHexCoord);

@@ -559,7 +559,7 @@ public class RMRobotController : MVCControllerBase<RMRobotModel>
 				{
 					// AI robots pick up only treasure of the default type. Other treasure stays on
 					// the hex, and the move counts as finished.
-					if(hexData.TreasureType == default(TreasureType))
+					if(hexData.TreasureType == default(TreasureData.Type))
 					{
 						hasReachedDestination = false;
 						TreasureData treasureData = grid.model.RemoveTreasureFromHex(hexData, model.user.Robot);

@@ -76,7 +76,7 @@ public class RMRobotHumanUserController : RMRobotUserController
 				
 				foreach(HexMoveData moveData in grid.model.hexMoveDataList)
 				{
-					if (moveData.type == HexMoveDataType.Normal)
+					if (moveData.type == HexMoveData.Types.Standard)
 					{
 						highlightedHexList.Add(moveData.hexCoord);
 					}

@@ -118,7 +118,7 @@ public class RMTreasureState : RMState {
     void CheckIsTreasureRecursive(bool showNewTreasureAnimation) {
         if (treasureData.isRecursive) {
             // A recursive treasure always respawns as cash on a random hex.
-            var hexCoord = context.grid.model.AddTreasureDataOnRandomHex(TreasureData.Type.Cash);
+            var hexCoord = context.grid.model.AddTreasureDataOnRandomHex(TreasureData.Type.Cash, true);
             if (showNewTreasureAnimation) {
                 var treasureState = (RMUnlockNarrativeOrTreasureState)context.stateMachine.GetState("RMUnlockNarrativeOrTreasureState");
                 treasureState.comesFromNarrative = false;
@@ -142,6 +142,6 @@ public class RMTreasureState : RMState {
         foreach (var achievement in Achievements.PickedTreasureAchievementList) {
             PersistentMonoSingleton<PlatformManager>.Instance.UpdateAchievementProgress(achievement, numTreasures);
         }
-        PersistentMonoSingleton<PlatformManager>.Instance.UpdateStatValue("Treasures", numTreasures);
+        PersistentMonoSingleton<PlatformManager>.Instance.UpdateStatValue("Treasures", numTreasures, true);
     }
 }

@@ -46,7 +46,7 @@ public class RMUnlockNarrativeOrTreasureState : RMState {
         
         var robotPosition = context.grid.model.RetrieveHexPosition(context.scene.model.CurrentTurnRobot.model.hexCoord);
         context.scene.view.gameCamera.OnEndMove += HandleOnCameraMoveToUser;
-        context.scene.view.gameCamera.MoveTo(robotPosition);
+        context.scene.view.gameCamera.MoveTo(robotPosition, 0.5f);
         hexData.PulseNarrativeOrTreasureIcon(false);
     }
 

@@ -158,13 +158,13 @@ public class RMView : MVCViewBase<RMModel, RMController>
         gameCamera.MoveTo(robotPosition, 0.5f);
     }
     /// <summary>
-    /// Anchor is a normalized screen position: user anchors are already in screen pixels and are
+    /// Anchor is a normalized screen position: UI anchors are already in screen pixels and are
     /// divided by the screen size; others are projected from world space through the game camera.
     /// </summary>
     private void OnShowInfoPopUp(IInfoPopUpInteractable infoPopUpInteractable)
     {
         Vector3 screenAnchorPosition = Vector3.zero;
-        if (infoPopUpInteractable.popUpAnchorType == IInfoPopUpAnchorType.User)
+        if (infoPopUpInteractable.popUpAnchorType == InfoPopUpAnchorType.UI)
         {
             screenAnchorPosition = infoPopUpInteractable.popUpAnchor.position / ScreenDimension.screenSize;
         }

@@ -151,8 +151,8 @@ public class RRobot : IHasMoney<int> {
         if (deltaMoneyValue > 0) {
             earnedMoney += deltaMoneyValue;
             // Cash achievements and the "Cash" stat advance only for a human player in offline
-            // VsMPU mode.
-            if (!PersistentMonoSingleton<Main>.Instance.isOnline && PersistentMonoSingleton<Main>.Instance.currentGameMode == PlayState.VsMPU && !isAI) {
+            // tournament mode.
+            if (!PersistentMonoSingleton<Main>.Instance.isOnline && PersistentMonoSingleton<Main>.Instance.currentGameMode == GameMode.Tournament && !isAI) {
                 UpdateCashAchievementProgress(deltaMoneyValue);
             }
         }

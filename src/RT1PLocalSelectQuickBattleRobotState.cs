@@ -91,13 +91,13 @@ public class RT1PLocalSelectQuickBattleRobotState : RTState
         List<string> _p1QuickBattlePoolAugmentIdList = AugmentDatabase.RetrieveAugmentListForQuickBattleUser();
         AugmentDatabase.EquipRandomAugmentListFromPool(_p1User.Robot, AugmentData.Type.Battle, _p1QuickBattlePoolAugmentIdList, quickBattleData.numAugments);
 
-        // An AI heart augment of type Core takes one of the numAugments slots, so with numAugments
-        // 3 it gets the heart plus 2 random ones.
+        // An AI heart augment of type Battle takes one of the numAugments slots, so with
+        // numAugments 3 it gets the heart plus 2 random ones.
         int _numAIRobotAdditionalAugments = quickBattleData.numAugments;
         string _aiHeartAugmentId = AugmentDatabase.RetrieveHeartAugment(_p2User.Robot.Character.robotId);
         AugmentData _aiHeartAugmentData = AugmentDatabase.RetrieveAugmentDataById(_aiHeartAugmentId);
 
-        if(_aiHeartAugmentData != null && _aiHeartAugmentData.type == AugmentData.Type.Core)
+        if(_aiHeartAugmentData != null && _aiHeartAugmentData.type == AugmentData.Type.Battle)
         {
             _p2User.Robot.augmentManager.OwnAndEquipAugment(_aiHeartAugmentData.id);
             _numAIRobotAdditionalAugments -= 1;
@@ -106,7 +106,7 @@ public class RT1PLocalSelectQuickBattleRobotState : RTState
         List<string> _p2QuickBattlePoolAugmentIdList = AugmentDatabase.RetrieveRobotQuickBattlePoolAugmentIdList(_p2User.Robot.Character.GetBaseID());
         AugmentDatabase.EquipRandomAugmentListFromPool(_p2User.Robot, AugmentData.Type.Battle, _p2QuickBattlePoolAugmentIdList, _numAIRobotAdditionalAugments);
 
-        CreateBattleConfig(_users, isQuickBattle: true);
+        CreateBattleConfig(_users, isHost: true);
     }
     #endregion
 }

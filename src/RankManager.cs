@@ -255,7 +255,7 @@ public class RankManager : PersistentMonoSingleton<RankManager>
 			}
 		}
 
-		PlatformManager.Instance.UpdateStatValue("Rank", Rank);
+		PlatformManager.Instance.UpdateStatValue("Rank", Rank, false);
 	}
 	#endregion Private
 

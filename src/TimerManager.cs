@@ -16,7 +16,7 @@ public class TimerManager : PersistentMonoSingleton<TimerManager>
 		{
 			timers[i].Loop();
 			
-			if(timers[i].timerState == TimerState.Idle)
+			if(timers[i].timerState == TimerState.Stopped)
 				timers.RemoveAt(i);
 		}
 	}

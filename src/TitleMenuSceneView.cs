@@ -233,7 +233,7 @@ public class TitleMenuSceneView : UIMenu
 		// Iterate through achievements and test them
 		List<AchievementData> achievements = Achievements.AllAchievements;
 		AchievementData data = achievements[testAchievementIndex];
-		if (data.unlockType == AchievementData.UnlockType.Increment)
+		if (data.unlockType == UnlockType.IntegerValue)
 		{
 			PersistentMonoSingleton<PlatformManager>.Instance.UnlockAchievement(data, null);
 		}
@@ -379,14 +379,14 @@ public class TitleMenuSceneView : UIMenu
 			
 			int numMapAugments = 0;
 			int numBuffAugments = 0;
-			// Equips at most 4 Buff and 4 Map augments, skipping the rest, and stops once
+			// Equips at most 4 Battle and 4 Map augments, skipping the rest, and stops once
 			// maxEquippedAugments is reached.
 			for (int a = 0; a < robotData.ownedAugmentIdList.Count; a++)
 			{
 				string augmentId = robotData.ownedAugmentIdList[a];
 				AugmentData augment = AugmentDatabase.RetrieveAugmentDataById(augmentId);
 				
-				if (augment.type == AugmentData.Type.Buff)
+				if (augment.type == AugmentData.Type.Battle)
 				{
 					numBuffAugments++;
 					if (numBuffAugments > 4)

@@ -24,21 +24,21 @@ public class Tutorial_Battle1_Turn1 : Tutorial_BattleTurn
 		{
 			RBCardType.UpgradeAttack,
 			RBCardType.UpgradeDefence,
-			RBCardType.UpgradeSpecial
+			RBCardType.UpgradeEither
 		});
-		RBPoolDeck type_Pool_Reaction = new RBPoolDeck(robot.robot, new List<RBCardType> { RBCardType.ActiveSheild });
-		robot.actionDeck = new RBActionDeck(type_Pool_Reaction, type_Pool_Common);
+		RBPoolDeck type_Pool_Reaction = new RBPoolDeck(robot.robot, new List<RBCardType> { RBCardType.FuelCell3 });
+		robot.actionDeck = new RBActionDeck(type_Pool_Common, type_Pool_Reaction);
 		RBPoolDeck type_Pool_Common2 = new RBPoolDeck(aiRobot.robot, new List<RBCardType>
 		{
-			RBCardType.Attack,
-			RBCardType.Heal
+			RBCardType.UpgradeAttack,
+			RBCardType.UpgradeDefence
 		});
 		RBPoolDeck type_Pool_Reaction2 = new RBPoolDeck(aiRobot.robot, new List<RBCardType>
 		{
-			RBCardType.ActiveSheild,
-			RBCardType.MindTrick
+			RBCardType.FuelCell3,
+			RBCardType.FuelCell1
 		});
-		aiRobot.actionDeck = new RBActionDeck(type_Pool_Reaction2, type_Pool_Common2);
+		aiRobot.actionDeck = new RBActionDeck(type_Pool_Common2, type_Pool_Reaction2);
 		// The player starts with three upgrade attack cards in hand.
 		for (int i = 0; i < 3; i++)
 		{

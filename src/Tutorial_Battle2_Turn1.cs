@@ -38,14 +38,13 @@ public class Tutorial_Battle2_Turn1 : Tutorial_BattleTurn
 
 		// Cards player
 		var actionPool = new RBPoolDeck( robot.robot, new List<RBCardType> { RBCardType.UpgradeDefence, RBCardType.UpgradeAttack } );
-		var attackPool = new RBPoolDeck( robot.robot, new List<RBCardType> { RBCardType.AttackIncrease } );
-		// The attack pool is passed before the action pool here, matching the AI deck below.
-		robot.actionDeck = new RBActionDeck( attackPool, actionPool );
+		var attackPool = new RBPoolDeck( robot.robot, new List<RBCardType> { RBCardType.FuelCell4 } );
+		robot.actionDeck = new RBActionDeck( actionPool, attackPool );
 
 		// Cards AI
 		var defenceActionPool = new RBPoolDeck( aiRobot.robot, new List<RBCardType> { RBCardType.UpgradeAttack, RBCardType.UpgradeDefence } );
-		var defenceAttackPool = new RBPoolDeck( aiRobot.robot, new List<RBCardType> { RBCardType.AttackIncrease, RBCardType.DefenceIncrease } );
-		aiRobot.actionDeck = new RBActionDeck( defenceAttackPool, defenceActionPool );
+		var defenceAttackPool = new RBPoolDeck( aiRobot.robot, new List<RBCardType> { RBCardType.FuelCell4, RBCardType.FuelCell5 } );
+		aiRobot.actionDeck = new RBActionDeck( defenceActionPool, defenceAttackPool );
 
 		// Gives the player three upgrade-defence cards so ShowNewCardMessage always finds one to
 		// display.

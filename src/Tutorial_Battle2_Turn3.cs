@@ -16,9 +16,9 @@ public class Tutorial_Battle2_Turn3 : Tutorial_BattleTurn
 
 		// Cards player
 		var actionPool = new RBPoolDeck( robot.robot, new List<RBCardType> { RBCardType.UpgradeDefence, RBCardType.UpgradeAttack } );
-		// The attack pool holds only defence-increase cards this turn.
-		var attackPool = new RBPoolDeck( robot.robot, new List<RBCardType> { RBCardType.DefenceIncrease } );
-		robot.actionDeck = new RBActionDeck( attackPool, actionPool );
+		// The attack pool holds only five-fuel cells this turn.
+		var attackPool = new RBPoolDeck( robot.robot, new List<RBCardType> { RBCardType.FuelCell5 } );
+		robot.actionDeck = new RBActionDeck( actionPool, attackPool );
 
 		// Subscribed at Create, not DoInit, so the AI attack is caught whenever it ends; the
 		// handler unsubscribes itself.

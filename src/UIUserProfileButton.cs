@@ -40,7 +40,7 @@ public class UIUserProfileButton : MonoBehaviour
 
 	public void OnButtonPressed()
     {
-		PersistentMonoSingleton<UserManager>.Instance.ShowSwitchUserDialog();
+		PersistentMonoSingleton<UserManager>.Instance.ShowSwitchUserDialog(PersistentMonoSingleton<UserManager>.Instance.GetActiveInputDeviceForUser(0));
 	}
 
 
