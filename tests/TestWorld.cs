@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The game keeps its state in statics and singletons, so its tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// What the tests share: a fresh stand-in engine with its own persistent data folder, frames, the
+/// save and the databases as the program loads them, and Main as it stands once the program is past
+/// its start (the Steam licence check included, which the tests never pass: they begin behind it).
+/// </summary>
+public static class TestWorld
+{
+	public static string PersistentPath { get; private set; }
+
+	public static string StreamingAssetsPath
+	{
+		get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StreamingAssets"); }
+	}
+
+	/// <summary>A new engine with an empty persistent data folder.</summary>
+	public static void Start(int seed = 1)
+	{
+		EngineLoop.Reset();
+		PersistentPath = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(PersistentPath);
+		EngineLoop.SetDataPaths(PersistentPath, StreamingAssetsPath);
+		UnityEngine.Random.InitState(seed);
+	}
+
+	public static void RunFrames(int frames)
+	{
+		for (int i = 0; i < frames; i++)
+			EngineLoop.Step();
+	}
+
+	/// <summary>Runs frames until the condition holds; fails the test if it never does.</summary>
+	public static void RunUntil(Func<bool> condition, int maxFrames = 2000)
+	{
+		for (int i = 0; i < maxFrames && !condition(); i++)
+			EngineLoop.Step();
+		Assert.True(condition(), "the condition was not met within " + maxFrames + " frames");
+	}
+
+	/// <summary>Loads the save as Main.Init does, driving GameSaveManager's loop as Main.Update does.</summary>
+	public static LoadResult LoadSave()
+	{
+		LoadResult? result = null;
+		Action<LoadResult> handler = r => result = r;
+		GameSaveManager.OnLoaded += handler;
+		GameSaveManager.LoadData();
+		for (int i = 0; i < 100 && result == null; i++)
+			GameSaveManager.Loop();
+		GameSaveManager.OnLoaded -= handler;
+		Assert.NotNull(result);
+		return result.Value;
+	}
+
+	/// <summary>Builds the databases as Main.HandleOnGameSaveLoaded does, through the engine's frames.</summary>
+	public static void LoadDatabases(bool forceLoadFromStreamingAssets = false)
+	{
+		bool done = false;
+		DatabaseCreator creator = new DatabaseCreator();
+		creator.CreateDatabases(forceLoadFromStreamingAssets);
+		creator.OnCreationComplete += () => done = true;
+		RunUntil(() => done);
+	}
+
+	/// <summary>
+	/// The save and the databases loaded, and Main in the scene as the program has it after its
+	/// start, with its Game built by Game.Init.
+	/// </summary>
+	public static Main StartBehindLicenceCheck(int seed = 1)
+	{
+		Start(seed);
+		LoadSave();
+		LoadDatabases();
+		Main main = CreateMain();
+		main.game = new Game();
+		main.game.Init();
+		return main;
+	}
+
+	/// <summary>
+	/// Main as a scene object that is already the singleton instance, so its Init (the start, which
+	/// ends at the licence check) does not run again.
+	/// </summary>
+	public static Main CreateMain()
+	{
+		GameObject go = new GameObject("Main");
+		go.SetActive(false);
+		Main main = go.AddComponent<Main>();
+		typeof(MonoSingleton<Main>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, main);
+		typeof(MonoSingleton<Main>).GetField("hasBeenInit", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, true);
+		go.SetActive(true);
+		return main;
+	}
+}
