@@ -1,3 +1,4 @@
+using CardGame;
 using UnityEngine;
 
 public class RBBoostSlotContainerView : MonoBehaviour
