@@ -110,8 +110,7 @@ public static class GameSaveManager
                         stream.Close();
                         DeleteData();
                         CreateSaveData();
-                        // Listeners get SaveCorrupted here, but LastLoadWasSaveCorrupt is not set
-                        // on this path.
+                        LastLoadWasSaveCorrupt = true;
                         DispatchOnLoaded(LoadResult.SaveCorrupted);
                         Debug.Log(
                             "Deleting old save file and creating new one because the format wasn't correct.");

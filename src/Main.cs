@@ -388,11 +388,12 @@ public class Main : PersistentMonoSingleton<Main>
 		// each tournament's best-stars key (base id plus index) is deleted.
 		if (mode == DifficultyLevel.Deadly) {
 			GameSaveManager.DeleteValue (GameSaveDataId.ownedRobotIdList);
-			GameSaveManager.StoreIntValue (GameSaveDataId.currentTournamentIndex, 1);
 			var tournamentDataList = TournamentDatabase.RetrieveTournamentDataList ();
 			for (int i = 0; i < tournamentDataList.Count; i++) {
 				GameSaveManager.DeleteValue (GameSaveDataId.tournamentBestStars + i);
 			}
+			// Stored last: a store writes the whole save, deletions included.
+			GameSaveManager.StoreIntValue (GameSaveDataId.currentTournamentIndex, 1);
 		}
     }
 	/// <summary>

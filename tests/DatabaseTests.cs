@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,5 +17,110 @@ public class DatabaseTests
 			Assert.NotNull(main.game.StateMachine.GetState(state));
 		Assert.Equal(AugmentId.Harmony, AugmentDatabase.RetrieveHeartAugment(CharacterId.Franklin));
 		Assert.True(File.Exists(Path.Combine(TestWorld.PersistentPath, "TournamentData.txt")));
+	}
+
+	// The text database belongs to its scene object, so each start parses TextData again and shows
+	// which copy was read; the other databases are static and stay as first loaded.
+	[Fact]
+	public void ASecondStartReadsTheEncryptedCopiesAndANewVersionReloadsStreamingAssets()
+	{
+		SaveTests.StartWithoutSave();
+		TestWorld.LoadSave();
+		string shipped = File.ReadAllText(Path.Combine(TestWorld.StreamingAssetsPath, "TextData.txt"));
+		string cached = Path.Combine(TestWorld.PersistentPath, "TextData.txt");
+
+		// First start: the defaults' version differs from this one, so StreamingAssets is read and cached encrypted.
+		StartMain();
+		Assert.Equal(GameConfig.versionNumber, GameSaveManager.RetrieveStringValue(GameSaveDataId.VersionNumber));
+		Assert.DoesNotContain("rb_ok", File.ReadAllText(cached));
+		Assert.Equal(shipped, StringCipher.Decrypt(File.ReadAllText(cached)));
+
+		File.WriteAllText(cached, StringCipher.Encrypt(shipped.Replace("rb_ok\tOK", "rb_ok\tCACHED")));
+		Restart();
+		StartMain();
+		Assert.Equal("CACHED", Text("rb_ok"));
+
+		GameSaveManager.StoreStringValue(GameSaveDataId.VersionNumber, "1.12.00");
+		Restart();
+		StartMain();
+		Assert.Equal("OK", Text("rb_ok"));
+		Assert.Equal(shipped, StringCipher.Decrypt(File.ReadAllText(cached)));
+		Assert.Equal(GameConfig.versionNumber, GameSaveManager.RetrieveStringValue(GameSaveDataId.VersionNumber));
+	}
+
+	[Fact]
+	public void AMalformedRowStopsThatFilesLoadAndTheFilesAfterIt()
+	{
+		TestWorld.Start();
+		TestWorld.CreateMain();
+		string streaming = Path.Combine(TestWorld.PersistentPath, "MalformedStreamingAssets");
+		Directory.CreateDirectory(streaming);
+		File.WriteAllText(Path.Combine(streaming, "TextData.txt"),
+			"String_ID\ten-gb\tfr-fr\tes-es\tde-de\nrb_ok\tOK\t\t\t\nrb_broken\nrb_after\tAFTER\t\t\t\n");
+		EngineLoop.SetDataPaths(TestWorld.PersistentPath, streaming);
+
+		bool complete = false;
+		DatabaseCreator creator = new DatabaseCreator();
+		string log = CaptureLog(() => {
+			creator.CreateDatabases();
+			creator.OnCreationComplete += () => complete = true;
+			TestWorld.RunFrames(60);
+		});
+
+		Assert.Contains("IndexOutOfRangeException", log);
+		Assert.Equal("OK", Text("rb_ok"));
+		Assert.Equal("TEXT NOT FOUND [rb_after]", Text("rb_after"));
+		Assert.DoesNotContain("NarrativeTextData", log);
+		Assert.False(complete);
+	}
+
+	internal static string Text(string key)
+	{
+		return MonoSingleton<LocalizedTextDatabase>.Instance.Get(key);
+	}
+
+	/// <summary>A new engine over the same persistent data folder: the program started again.</summary>
+	internal static void Restart()
+	{
+		EngineLoop.Reset();
+		EngineLoop.SetDataPaths(TestWorld.PersistentPath, TestWorld.StreamingAssetsPath);
+	}
+
+	/// <summary>
+	/// Main as its Init leaves it, short of the platform (whose licence check ends the frames): its
+	/// engine and the shared asset database with the NetworkManager prefab, as the host's prefabs
+	/// give them, and HandleOnGameSaveLoaded waiting for the save load. Frames then run (Main.Update
+	/// drives the save) until Main's init is complete.
+	/// </summary>
+	internal static Main StartMain()
+	{
+		Main main = TestWorld.CreateMain();
+		main.engine = main.gameObject.AddComponent<UnityXEngine>();
+		main.engine.selfActuating = false;
+		main.engine.Init();
+		RAssetDatabase assets = new GameObject("RAssetDatabase").AddComponent<RAssetDatabase>();
+		assets.battleObjectDatabase = assets.gameObject.AddComponent<BattleObjectDatabase>();
+		assets.battleObjectDatabase.networkManagerPrefab = EngineLoop.CreatePrefab("NetworkManager");
+		assets.battleObjectDatabase.networkManagerPrefab.AddComponent<NetworkManager>();
+
+		MethodInfo handler = typeof(Main).GetMethod("HandleOnGameSaveLoaded", BindingFlags.NonPublic | BindingFlags.Instance);
+		GameSaveManager.OnLoaded += (Action<LoadResult>)Delegate.CreateDelegate(typeof(Action<LoadResult>), main, handler);
+		GameSaveManager.LoadData();
+		TestWorld.RunUntil(() => main.hasBeenInit);
+		return main;
+	}
+
+	/// <summary>What the game logs (the stand-in's Debug writes to the console) while the action runs.</summary>
+	internal static string CaptureLog(Action action)
+	{
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try {
+			action();
+		} finally {
+			Console.SetOut(console);
+		}
+		return log.ToString();
 	}
 }

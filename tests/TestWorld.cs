@@ -21,11 +21,17 @@ public static class TestWorld
 		get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StreamingAssets"); }
 	}
 
-	/// <summary>A new engine with an empty persistent data folder.</summary>
+	/// <summary>
+	/// A new engine with an empty persistent data folder. The folder is the same for the whole run,
+	/// since the save keeps the path it was first given, as it does in the program.
+	/// </summary>
 	public static void Start(int seed = 1)
 	{
 		EngineLoop.Reset();
-		PersistentPath = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
+		if (PersistentPath == null)
+			PersistentPath = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
+		if (Directory.Exists(PersistentPath))
+			Directory.Delete(PersistentPath, true);
 		Directory.CreateDirectory(PersistentPath);
 		EngineLoop.SetDataPaths(PersistentPath, StreamingAssetsPath);
 		UnityEngine.Random.InitState(seed);
@@ -76,9 +82,9 @@ public static class TestWorld
 	public static Main StartBehindLicenceCheck(int seed = 1)
 	{
 		Start(seed);
+		Main main = CreateMain();
 		LoadSave();
 		LoadDatabases();
-		Main main = CreateMain();
 		main.game = new Game();
 		main.game.Init();
 		return main;
