@@ -81,13 +81,9 @@ public class AugmentData {
         return canAppear;
     }
 
-    /// <summary>
-    /// The ignore flag makes every augment invalid here, which is unlike the other ignore flags,
-    /// where the flag lets every augment through.
-    /// </summary>
     public bool IsValidFromDrawnTokens () {
         if (PersistentMonoSingleton<Main>.Instance.ignoreTokensForAugment)
-            return false;
+            return true;
 
         if (StringX.IsNullOrEmpty (requiresTokenId))
             return true;

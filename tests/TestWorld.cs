@@ -92,7 +92,7 @@ public static class TestWorld
 
 	/// <summary>
 	/// Main as a scene object that is already the singleton instance, so its Init (the start, which
-	/// ends at the licence check) does not run again.
+	/// ends at the licence check) does not run again; its debug settings cleared as Init clears them.
 	/// </summary>
 	public static Main CreateMain()
 	{
@@ -102,6 +102,8 @@ public static class TestWorld
 		typeof(MonoSingleton<Main>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, main);
 		typeof(MonoSingleton<Main>).GetField("hasBeenInit", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, true);
 		go.SetActive(true);
+		// What Main.Init does to Main itself on a release build (GameConfig.isRelease).
+		typeof(Main).GetMethod("SetPublicVersion", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, null);
 		return main;
 	}
 }
