@@ -6,70 +6,21 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// What the map jobs need from the scene and its assets, as the asset databases hold them: the hex
-/// properties (walls, water and the edge fence cost 10, which no robot walks), the character assets
-/// of CharacterId.cs, and the map scene's model side joined as RMModel.Init and RMRobot join it,
-/// without the views (their prefabs are not written).
+/// What the map jobs need from the scene and its assets: TestWorld's asset database and character
+/// assets, and the map scene's model side joined as RMModel.Init and RMRobot join it, without the
+/// views (their prefabs are not written).
 /// </summary>
 internal static class MapWorld
 {
 	public static Main Start(int tournamentIndex, int seed = 1)
 	{
 		Main main = TestWorld.StartBehindLicenceCheck(seed);
-		CreateAssetDatabase();
-		CreateCharacterManager();
+		TestWorld.CreateAssetDatabase();
+		TestWorld.CreateCharacterManager();
 		// As the tournament menu sets them.
 		main.currentTournament = new RMTournamentModel(TournamentDatabase.RetrieveTournamentDataByIndex(tournamentIndex));
 		main.useTutorial = main.currentTournament.tournamentData.IsTutorial;
 		return main;
-	}
-
-	static HexProperties Hex(LocationType type, int energy)
-	{
-		HexProperties p = ScriptableObject.CreateInstance<HexProperties>();
-		p.type = type;
-		p.energy = energy;
-		return p;
-	}
-
-	static void CreateAssetDatabase()
-	{
-		GameObject go = new GameObject("RAssetDatabase");
-		go.SetActive(false);
-		RAssetDatabase db = go.AddComponent<RAssetDatabase>();
-		HexPropertiesDatabase hexes = go.AddComponent<HexPropertiesDatabase>();
-		hexes.grassHexProperties = Hex(LocationType.Grass, 1);
-		hexes.grassAltHexProperties = Hex(LocationType.GrassAlt, 1);
-		hexes.forestHexProperties = Hex(LocationType.Forest, 2);
-		hexes.mountainHexProperties = Hex(LocationType.Mountain, 3);
-		hexes.waterHexProperties = Hex(LocationType.Water, 10);
-		hexes.shopHexProperties = Hex(LocationType.Shop, 1);
-		hexes.wallHexProperties = Hex(LocationType.Wall, 10);
-		hexes.bridgeHexProperties = Hex(LocationType.Bridge, 1);
-		hexes.edgeFenceHexProperties = Hex(LocationType.Fence, 10);
-		hexes.hexPropertiesList = new List<HexProperties> { hexes.grassHexProperties, hexes.grassAltHexProperties, hexes.forestHexProperties, hexes.mountainHexProperties };
-		db.hexPropertiesDatabase = hexes;
-		go.SetActive(true);
-		Assert.Same(db, RAssetDatabase.Instance);
-	}
-
-	static void CreateCharacterManager()
-	{
-		GameObject go = new GameObject("CharacterManager");
-		go.SetActive(false);
-		CharacterManager manager = go.AddComponent<CharacterManager>();
-		manager.characters = new List<CharacterProperties>();
-		foreach (string id in CharacterId.mode1PCharacterIdList.Concat(new[] { CharacterId.Sentry, CharacterId.Kernel, CharacterId.EliteSentry }))
-		{
-			CharacterProperties c = ScriptableObject.CreateInstance<CharacterProperties>();
-			c.robotId = id;
-			c.baseRobotId = string.Empty;
-			c.numberOfVariants = CharacterId.mode1PCharacterIdList.Contains(id) ? 4 : id == CharacterId.EliteSentry ? 3 : 0;
-			c.canBeAttackedByGuards = true;
-			manager.characters.Add(c);
-		}
-		go.SetActive(true);
-		Assert.Same(manager, CharacterManager.Instance);
 	}
 
 	public static CharacterProperties Character(string id)

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -105,5 +107,66 @@ public static class TestWorld
 		// What Main.Init does to Main itself on a release build (GameConfig.isRelease).
 		typeof(Main).GetMethod("SetPublicVersion", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, null);
 		return main;
+	}
+
+	/// <summary>
+	/// The character manager as its prefab holds it: one CharacterProperties asset for each robot of
+	/// CharacterId.cs that a player or the AI uses, with the variants the base robots have.
+	/// </summary>
+	public static CharacterManager CreateCharacterManager()
+	{
+		GameObject go = new GameObject("CharacterManager");
+		go.SetActive(false);
+		CharacterManager manager = go.AddComponent<CharacterManager>();
+		manager.characters = new List<CharacterProperties>();
+		foreach (string id in CharacterId.mode1PCharacterIdList.Concat(new[] { CharacterId.Sentry, CharacterId.Kernel, CharacterId.EliteSentry }))
+		{
+			CharacterProperties c = ScriptableObject.CreateInstance<CharacterProperties>();
+			c.robotId = id;
+			c.baseRobotId = string.Empty;
+			c.numberOfVariants = CharacterId.mode1PCharacterIdList.Contains(id) ? 4 : id == CharacterId.EliteSentry ? 3 : 0;
+			c.canBeAttackedByGuards = true;
+			manager.characters.Add(c);
+		}
+		go.SetActive(true);
+		return manager;
+	}
+
+	/// <summary>
+	/// The shared asset database as DatabaseLoader instantiates it: the hex properties (walls, water
+	/// and the edge fence cost 10, which no robot walks) and the battle prefabs the rules reach.
+	/// </summary>
+	public static RAssetDatabase CreateAssetDatabase()
+	{
+		GameObject go = new GameObject("RAssetDatabase");
+		go.SetActive(false);
+		RAssetDatabase database = go.AddComponent<RAssetDatabase>();
+		database.battleObjectDatabase = go.AddComponent<BattleObjectDatabase>();
+		database.battleObjectDatabase.energyCardFX = EngineLoop.CreatePrefab("energyCardFX");
+		database.battleObjectDatabase.cashCardFX = EngineLoop.CreatePrefab("cashCardFX");
+		database.battleObjectDatabase.boostKillerFX = EngineLoop.CreatePrefab("boostKillerFX");
+		database.battlePanelDatabase = go.AddComponent<BattlePanelDatabase>();
+		database.battlePanelDatabase.turnOverlayMenuUIView = EngineLoop.CreatePrefab("TurnOverlay").AddComponent<TurnOverlayMenuUIView>();
+		HexPropertiesDatabase hexes = database.hexPropertiesDatabase = go.AddComponent<HexPropertiesDatabase>();
+		hexes.grassHexProperties = Hex(LocationType.Grass, 1);
+		hexes.grassAltHexProperties = Hex(LocationType.GrassAlt, 1);
+		hexes.forestHexProperties = Hex(LocationType.Forest, 2);
+		hexes.mountainHexProperties = Hex(LocationType.Mountain, 3);
+		hexes.waterHexProperties = Hex(LocationType.Water, 10);
+		hexes.shopHexProperties = Hex(LocationType.Shop, 1);
+		hexes.wallHexProperties = Hex(LocationType.Wall, 10);
+		hexes.bridgeHexProperties = Hex(LocationType.Bridge, 1);
+		hexes.edgeFenceHexProperties = Hex(LocationType.Fence, 10);
+		hexes.hexPropertiesList = new List<HexProperties> { hexes.grassHexProperties, hexes.grassAltHexProperties, hexes.forestHexProperties, hexes.mountainHexProperties };
+		go.SetActive(true);
+		return database;
+	}
+
+	static HexProperties Hex(LocationType type, int energy)
+	{
+		HexProperties hex = ScriptableObject.CreateInstance<HexProperties>();
+		hex.type = type;
+		hex.energy = energy;
+		return hex;
 	}
 }
