@@ -830,6 +830,11 @@ public class RMGridModel : MVCModelBase
 			this.UpdateHasNight (robotController, false);
 		}
 		mapProperties.UpdateHasHazard("Fog", hasFog);
+		if(hasFog) {
+			foreach (HexData hexData in this.hexList.Values) {
+				hexData.SetHasFog(true);
+			}
+		}
 		this.UpdateFog (robotController.model.hexCoord, robotController.model.RetrieveFogOfWarRadius(true));
 		
 		if(!hasFog) {
@@ -1527,11 +1532,11 @@ public class RMGridModel : MVCModelBase
 			this.OnUpdateHexListPosition (updatedHexDataList);
 		}
 
-		// Each collected hex is re-keyed one row further along r. The list is built in seam order
-		// with increasing offset, so writing to an existing key overwrites an entry whose hex is
-		// itself moved later in the same loop; the final dictionary holds every moved hex at its
-		// new key.
-		foreach (HexData hexData in updatedHexDataList) {
+		// Each collected hex is re-keyed one row further along r. The list is walked from its end,
+		// against the increasing offset, so each hex's old key still holds it when its robot is
+		// moved; writing to an existing key overwrites an entry whose hex has already moved on.
+		for (int i = updatedHexDataList.Count - 1; i >= 0; i--) {
+			HexData hexData = updatedHexDataList[i];
 			AxCoord fromHexCoord = hexData.hexCoord;
 			AxCoord toHexCoord = hexData.hexCoord + new AxCoord (0, 1);
 			string toHexId = MapShapeGenerator.CreateHexId (toHexCoord);

@@ -1,7 +1,8 @@
 // Stand-in for Photon PUN classic (PhotonNetwork, PhotonView, TypedLobby): no Photon server can be
 // reached from here. ConnectUsingSettings starts a connection that fails: in a following frame the
-// PunBehaviours get OnFailedToConnectToPhoton, as with PUN. Room, lobby and friend calls outside a
-// connection do nothing and say so in the log; no room is ever joined, so views send nothing.
+// PunBehaviours get OnFailedToConnectToPhoton, then OnDisconnectedFromPhoton, as with PUN. Room,
+// lobby and friend calls outside a connection do nothing and say so in the log; no room is ever
+// joined, so views send nothing.
 // This file needs PUN's own enums that src/ holds (ConnectionState.cs, PhotonEnums.cs), so it is
 // compiled with src/ into Game (Game.csproj includes it; Stubs.csproj leaves it out).
 using System.Collections;
@@ -13,7 +14,17 @@ using UnityEngine;
 public enum ClientState { PeerCreated, ConnectingToNameServer, Disconnecting, Disconnected }
 
 public static class PhotonNetwork {
-	static ClientState state = ClientState.PeerCreated;
+	static ClientState clientState = ClientState.PeerCreated;
+	// An attempt whose handler went with the engine's objects (a new engine) never ends: it is dropped.
+	static ClientState state {
+		get {
+			if (handler == null) {
+				clientState = ClientState.PeerCreated;
+			}
+			return clientState;
+		}
+		set { clientState = value; }
+	}
 	static int masterClientId;
 	static PhotonHandler handler;
 
@@ -84,12 +95,15 @@ public static class PhotonNetwork {
 		if (!cancelled) {
 			Debug.LogWarning("Photon: no server can be reached from here (" + DisconnectCause.ExceptionOnConnect + ")");
 		}
-		foreach (Photon.PunBehaviour behaviour in Object.FindObjectsOfType<Photon.PunBehaviour>()) {
-			if (cancelled) {
-				behaviour.OnDisconnectedFromPhoton();
-			} else {
+		// As with PUN, a failed attempt is followed by OnDisconnectedFromPhoton.
+		Photon.PunBehaviour[] behaviours = Object.FindObjectsOfType<Photon.PunBehaviour>();
+		if (!cancelled) {
+			foreach (Photon.PunBehaviour behaviour in behaviours) {
 				behaviour.OnFailedToConnectToPhoton(DisconnectCause.ExceptionOnConnect);
 			}
+		}
+		foreach (Photon.PunBehaviour behaviour in behaviours) {
+			behaviour.OnDisconnectedFromPhoton();
 		}
 	}
 
