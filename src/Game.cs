@@ -661,12 +661,16 @@ public class Game
             }
             int index = UnityEngine.Random.Range(0, availableUsersForAssignment.Count);
             RUser nonAIUser = availableUsersForAssignment[index];
-            // If the robot draws itself, the next index is taken, wrapping around. The pool must
-            // still hold an entry for every AI robot.
+            // If the robot draws itself, the next index is taken, wrapping around. When the robot
+            // is all that is left (the player's arch enemy has left the pool), it hunts the player.
             if (aiUser == nonAIUser)
             {
                 index = CustomMath.LoopedIndex(index + 1, 0, availableUsersForAssignment.Count - 1);
                 nonAIUser = availableUsersForAssignment[index];
+            }
+            if (aiUser == nonAIUser)
+            {
+                nonAIUser = userList.Find(user => !user.IsAI);
             }
             availableUsersForAssignment.RemoveAt(index);
             

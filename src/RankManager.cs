@@ -84,6 +84,11 @@ public class RankManager : PersistentMonoSingleton<RankManager>
 			GenerateRobotUnlocksList(
 			CharacterId.online2PRankUnlockedCharacterIdList.Count);
 		}
+		// One entry for each rank of the season: the ranks past the last robot's unlock none.
+		while (robotUnlockRanks.Count < MaxRankForSeason)
+		{
+			robotUnlockRanks.Add(-1);
+		}
 	}
 
 	public void ResetRank()
