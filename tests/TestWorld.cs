@@ -32,10 +32,13 @@ public static class TestWorld
 		EngineLoop.Reset();
 		if (PersistentPath == null)
 			PersistentPath = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
+		EngineLoop.SetDataPaths(PersistentPath, StreamingAssetsPath);
+		// What the last test left queued in the save reaches the disk before the folder is emptied.
+		for (int i = 0; i < 100; i++)
+			GameSaveManager.Loop();
 		if (Directory.Exists(PersistentPath))
 			Directory.Delete(PersistentPath, true);
 		Directory.CreateDirectory(PersistentPath);
-		EngineLoop.SetDataPaths(PersistentPath, StreamingAssetsPath);
 		UnityEngine.Random.InitState(seed);
 	}
 
