@@ -368,24 +368,24 @@ public class BattleEndTests
 	{
 		RBScene scene = model.scene;
 		scene.view = scene.gameObject.AddComponent<RBViewManager>();
-		RBStandardView view = scene.view.view = Child(scene.gameObject, "View").AddComponent<RBStandardView>();
-		typeof(RBStandardView).GetProperty("gameHUDView").SetValue(view, Child(view.gameObject, "HUD").AddComponent<GameHUDView>());
-		view.dock = Child(view.gameObject, "Dock").AddComponent<RBDockView>();
+		RBStandardView view = scene.view.view = TestWorld.Child(scene.gameObject, "View").AddComponent<RBStandardView>();
+		typeof(RBStandardView).GetProperty("gameHUDView").SetValue(view, TestWorld.Child(view.gameObject, "HUD").AddComponent<GameHUDView>());
+		view.dock = TestWorld.Child(view.gameObject, "Dock").AddComponent<RBDockView>();
 		view.dock.cards = view.dock.gameObject.AddComponent<DockCardLayoutView>();
 		view.dock.cards.actionCards = view.dock.gameObject.AddComponent<DockActionCardLayoutRowView>();
 		view.dock.cards.actionCards.cardSlots = new List<DockLayoutSlotView>();
-		GameObject endTurn = Child(view.dock.gameObject, "EndTurn");
+		GameObject endTurn = TestWorld.Child(view.dock.gameObject, "EndTurn");
 		endTurn.SetActive(false);
 		endTurn.AddComponent<Animator>();
-		Fill(view.dock.endTurnButton = endTurn.AddComponent<EndTurnButtonManager>(), 1);
+		TestWorld.FillView(view.dock.endTurnButton = endTurn.AddComponent<EndTurnButtonManager>(), 1);
 		endTurn.SetActive(true);
-		Fill(view.dock, 2);
+		TestWorld.FillView(view.dock, 2);
 		view.dock.ChangeModel(model.p1Robot);
-		view.battlefield = Child(view.gameObject, "Battlefield").AddComponent<RBBattlefieldView>();
+		view.battlefield = TestWorld.Child(view.gameObject, "Battlefield").AddComponent<RBBattlefieldView>();
 		view.battlefield.robots = view.battlefield.gameObject.AddComponent<RBRobotSlotsView>();
 		typeof(RBRobotSlotsView).GetProperty("robotSlots").SetValue(view.battlefield.robots, new List<RBRobotSlotView>());
 		scene.controller = new RBController();
-		RBCursor cursor = scene.controller.cursor = Child(scene.gameObject, "Cursor").AddComponent<RBCursor>();
+		RBCursor cursor = scene.controller.cursor = TestWorld.Child(scene.gameObject, "Cursor").AddComponent<RBCursor>();
 		cursor.gameModel = model;
 		// RBCursor.Init's gamepad cursor and state machine (its pointer parts are not reached).
 		MonoSingleton<RAssetDatabase>.Instance.battleObjectDatabase.gamePadCursor = EngineLoop.CreatePrefab("GamePadCursor");
@@ -409,7 +409,7 @@ public class BattleEndTests
 		assets.panelDatabase.unlockedTagUIView = Prefab<UnlockedTagUIView>();
 		assets.panelDatabase.gameCompleteUIViewPrefab = Prefab<GameCompleteUIView>();
 		UnlockedRobotUIView robot = Prefab<UnlockedRobotUIView>();
-		Child(Child(robot.heartSlotHolder.gameObject, "Anchor"), "Heart").AddComponent<Image>();
+		TestWorld.Child(TestWorld.Child(robot.heartSlotHolder.gameObject, "Anchor"), "Heart").AddComponent<Image>();
 		assets.panelDatabase.unlockedRobotUIViewPrefab = robot;
 		assets.augmentViewDatabase = assets.gameObject.AddComponent<AugmentViewDatabase>();
 		foreach (FieldInfo field in typeof(AugmentViewDatabase).GetFields().Where(f => f.FieldType == typeof(Sprite)))
@@ -432,49 +432,9 @@ public class BattleEndTests
 	static T Prefab<T>() where T : Component
 	{
 		T view = EngineLoop.CreatePrefab(typeof(T).Name).AddComponent<T>();
-		Fill(view, 3);
+		TestWorld.FillView(view, 3);
 		return view;
 	}
 
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.SetParent(parent.transform);
-		return child;
-	}
 
-	/// <summary>
-	/// What a view prefab holds: each unset public object field gets a child object, or a child
-	/// with a component of the field's type (itself filled, to the given depth).
-	/// </summary>
-	static void Fill(Component view, int depth)
-	{
-		foreach (FieldInfo field in view.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-		{
-			if ((field.GetValue(view) as Object) != null || field.FieldType.IsAbstract)
-				continue;
-			if (field.FieldType == typeof(GameObject))
-				field.SetValue(view, Child(view.gameObject, field.Name));
-			else if (field.FieldType == typeof(GameObject[]))
-				field.SetValue(view, Enumerable.Range(0, 5).Select(i => Child(view.gameObject, field.Name + i)).ToArray());
-			else if (field.FieldType == typeof(Transform))
-				field.SetValue(view, Child(view.gameObject, field.Name).transform);
-			else if (typeof(Component).IsAssignableFrom(field.FieldType) && depth > 0)
-			{
-				GameObject child = Child(view.gameObject, field.Name);
-				if (typeof(UIButton).IsAssignableFrom(field.FieldType))
-				{
-					child.AddComponent<Image>();
-					child.AddComponent<Button>();
-					child.AddComponent<TextMeshProUGUI>();
-					child.AddComponent<UiTextButton>();
-				}
-				if (field.FieldType == typeof(AnimationHandler2))
-					child.AddComponent<Animator>();
-				Component added = child.AddComponent(field.FieldType);
-				field.SetValue(view, added);
-				Fill(added, depth - 1);
-			}
-		}
-	}
 }

@@ -137,7 +137,7 @@ public class BattleExtrasTests
 		GameObject prefab = EngineLoop.CreatePrefab("LoadingMenu");
 		RLoadingUIView view = prefab.AddComponent<RLoadingUIView>();
 		view.canvasGroup = prefab.AddComponent<CanvasGroup>();
-		Fill(view, 3);
+		TestWorld.FillView(view, 3);
 		MonoSingleton<RAssetDatabase>.Instance.battlePanelDatabase.loadingMenuUIView = view;
 	}
 
@@ -145,7 +145,7 @@ public class BattleExtrasTests
 	{
 		GameObject prefab = EngineLoop.CreatePrefab("UnlockedUIView");
 		UnlockedUIView view = prefab.AddComponent<UnlockedUIView>();
-		Fill(view, 2);
+		TestWorld.FillView(view, 2);
 		RAssetDatabase assets = MonoSingleton<RAssetDatabase>.Instance;
 		assets.panelDatabase = assets.gameObject.AddComponent<RPanelDatabase>();
 		assets.panelDatabase.unlockedUIView = view;
@@ -159,53 +159,17 @@ public class BattleExtrasTests
 		view.cardButtonList = new List<MulliganCardButton>();
 		for (int i = 0; i < RBGameProperties.FirstTurnFreeCards; i++)
 		{
-			GameObject button = Child(prefab, "Card" + i);
+			GameObject button = TestWorld.Child(prefab, "Card" + i);
 			button.AddComponent<InteractableUIElement>();
 			button.AddComponent<Image>();
 			button.AddComponent<Button>();
 			MulliganCardButton card = button.AddComponent<MulliganCardButton>();
-			Fill(card, 2);
+			TestWorld.FillView(card, 2);
 			view.cardButtonList.Add(card);
 		}
-		Fill(view, 3);
+		TestWorld.FillView(view, 3);
 		MonoSingleton<RAssetDatabase>.Instance.battlePanelDatabase.battleMulliganUIView = view;
 	}
 
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.SetParent(parent.transform);
-		return child;
-	}
 
-	/// <summary>
-	/// What a view prefab holds: each unset public object field gets a child object, or a child
-	/// with a component of the field's type (itself filled, to the given depth).
-	/// </summary>
-	static void Fill(Component view, int depth)
-	{
-		foreach (FieldInfo field in view.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-		{
-			if ((field.GetValue(view) as UnityEngine.Object) != null || field.FieldType.IsAbstract)
-				continue;
-			if (field.FieldType == typeof(GameObject))
-				field.SetValue(view, Child(view.gameObject, field.Name));
-			else if (field.FieldType == typeof(GameObject[]))
-				field.SetValue(view, Enumerable.Range(0, 5).Select(i => Child(view.gameObject, field.Name + i)).ToArray());
-			else if (typeof(Component).IsAssignableFrom(field.FieldType) && depth > 0)
-			{
-				GameObject child = Child(view.gameObject, field.Name);
-				if (typeof(CustomUI.UIButton).IsAssignableFrom(field.FieldType))
-				{
-					child.AddComponent<Image>();
-					child.AddComponent<Button>();
-					child.AddComponent<TextMeshProUGUI>();
-					child.AddComponent<UiTextButton>();
-				}
-				Component added = child.AddComponent(field.FieldType);
-				field.SetValue(view, added);
-				Fill(added, depth - 1);
-			}
-		}
-	}
 }

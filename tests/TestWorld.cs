@@ -172,4 +172,46 @@ public static class TestWorld
 		hex.energy = energy;
 		return hex;
 	}
+
+	public static GameObject Child(GameObject parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.SetParent(parent.transform);
+		return child;
+	}
+
+	/// <summary>
+	/// What a view prefab holds: each unset public object field gets a child object, or a child
+	/// with a component of the field's type (itself filled, to the given depth).
+	/// </summary>
+	public static void FillView(Component view, int depth)
+	{
+		foreach (FieldInfo field in view.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			if ((field.GetValue(view) as UnityEngine.Object) != null || field.FieldType.IsAbstract)
+				continue;
+			if (field.FieldType == typeof(GameObject))
+				field.SetValue(view, Child(view.gameObject, field.Name));
+			else if (field.FieldType == typeof(GameObject[]))
+				field.SetValue(view, Enumerable.Range(0, 5).Select(i => Child(view.gameObject, field.Name + i)).ToArray());
+			else if (field.FieldType == typeof(Transform))
+				field.SetValue(view, Child(view.gameObject, field.Name).transform);
+			else if (typeof(Component).IsAssignableFrom(field.FieldType) && depth > 0)
+			{
+				GameObject child = Child(view.gameObject, field.Name);
+				if (typeof(CustomUI.UIButton).IsAssignableFrom(field.FieldType))
+				{
+					child.AddComponent<UnityEngine.UI.Image>();
+					child.AddComponent<UnityEngine.UI.Button>();
+					child.AddComponent<TMPro.TextMeshProUGUI>();
+					child.AddComponent<UiTextButton>();
+				}
+				if (field.FieldType == typeof(AnimationHandler2))
+					child.AddComponent<Animator>();
+				Component added = child.AddComponent(field.FieldType);
+				field.SetValue(view, added);
+				FillView(added, depth - 1);
+			}
+		}
+	}
 }
