@@ -250,28 +250,29 @@ public class BattleEndTests
 	{
 		Main main = TitleMenuTestScene.StartMain();
 		RTModel title = TitleMenuTestScene.Open(main);
-		// The title menu; its Photon connect starts the platform, whose licence check asks to quit:
-		// one more frame runs.
-		title.stateMachine.ChangeState("RTTitleMenuState");
+
+		// The season check: the server date cannot be read, so a warning, and no season change.
+		string season = PersistentMonoSingleton<RankManager>.Instance.SeasonId;
+		title.stateMachine.ChangeState("RTCheckSeasonState");
+		TestWorld.RunFrames(1);
+		OKPopUpUIView popUp = (OKPopUpUIView)typeof(RTCheckSeasonState).GetField("okPopUpUIView", Private).GetValue(title.stateMachine.currentState);
+		Assert.Equal(DatabaseTests.Text("rb_multiplayer_online").ToUpper(), popUp.messageLabel.text);
+		Assert.Equal(season, PersistentMonoSingleton<RankManager>.Instance.SeasonId);
+
+		// Back to the title menu; its Photon connect starts the platform, whose licence check asks to
+		// quit: one more frame runs.
+		TitleMenuTestScene.PressOk(popUp);
+		Assert.Equal("RTTitleMenuState", title.stateMachine.currentState.StateId);
 		title.scene.view.titleMenuSceneView.onlineMultiplayerButton.onButtonClick();
 		Assert.True(main.isOnline && main.isMultiplayer && !main.isFriendBattle);
 		Assert.Equal("RTCheckGameVersionState", title.stateMachine.currentState.StateId);
 		TestWorld.RunFrames(2);
 
-		// The connection test fails, so the version file is not asked for.
-		OKPopUpUIView popUp = Object.FindObjectOfType<OKPopUpUIView>();
+		// The connection test fails, so the version file is not asked for: the same warning.
+		popUp = Object.FindObjectOfType<OKPopUpUIView>();
 		Assert.Equal(DatabaseTests.Text("rb_multiplayer_online").ToUpper(), popUp.messageLabel.text);
 		Assert.Null(Object.FindObjectOfType<RBMessageFadeUIView>());
 		Assert.Equal("RTCheckGameVersionState", title.stateMachine.currentState.StateId);
-		TitleMenuTestScene.PressOk(popUp);
-		Assert.Equal("RTTitleMenuState", title.stateMachine.currentState.StateId);
-
-		// The season check: the server date cannot be read, so the same warning, and no season change.
-		string season = PersistentMonoSingleton<RankManager>.Instance.SeasonId;
-		title.stateMachine.ChangeState("RTCheckSeasonState");
-		popUp = (OKPopUpUIView)typeof(RTCheckSeasonState).GetField("okPopUpUIView", Private).GetValue(title.stateMachine.currentState);
-		Assert.Equal(DatabaseTests.Text("rb_multiplayer_online").ToUpper(), popUp.messageLabel.text);
-		Assert.Equal(season, PersistentMonoSingleton<RankManager>.Instance.SeasonId);
 		TitleMenuTestScene.PressOk(popUp);
 		Assert.Equal("RTTitleMenuState", title.stateMachine.currentState.StateId);
 	}

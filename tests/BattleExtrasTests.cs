@@ -132,9 +132,11 @@ public class BattleExtrasTests
 	}
 
 	/// <summary>The loading screen prefab Game.LoadScene instantiates, as the battle panel database holds it.</summary>
-	static void CreateLoadingScreen()
+	internal static void CreateLoadingScreen()
 	{
 		GameObject prefab = EngineLoop.CreatePrefab("LoadingMenu");
+		prefab.AddComponent<RectTransform>();
+		prefab.AddComponent<Canvas>();
 		RLoadingUIView view = prefab.AddComponent<RLoadingUIView>();
 		view.canvasGroup = prefab.AddComponent<CanvasGroup>();
 		TestWorld.FillView(view, 3);

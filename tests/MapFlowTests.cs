@@ -206,6 +206,72 @@ public class MapFlowTests
 	}
 
 	[Fact]
+	public void AStoryPlayedThroughItsPopUpEndsOnDoneAndAppliesItsOutcome()
+	{
+		Main main = MapWorld.Start(1, seed: 2);
+		main.game.CreateNewGridAndUser(MapWorld.Character(CharacterId.Franklin), MapProperties.RetrieveMapPropertiesFromTournament(main.currentTournament, 0));
+		RMNarrativeState story = new RMNarrativeState();
+		RMScene scene = CreateScene(main.game, story, new RMCheckNarrativeOutcomeState(), new RMPlanMoveState());
+		MapNarrativeUIView prefab = CreateNarrativePopUp();
+		RRobot robot = scene.model.CurrentTurnRobot.controller.model.user.Robot;
+		int money = robot.Money, health = robot.Health;
+		NarrativeOptionData option = NarrativeDatabase.RetrieveNarrativeData("scrap_heap").optionDataList[0];
+
+		// A story hex the player walked onto: the story's text ends, then its choices show.
+		story.narrativeId = "scrap_heap";
+		story.type = NarrativeType.Normal;
+		scene.model.stateMachine.ChangeState("RMNarrativeState");
+		MapNarrativeUIView view = UnityEngine.Object.FindObjectOfType<MapNarrativeUIView>();
+		Play(scene, () => view.choices.activeSelf);
+		Assert.True(view.optionButtonList[0].gameObject.activeSelf);
+
+		// The first option: its outcome text ends, then the results panel shows its tokens and Done.
+		view.optionButtonList[0].onButtonClick();
+		Play(scene, () => view.results.gameObject.activeSelf);
+		Assert.Equal(DatabaseTests.Text("rb_done").ToUpper(), view.results.doneButton.GetComponent<TMPro.TextMeshProUGUI>().text);
+		Assert.Equal(2, view.results.GetComponentsInChildren<MapNarrativeUI_Token>().Length);
+
+		// Done slides the pop-up out; the outcome is checked, the plan goes on and the robot is paid.
+		view.results.doneButton.onButtonClick();
+		Play(scene, () => scene.model.stateMachine.currentState is RMPlanMoveState);
+		Assert.Equal(money + option.outcomeMoney, robot.Money);
+		Assert.Equal(health + option.outcomeHealth, robot.Health);
+		Assert.NotEqual(0, option.outcomeMoney);
+		TestWorld.RunFrames(1);
+		Assert.True(view == null);
+	}
+
+	/// <summary>The map asset database's story pop-up (the text, four choices and the results panel) and the scene's UI camera.</summary>
+	static MapNarrativeUIView CreateNarrativePopUp()
+	{
+		GameObject prefab = EngineLoop.CreatePrefab("NarrativePopUp");
+		prefab.AddComponent<RectTransform>();
+		prefab.AddComponent<Canvas>();
+		MapNarrativeUIView view = prefab.AddComponent<MapNarrativeUIView>();
+		TestWorld.Child(prefab, "Message").AddComponent<TMPro.TextMeshProUGUI>();
+		view.message = prefab.transform.Find("Message").gameObject.AddComponent<NarratedMessage>();
+		view.optionButtonList = new MapNarrativeChoiceButton[4];
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject button = TestWorld.Child(prefab, "Option" + i);
+			button.AddComponent<UnityEngine.UI.Button>();
+			view.optionButtonList[i] = button.AddComponent<MapNarrativeChoiceButton>();
+			TestWorld.FillView(view.optionButtonList[i], 1);
+		}
+		TestWorld.FillView(view, 2);
+		GameObject token = EngineLoop.CreatePrefab("Token");
+		TestWorld.FillView(token.AddComponent<MapNarrativeUI_Token>(), 1);
+		view.results.tokenPrefab = token;
+		GameObject camera = new GameObject("UICamera");
+		camera.AddComponent<Camera>();
+		camera.AddComponent<UICamera>();
+		GameObject database = new GameObject("RMAssetDatabase");
+		database.AddComponent<RMAssetDatabase>().mapPanelDatabase = database.AddComponent<MapPanelDatabase>();
+		database.GetComponent<MapPanelDatabase>().narrativePopUpUIViewPrefab = view;
+		return view;
+	}
+
+	[Fact]
 	public void CurrentAndEarthquakeMoveTheRobotsAndTheHexesOnTheLastTurn()
 	{
 		Main main = MapWorld.Start(3, seed: 4);

@@ -197,8 +197,8 @@ namespace UnityEngine {
 			coroutines.RemoveAll(c => c.done);
 		}
 
-		// Runs the coroutine up to its next yield; a yielded IEnumerator (also a CustomYieldInstruction or a WWW)
-		// runs nested, and its caller goes on when it ends.
+		// Runs the coroutine up to its next yield; a yielded IEnumerator (also a CustomYieldInstruction) runs nested,
+		// and its caller goes on when it ends. A yielded WWW is waited for: the caller goes on in a later frame.
 		internal static void Advance(Coroutine co) {
 			while (!co.done) {
 				IEnumerator top = co.stack[co.stack.Count - 1];
@@ -208,18 +208,23 @@ namespace UnityEngine {
 				if (co.done) return;
 				if (!more) {
 					co.stack.RemoveAt(co.stack.Count - 1);
-					if (co.stack.Count == 0) co.done = true;
+					if (co.stack.Count == 0) { co.done = true; ResumeWaiters(co); }
 					continue;
 				}
 				object yielded = top.Current;
 				IEnumerator nested = yielded as IEnumerator;
-				if (nested != null) { co.stack.Add(nested); continue; }
+				if (nested != null && !(yielded is WWW)) { co.stack.Add(nested); continue; }
 				co.wait = yielded;
 				co.waitFrame = Time.frameCount;
 				WaitForSeconds seconds = yielded as WaitForSeconds;
 				if (seconds != null) co.waitUntil = Time.time + seconds.seconds;
 				return;
 			}
+		}
+
+		// A coroutine that yielded another goes on in the same frame as the other ends.
+		static void ResumeWaiters(Coroutine ended) {
+			foreach (Coroutine co in coroutines.ToArray()) if (!co.done && co.wait == ended) Advance(co);
 		}
 
 		static void StopCoroutines(MonoBehaviour b) {

@@ -100,8 +100,9 @@ namespace UnityEngine {
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) {
+			// The object itself is always searched, whatever its active state; includeInactive is for its children.
 			List<T> found = new List<T>();
-			if (includeInactive || ActiveInTree) Collect(this, includeInactive, found);
+			Collect(this, includeInactive, found);
 			return found.ToArray();
 		}
 
