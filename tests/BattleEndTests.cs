@@ -257,6 +257,7 @@ public class BattleEndTests
 		TestWorld.RunFrames(1);
 		OKPopUpUIView popUp = (OKPopUpUIView)typeof(RTCheckSeasonState).GetField("okPopUpUIView", Private).GetValue(title.stateMachine.currentState);
 		Assert.Equal(DatabaseTests.Text("rb_multiplayer_online").ToUpper(), popUp.messageLabel.text);
+		Assert.DoesNotContain("TEXT NOT FOUND", popUp.messageLabel.text);
 		Assert.Equal(season, PersistentMonoSingleton<RankManager>.Instance.SeasonId);
 
 		// Back to the title menu; its Photon connect starts the platform, whose licence check asks to
@@ -271,6 +272,7 @@ public class BattleEndTests
 		// The connection test fails, so the version file is not asked for: the same warning.
 		popUp = Object.FindObjectOfType<OKPopUpUIView>();
 		Assert.Equal(DatabaseTests.Text("rb_multiplayer_online").ToUpper(), popUp.messageLabel.text);
+		Assert.DoesNotContain("TEXT NOT FOUND", popUp.messageLabel.text);
 		Assert.Null(Object.FindObjectOfType<RBMessageFadeUIView>());
 		Assert.Equal("RTCheckGameVersionState", title.stateMachine.currentState.StateId);
 		TitleMenuTestScene.PressOk(popUp);

@@ -34,6 +34,7 @@ public class FriendInviteTests
 		// Taken once: the stored invitation is cleared.
 		Assert.True(string.IsNullOrEmpty(PersistentMonoSingleton<PlatformManager>.Instance.lastInvitationMessage));
 		Assert.Equal(MonoSingleton<LocalizedTextDatabase>.Instance.Get("rb_connecting").ToUpper(), Object.FindObjectOfType<RBMessageFadeUIView>().title.text);
+		Assert.DoesNotContain("TEXT NOT FOUND", Object.FindObjectOfType<RBMessageFadeUIView>().title.text);
 		// The check passed and a connection was tried; it fails, so no lobby or room is ever joined
 		// and the state keeps waiting.
 		Assert.Contains("ON FAILED TO CONNECT TO PHOTON", log);
@@ -63,6 +64,7 @@ public class FriendInviteTests
 		OKPopUpUIView popUp = Object.FindObjectOfType<OKPopUpUIView>();
 		Assert.NotNull(popUp);
 		Assert.Equal(MonoSingleton<LocalizedTextDatabase>.Instance.Get("rb_unable_connect_server").ToUpper(), popUp.messageLabel.text);
+		Assert.DoesNotContain("TEXT NOT FOUND", popUp.messageLabel.text);
 		Assert.Equal("RTAcceptInviteFromBootState", title.stateMachine.currentState.StateId);
 	}
 

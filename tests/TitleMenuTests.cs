@@ -38,6 +38,7 @@ public class TitleMenuTests
 		Assert.Contains("RTCheckIsTrialState>RTCheckGameSaveCorruptionState", changes);
 		OKPopUpUIView warning = UnityEngine.Object.FindObjectOfType<OKPopUpUIView>();
 		Assert.Equal(Text("rb_warning_save_corrupted").ToUpper(), warning.messageLabel.text);
+		Assert.DoesNotContain("TEXT NOT FOUND", warning.messageLabel.text);
 		Assert.False(GameSaveManager.LastLoadWasSaveCorrupt, "the warning is shown once per corrupt load");
 		Assert.Equal(0, GameSaveManager.RetrieveIntValue(GameSaveDataId.currentTournamentIndex));
 		Assert.False(view.titleMenuSceneView.gameObject.activeSelf);
@@ -60,12 +61,14 @@ public class TitleMenuTests
 		Scene.SwitchUser();
 		OKPopUpUIView warning = UnityEngine.Object.FindObjectOfType<OKPopUpUIView>();
 		Assert.Equal(Text("rb_change_user_warning").ToUpper(), warning.messageLabel.text);
+		Assert.DoesNotContain("TEXT NOT FOUND", warning.messageLabel.text);
 		Assert.False(title.scene.view.titleMenuSceneView.gameObject.activeSelf);
 		Assert.Equal(4, GameSaveManager.RetrieveIntValue(GameSaveDataId.currentTournamentIndex));
 
 		Scene.PressOk(warning);
 		Assert.Equal("RTChangeUserState", title.stateMachine.currentState.StateId);
 		Assert.Equal(Text("rb_loading_user_data").ToUpper(), UnityEngine.Object.FindObjectOfType<RBMessageFadeUIView>().title.text);
+		Assert.DoesNotContain("TEXT NOT FOUND", UnityEngine.Object.FindObjectOfType<RBMessageFadeUIView>().title.text);
 
 		// The load, as Main.Update pumps it each frame.
 		SaveTests.Pump();
@@ -91,11 +94,13 @@ public class TitleMenuTests
 		options.muteMusicButton.onButtonClick();
 		Assert.Equal(10, GameSaveManager.RetrieveIntValue(GameSaveDataId.musicLevel));
 		Assert.Equal(Text("rb_music").ToUpper() + ": 100%", options.pauseHelp.text);
+		Assert.DoesNotContain("TEXT NOT FOUND", options.pauseHelp.text);
 		Assert.Equal(AudioManager.maxVolumeMusic, music.volume, 3);
 		options.muteMusicButton.onButtonClick();
 		Assert.Equal(0, GameSaveManager.RetrieveIntValue(GameSaveDataId.musicLevel));
 		Assert.True(audio.muteMusic);
 		Assert.Equal(Text("rb_music").ToUpper() + ": " + Text("rb_disabled").ToUpper(), options.pauseHelp.text);
+		Assert.DoesNotContain("TEXT NOT FOUND", options.pauseHelp.text);
 		Assert.Equal(0f, music.volume, 3);
 		options.muteMusicButton.onButtonClick();
 		Assert.Equal(1, GameSaveManager.RetrieveIntValue(GameSaveDataId.musicLevel));
