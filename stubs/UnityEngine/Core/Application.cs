@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: Application (data paths set by the host, Quit ending the frame loop, the legacy
-// level loading: no scene is written, so no level can be loaded) and Resources (no asset is written).
+// level loading of the scenes registered with EngineLoop) and Resources (the assets registered with EngineLoop).
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine {
@@ -29,21 +30,31 @@ namespace UnityEngine {
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
 		#region Levels
-		public static string loadedLevelName { get { return ""; } }
-		public static bool CanStreamedLevelBeLoaded(string levelName) { return false; }
-		public static AsyncOperation LoadLevelAsync(string levelName) { return NoLevel(levelName); }
-		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { return NoLevel(levelName); }
+		// Only the scenes that a test or try registered with EngineLoop.RegisterScene are in the build.
+		public static string loadedLevelName { get { return EngineLoop.loadedSceneName; } }
+		public static bool CanStreamedLevelBeLoaded(string levelName) { return EngineLoop.HasScene(levelName); }
+		public static AsyncOperation LoadLevelAsync(string levelName) { return LoadLevel(levelName, false); }
+		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { return LoadLevel(levelName, true); }
 
-		static AsyncOperation NoLevel(string levelName) {
+		static AsyncOperation LoadLevel(string levelName, bool additive) {
+			if (EngineLoop.HasScene(levelName)) return EngineLoop.LoadScene(levelName, additive);
 			Debug.LogError("Level '" + levelName + "' couldn't be loaded because it has not been added to the build settings.");
 			return new AsyncOperation { done = true };
 		}
 		#endregion
 	}
 
+	// Answers what a test or try registered with EngineLoop.RegisterResource, and null or nothing otherwise.
 	public static class Resources {
-		public static T Load<T>(string path) where T : Object { return null; }
-		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
+		public static T Load<T>(string path) where T : Object {
+			foreach (Object asset in EngineLoop.FindResources(path, false)) if (asset is T) return (T)asset;
+			return null;
+		}
+		public static T[] LoadAll<T>(string path) where T : Object {
+			List<T> found = new List<T>();
+			foreach (Object asset in EngineLoop.FindResources(path, true)) if (asset is T) found.Add((T)asset);
+			return found.ToArray();
+		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { done = true }; }
 	}
 }

@@ -25,6 +25,7 @@ namespace UnityEngine {
 		public static bool Step() {
 			if (hasQuit) return false;
 			Time.Advance();
+			RunSceneLoads();
 			RunStarts();
 			float deltaTime = Time.deltaTime;
 			fixedTimeLeft += deltaTime;
@@ -60,12 +61,19 @@ namespace UnityEngine {
 			return go;
 		}
 
+		// A scene of the build, as a built player holds it: loading it by name runs the builder, which makes its objects.
+		public static void RegisterScene(string name, Action builder) { sceneBuilders[name] = builder; }
+
+		// An asset under a Resources folder: Resources.Load and LoadAll answer it under its path.
+		public static void RegisterResource(string path, Object asset) { resources.Add(new KeyValuePair<string, Object>(path, asset)); }
+
 		public static void SetDataPaths(string persistentDataPath, string streamingAssetsPath) {
 			Application.persistentPath = persistentDataPath;
 			Application.streamingPath = streamingAssetsPath;
 		}
 
-		// For tests: destroys every scene object (DontDestroyOnLoad ones too) and resets Time and the quit flag.
+		// For tests: destroys every scene object (DontDestroyOnLoad ones too), forgets the registered scenes and
+		// resources, and resets Time and the quit flag.
 		public static void Reset() {
 			for (int round = 0; round < 10; round++) {
 				GameObject[] roots = gameObjects.FindAll(g => !g.destroyed && g.transform.parentT == null && !g.isPrefabAsset).ToArray();
@@ -78,6 +86,10 @@ namespace UnityEngine {
 			pendingStart.Clear();
 			coroutines.Clear();
 			pendingDestroy.Clear();
+			sceneBuilders.Clear();
+			resources.Clear();
+			pendingLoads.Clear();
+			loadedSceneName = "";
 			quitRequested = false;
 			hasQuit = false;
 			fixedTimeLeft = 0f;
@@ -229,6 +241,45 @@ namespace UnityEngine {
 
 		static void StopCoroutines(MonoBehaviour b) {
 			foreach (Coroutine co in coroutines) if ((object)co.owner == b) co.done = true;
+		}
+		#endregion
+
+		#region Scenes and resources
+		static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
+		static readonly List<KeyValuePair<string, Object>> resources = new List<KeyValuePair<string, Object>>();
+		// The scene's name, whether it is loaded additively, and the operation that reports it done.
+		static readonly List<Tuple<string, bool, AsyncOperation>> pendingLoads = new List<Tuple<string, bool, AsyncOperation>>();
+		internal static string loadedSceneName = "";
+
+		internal static bool HasScene(string name) { return sceneBuilders.ContainsKey(name); }
+
+		// The load completes at the start of a later frame.
+		internal static AsyncOperation LoadScene(string name, bool additive) {
+			AsyncOperation operation = new AsyncOperation();
+			pendingLoads.Add(Tuple.Create(name, additive, operation));
+			return operation;
+		}
+
+		// A single load first destroys the scene's objects, all but those kept by DontDestroyOnLoad.
+		static void RunSceneLoads() {
+			Tuple<string, bool, AsyncOperation>[] loads = pendingLoads.ToArray();
+			pendingLoads.Clear();
+			foreach (Tuple<string, bool, AsyncOperation> load in loads) {
+				if (!load.Item2) {
+					foreach (GameObject g in gameObjects.FindAll(g => !g.destroyed && g.transform.parentT == null && !g.isPrefabAsset && !g.keptOnLoad))
+						DestroyNow(g);
+					gameObjects.RemoveAll(g => g.destroyed);
+					behaviours.RemoveAll(b => b.destroyed);
+					loadedSceneName = load.Item1;
+				}
+				sceneBuilders[load.Item1]();
+				load.Item3.done = true;
+			}
+		}
+
+		internal static IEnumerable<Object> FindResources(string path, bool inFolder) {
+			foreach (KeyValuePair<string, Object> resource in resources)
+				if (resource.Key == path || (inFolder && resource.Key.StartsWith(path + "/"))) yield return resource.Value;
 		}
 		#endregion
 

@@ -9,6 +9,8 @@ namespace UnityEngine {
 		internal bool activeSelfValue = true;
 		// Set on the root of a tree that stands for a prefab asset: outside the scene.
 		internal bool isPrefabAsset;
+		// Set by DontDestroyOnLoad on a root: a single scene load keeps it.
+		internal bool keptOnLoad;
 		Transform transformValue;
 
 		public GameObject() : this("New Game Object") { }

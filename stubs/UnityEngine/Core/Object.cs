@@ -35,8 +35,12 @@ namespace UnityEngine {
 		#region Destroy and Find
 		public static void Destroy(Object obj) { if (Alive(obj)) EngineLoop.pendingDestroy.Add(obj); }
 		public static void DestroyImmediate(Object obj) { EngineLoop.DestroyNow(obj); }
-		// No level is ever loaded, so every object already lives as long as the program.
-		public static void DontDestroyOnLoad(Object target) { }
+		public static void DontDestroyOnLoad(Object target) {
+			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).go : null);
+			if (go == null) return;
+			if (go.transform.parentT != null) { Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects."); return; }
+			go.keptOnLoad = true;
+		}
 
 		public static Object FindObjectOfType(Type type) {
 			foreach (Object o in FindAll(type)) return o;
