@@ -122,18 +122,20 @@ public class RBResultsState : RBState
 		
 		if (PersistentMonoSingleton<Main>.Instance.isOnline)
 		{	
+			// A draw shows the draw view, which has the same label and button.
+			UnityEngine.UI.Text timeLabel = battleResultUIView != null ? battleResultUIView.timeLabel : battleResultDrawUIView.timeLabel;
+			CustomUI.UIButton continueButton = battleResultUIView != null ? battleResultUIView.continueButton : battleResultDrawUIView.continueButton;
 			if(elapsedTimeInState > 20f)
 			{
-				// After 20 seconds online, the continue button is pressed automatically. This uses
-				// battleResultUIView, which a draw leaves unset.
-				battleResultUIView.continueButton.onButtonClick();
+				// After 20 seconds online, the continue button is pressed automatically.
+				continueButton.onButtonClick();
 			}
 			else
 			{		
 				// The label counts down from 20 to 0, rounding down: for example, 12.4 seconds
 				// elapsed shows 7.
 				int countDown = Mathf.FloorToInt(20f - elapsedTimeInState);
-				battleResultUIView.timeLabel.text = countDown.ToString();	
+				timeLabel.text = countDown.ToString();	
 			}
 		}
 	}

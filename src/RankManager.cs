@@ -84,11 +84,6 @@ public class RankManager : PersistentMonoSingleton<RankManager>
 			GenerateRobotUnlocksList(
 			CharacterId.online2PRankUnlockedCharacterIdList.Count);
 		}
-		// One entry for each rank of the season: the ranks past the last robot's unlock none.
-		while (robotUnlockRanks.Count < MaxRankForSeason)
-		{
-			robotUnlockRanks.Add(-1);
-		}
 	}
 
 	public void ResetRank()
@@ -182,18 +177,18 @@ public class RankManager : PersistentMonoSingleton<RankManager>
 	}
 
 	/// <summary>
-	/// Ranks are 1-based. Rank 0 or a rank past the list end throws.
+	/// Ranks are 1-based. Rank 0 throws; a rank past the list end unlocks nothing.
 	/// </summary>
 	public bool CheckRobotUnlock(int rank)
 	{
-		if (robotUnlockRanks[rank - 1] == -1) return false;
+		if (rank > robotUnlockRanks.Count || robotUnlockRanks[rank - 1] == -1) return false;
 
 		return true;
 	}
 
 	public int GetRobotUnlockForRank(int rank)
 	{
-		return robotUnlockRanks[rank - 1];
+		return rank > robotUnlockRanks.Count ? -1 : robotUnlockRanks[rank - 1];
 	}
 
 	#region Private

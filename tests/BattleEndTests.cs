@@ -173,6 +173,20 @@ public class BattleEndTests
 		// A crown gained earlier and not yet shown.
 		GameSaveManager.StoreIntValue(GameSaveDataId.newUnlockedCrown, (int)RankCrownType.Bronze);
 
+		// First an online draw: the draw panel counts down, and after 20 s its continue is pressed for the
+		// player (the panel slides out); the draw uses up no battle of the match.
+		model.p1Robot.robot.Health = model.p2Robot.robot.Health = 0;
+		model.StateMachine.ChangeState("RBResultsState");
+		BattleResultDrawUIView draw = ((RBResultsState)model.StateMachine.currentState).battleResultDrawUIView;
+		Animator drawAnimator = draw.animatorHandler.GetComponent<Animator>();
+		model.StateMachine.Update(12.4f);
+		Assert.Equal("7", draw.timeLabel.text);
+		Assert.False(drawAnimator.GetCurrentAnimatorStateInfo(0).IsName("Outro"));
+		model.StateMachine.Update(8f);
+		Assert.True(drawAnimator.GetCurrentAnimatorStateInfo(0).IsName("Outro"));
+		Assert.Equal(0, main.game.versusMatch.battleIndex);
+
+		model.p1Robot.robot.Health = 10;
 		model.p2Robot.robot.Health = 0;
 		ShowResults(model);
 		RBVersusBattleEndState end = (RBVersusBattleEndState)model.StateMachine.currentState;
@@ -193,21 +207,23 @@ public class BattleEndTests
 	}
 
 	[Fact]
-	public void ARankedWinPastTheLastRobotRankStillShowsTheSilverCrown()
+	public void ARankedWinPastTheSeasonsLastRankStillShowsTheCrownGainedEarlier()
 	{
 		Main main = StartVersus(MPModeOption.BestOfThree);
 		RBModel model = Battle(main, T17Battle.User(CharacterId.Franklin, 10, false), T17Battle.User(CharacterId.Bobo, 10, false));
 		GoOnline(model);
-		GameSaveManager.StoreIntValue(GameSaveDataId.stars, RankManager.RankToNumStars(40) - 1);
+		GameSaveManager.StoreIntValue(GameSaveDataId.stars, RankManager.RankToNumStars(71) - 1);
 		GameSaveManager.StoreIntValue(GameSaveDataId.winsInARow, 0);
-		GameSaveManager.StoreIntValue(GameSaveDataId.crown, (int)RankCrownType.Bronze);
-		GameSaveManager.StoreIntValue(GameSaveDataId.newUnlockedCrown, -1);
+		GameSaveManager.StoreIntValue(GameSaveDataId.crown, (int)RankCrownType.Gold);
+		GameSaveManager.StoreIntValue(GameSaveDataId.newUnlockedCrown, (int)RankCrownType.Gold);
 		model.p2Robot.robot.Health = 0;
 		ShowResults(model);
-		Assert.Equal((int)RankCrownType.Silver, GameSaveManager.RetrieveIntValue(GameSaveDataId.newUnlockedCrown));
+		Assert.Equal(71, PersistentMonoSingleton<RankManager>.Instance.Rank);
 
-		// The rank-up screen has ended: the unlock check runs at rank 40.
+		// The rank-up screen has ended: the unlock check runs at rank 71, which unlocks no robot.
+		List<string> owned = GameSaveManager.RetrieveListValue(GameSaveDataId.ownedMPRobotIdList);
 		model.StateMachine.ChangeState("RBOnline2PCheckUnlockState");
+		Assert.Equal(owned, GameSaveManager.RetrieveListValue(GameSaveDataId.ownedMPRobotIdList));
 		Assert.True(Object.FindObjectOfType<UnlockedTagUIView>().iconCrown.activeSelf);
 		Assert.Equal(-1, GameSaveManager.RetrieveIntValue(GameSaveDataId.newUnlockedCrown));
 	}
