@@ -88,11 +88,21 @@ public static class TestWorld
 	{
 		Start(seed);
 		Main main = CreateMain();
+		RegisterTauntAudios();
 		LoadSave();
 		LoadDatabases();
 		main.game = new Game();
 		main.game.Init();
 		return main;
+	}
+
+	/// <summary>The taunts' sound clips under Resources, as the player holds them (blank: nothing is heard).</summary>
+	static void RegisterTauntAudios()
+	{
+		string[][] rows = File.ReadAllLines(Path.Combine(StreamingAssetsPath, "SpeechData.txt")).Select(l => l.Split('\t')).ToArray();
+		int column = Array.IndexOf(rows[0], "AudioFile");
+		foreach (string[] row in rows.Skip(1).Where(r => r.Length > column))
+			EngineLoop.RegisterResource("TauntAudios/" + row[column], AudioClip.Create(row[column], 44100, 1, 44100, false));
 	}
 
 	/// <summary>
