@@ -6,7 +6,7 @@ using Xunit;
 /// SceneLoader and the scene's asset database from Resources), with the engine given its scenes and Resources
 /// assets as a built player holds them. Main stands as the program has it once its start is done, behind the
 /// licence check: its engine begun, its database loader holding the shared asset database and the character
-/// manager, the scene loader and the UI camera, all under Main and so kept across scene loads.
+/// manager, the scene loader and the UI camera with its screen fade, all under Main and so kept across scene loads.
 /// </summary>
 static class SceneRoute
 {
@@ -21,6 +21,7 @@ static class SceneRoute
 		GameObject camera = TestWorld.Child(main.gameObject, "UICamera");
 		camera.AddComponent<Camera>();
 		camera.AddComponent<UICamera>();
+		TestWorld.Child(camera, "ScreenFade").AddComponent<ScreenFade>();
 		BattleExtrasTests.CreateLoadingScreen();
 		EngineLoop.RegisterScene(GameStateId.Loading, () =>
 		{
