@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Serialization;
 using UnityEngine;
 using Xunit;
 
@@ -27,7 +26,7 @@ public class BattleSceneTests
 		// The player attacks an AI robot. The map's pre-battle staging is not built: SceneRoute.Load calls
 		// Game.LoadScene as RMPreBattleState.CheckBattleType does for a player's battle without auto battle.
 		RUser player = main.game.userList[0], enemy = main.game.userList[1];
-		BattleScene.MapModel(main.game).StartBattle(new List<RUser> { player, enemy });
+		MapWorld.CreateMapScene(main.game).model.StartBattle(new List<RUser> { player, enemy });
 		RBattleState battle = SceneRoute.Load<RBattleState>(main, GameStateId.Battle);
 		BattleConfig config = main.game.battleConfig;
 		RBModel model = battle.scene.model;
@@ -149,9 +148,6 @@ static class BattleScene
 {
 	public static void Register(HexMapId map)
 	{
-		// The screen fade the UI camera holds.
-		TestWorld.Child(UICamera.Instance.gameObject, "ScreenFade").AddComponent<ScreenFade>();
-
 		// The panels: RBUIPanelsView's pop-ups (the yes/no one's buttons hold their label on their own object), the
 		// attack screen, the HUD, the turn banner, the mulligan and versus panels.
 		RAssetDatabase assets = MonoSingleton<RAssetDatabase>.Instance;
@@ -234,7 +230,6 @@ static class BattleScene
 		objects.paidNewActionCardButton = Prefab<RBPaidNewActionCardButtonManager>(1);
 		objects.cursor = Prefab<RBCursor>(1);
 		objects.gamePadCursor = Prefab<RBGamePadCursorView>(0).gameObject;
-
 
 		// The battle asset database DatabaseLoader loads from Resources (the arenas, the tokens' views and flash),
 		// and the map's battle location.
@@ -375,32 +370,5 @@ static class BattleScene
 		T view = prefab.AddComponent<T>();
 		TestWorld.FillView(view, depth);
 		return view;
-	}
-
-	/// <summary>
-	/// The map scene's model as far as RMModel.StartBattle reads it: the scene's game, the grid on the game's grid
-	/// model, and its state machine (the pre-battle staging is the map scene's own and is not built here).
-	/// </summary>
-	public static RMModel MapModel(Game game)
-	{
-		RMScene scene = new GameObject("RMScene").AddComponent<RMScene>();
-		scene.game = game;
-		scene.model = new RMModel();
-		RMGrid grid = (RMGrid)FormatterServices.GetUninitializedObject(typeof(RMGrid));
-		Set(grid, "model", game.gridModel);
-		Set(scene.model, "scene", scene);
-		Set(scene.model, "grid", grid);
-		Set(scene.model, "stateMachine", new StateMachineRMModel(scene.model, new MapPlanState()));
-		return scene.model;
-	}
-
-	static void Set(object target, string property, object value)
-	{
-		target.GetType().GetProperty(property, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-	}
-
-	/// <summary>The map's state while the player plans a move.</summary>
-	class MapPlanState : StateRMModel
-	{
 	}
 }
