@@ -60,20 +60,17 @@ namespace Steamworks {
 	}
 
 	public struct UserStatsReceived_t {
-		public const int k_iCallback = 1101;
 		public ulong m_nGameID;
 		public EResult m_eResult;
 		public CSteamID m_steamIDUser;
 	}
 
 	public struct UserStatsStored_t {
-		public const int k_iCallback = 1102;
 		public ulong m_nGameID;
 		public EResult m_eResult;
 	}
 
 	public struct UserAchievementStored_t {
-		public const int k_iCallback = 1103;
 		public ulong m_nGameID;
 		public string m_rgchAchievementName;
 		public uint m_nCurProgress;

@@ -30,8 +30,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public int length { get { return m_Keys.Count; } }
-
 		// Inserts the key in time order; -1 when a key already sits at that time.
 		public int AddKey(Keyframe key) {
 			int i = 0;

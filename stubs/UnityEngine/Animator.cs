@@ -58,21 +58,8 @@ namespace UnityEngine {
 
 		public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
 
-		public float GetLayerWeight(int layerIndex) {
-			float w;
-			return layerWeights.TryGetValue(layerIndex, out w) ? w : layerIndex == 0 ? 1f : 0f;
-		}
-
-		T Get<T>(string name) { object v; return parameters.TryGetValue(StringToHash(name), out v) && v is T ? (T)v : default(T); }
-
 		public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
-		public bool GetBool(string name) { return Get<bool>(name); }
 		public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
-		public int GetInteger(string name) { return Get<int>(name); }
-		public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
-		public float GetFloat(string name) { return Get<float>(name); }
-		public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
-		public void ResetTrigger(string name) { parameters.Remove(StringToHash(name)); }
 
 		// Unity's hash of a name is its CRC-32.
 		public static int StringToHash(string name) {

@@ -3,18 +3,14 @@
 namespace UnityEngine {
 	public class AudioClip : Object {
 		int m_Samples;
-		int m_Channels = 1;
 		int m_Frequency = 44100;
 
 		AudioClip() { }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) {
-			return new AudioClip { name = name, m_Samples = lengthSamples, m_Channels = channels, m_Frequency = frequency };
+			return new AudioClip { name = name, m_Samples = lengthSamples, m_Frequency = frequency };
 		}
 
-		public int samples { get { return m_Samples; } }
-		public int channels { get { return m_Channels; } }
-		public int frequency { get { return m_Frequency; } }
 		public float length { get { return m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; } }
 	}
 
@@ -61,9 +57,6 @@ namespace UnityEngine {
 		// No sound is made, so every sample is silence.
 		public void GetOutputData(float[] samples, int channel) { System.Array.Clear(samples, 0, samples.Length); }
 		public void GetSpectrumData(float[] samples, int channel, FFTWindow window) { System.Array.Clear(samples, 0, samples.Length); }
-	}
-
-	public class AudioListener : Behaviour {
 	}
 
 	public class AudioLowPassFilter : Behaviour {

@@ -31,8 +31,6 @@ namespace UnityEngine {
 			set { fixedAspect = value; }
 		}
 
-		public void ResetAspect() { fixedAspect = -1f; }
-
 		public void Render() { }
 
 		// Half the view's height at the given distance in front of the camera.

@@ -24,8 +24,6 @@ namespace UnityEngine {
 
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
 
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-
 	public enum ForceMode2D { Force = 0, Impulse = 1 }
 
 	public enum FFTWindow { Rectangular, Triangle, Hamming, Hanning, Blackman, BlackmanHarris }

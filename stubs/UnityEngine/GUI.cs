@@ -20,8 +20,6 @@ namespace UnityEngine {
 		readonly Dictionary<string, GUIStyle> styles = new Dictionary<string, GUIStyle>(System.StringComparer.OrdinalIgnoreCase);
 
 		public GUIStyle box { get { return GetStyle("box"); } }
-		public GUIStyle label { get { return GetStyle("label"); } }
-		public GUIStyle button { get { return GetStyle("button"); } }
 
 		// The skin's styles are shared: a change to one shows in every later use of it.
 		public GUIStyle GetStyle(string styleName) {
@@ -42,14 +40,11 @@ namespace UnityEngine {
 
 		public static void Label(Rect position, string text) { }
 		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static void Box(Rect position, string text) { }
 		public static void Box(Rect position, string text, GUIStyle style) { }
 		public static bool Button(Rect position, string text) { return false; }
-		public static bool Button(Rect position, string text, GUIStyle style) { return false; }
 	}
 
 	public static class GUILayout {
-		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }

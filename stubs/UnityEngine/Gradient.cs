@@ -23,17 +23,6 @@ namespace UnityEngine {
 
 		public GradientMode mode = GradientMode.Blend;
 
-		public GradientColorKey[] colorKeys { get { return (GradientColorKey[])m_ColorKeys.Clone(); } set { m_ColorKeys = Sorted(value, k => k.time); } }
-		public GradientAlphaKey[] alphaKeys { get { return (GradientAlphaKey[])m_AlphaKeys.Clone(); } set { m_AlphaKeys = Sorted(value, k => k.time); } }
-
-		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
-
-		static T[] Sorted<T>(T[] keys, Func<T, float> time) {
-			T[] copy = (T[])keys.Clone();
-			Array.Sort(copy, (a, b) => time(a).CompareTo(time(b)));
-			return copy;
-		}
-
 		public Color Evaluate(float time) {
 			Color c = Sample(m_ColorKeys, k => k.time, k => (Vector4)k.color, time);
 			c.a = Sample(m_AlphaKeys, k => k.time, k => new Vector4(k.alpha, 0f, 0f, 0f), time).x;

@@ -7,7 +7,6 @@ namespace UnityEngine {
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static bool simulateMouseWithTouches { get; set; }
 
-		public static bool GetKey(KeyCode key) { return false; }
 		public static bool GetKey(string name) { return false; }
 		public static bool GetKeyDown(KeyCode key) { return false; }
 		public static bool GetKeyDown(string name) { return false; }

@@ -11,7 +11,6 @@ namespace UnityEngine {
 		public int value { get { return m_Mask; } set { m_Mask = value; } }
 
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-		public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
 
 		// Built-in layers keep Unity's numbers; any other name gets the next free one of 8..31, -1 when none is left.
 		public static int NameToLayer(string layerName) {

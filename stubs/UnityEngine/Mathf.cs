@@ -53,11 +53,6 @@ namespace UnityEngine {
 
 		public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
 
-		public static float PingPong(float t, float length) {
-			t = Repeat(t, length * 2f);
-			return length - Math.Abs(t - length);
-		}
-
 		public static float DeltaAngle(float current, float target) {
 			float delta = Repeat(target - current, 360f);
 			if (delta > 180f) delta -= 360f;

@@ -10,7 +10,6 @@ namespace UnityEngine {
 		public bool isPlaying { get; private set; }
 
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 		public void Clear() { }
 
 		public MainModule main { get { return new MainModule(this); } }

@@ -7,25 +7,19 @@ namespace UnityEngine {
 	public struct RaycastHit {
 		internal Collider m_Collider;
 		internal Vector3 m_Point;
-		internal Vector3 m_Normal;
 		internal float m_Distance;
 
 		public Collider collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
 		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
 	}
 
 	public class Collider : Component {
 		public bool enabled = true;
-		public bool isTrigger;
-
-		// World-space box around the collider.
-		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
 		// Where the ray first enters the collider; a ray that starts inside does not hit it, as in Unity.
-		internal virtual bool Intersect(Ray ray, out float distance, out Vector3 normal) { distance = 0f; normal = Vector3.zero; return false; }
+		internal virtual bool Intersect(Ray ray, out float distance) { distance = 0f; return false; }
 
 		// The world box around a box given in c's own space.
 		internal static Bounds BoxBounds(Component c, Vector3 center, Vector3 size) {
@@ -44,11 +38,9 @@ namespace UnityEngine {
 		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
 
-		public override Bounds bounds { get { return BoxBounds(this, center, size); } }
-
 		// Slab test in the box's own space; the ray parameter is the same there as in the world.
-		internal override bool Intersect(Ray ray, out float distance, out Vector3 normal) {
-			distance = 0f; normal = Vector3.zero;
+		internal override bool Intersect(Ray ray, out float distance) {
+			distance = 0f;
 			Vector3 scale = transform.lossyScale;
 			if (scale.x == 0f || scale.y == 0f || scale.z == 0f) return false;
 			Vector3 inv = new Vector3(1f / scale.x, 1f / scale.y, 1f / scale.z);
@@ -69,9 +61,6 @@ namespace UnityEngine {
 				if (t2 < tMax) tMax = t2;
 			}
 			if (axis < 0 || tMin < 0f || tMin > tMax) return false;
-			Vector3 n = Vector3.zero;
-			n[axis] = d[axis] > 0f ? -1f : 1f;
-			normal = (transform.rotation * Vector3.Scale(inv, n)).normalized;
 			distance = tMin;
 			return true;
 		}
@@ -80,7 +69,6 @@ namespace UnityEngine {
 	public static class Physics {
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
 			hitInfo = default(RaycastHit);
@@ -100,10 +88,9 @@ namespace UnityEngine {
 			if (ray.direction == Vector3.zero) return hits.ToArray();
 			foreach (Collider c in Object.FindObjectsOfType<Collider>()) {
 				float distance;
-				Vector3 normal;
 				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
-				if (!c.Intersect(ray, out distance, out normal) || distance > maxDistance) continue;
-				hits.Add(new RaycastHit { m_Collider = c, m_Distance = distance, m_Point = ray.GetPoint(distance), m_Normal = normal });
+				if (!c.Intersect(ray, out distance) || distance > maxDistance) continue;
+				hits.Add(new RaycastHit { m_Collider = c, m_Distance = distance, m_Point = ray.GetPoint(distance) });
 			}
 			return hits.ToArray();
 		}
@@ -111,29 +98,8 @@ namespace UnityEngine {
 
 	public class Collider2D : Behaviour {
 		public Vector2 offset = Vector2.zero;
-		public bool isTrigger;
-
-		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
 		public virtual bool OverlapPoint(Vector2 point) { return false; }
-
-		// The point in the collider's own space, before its offset.
-		internal Vector2 ToLocal(Vector2 point) {
-			Vector3 scale = transform.lossyScale;
-			Vector3 p = Quaternion.Inverse(transform.rotation) * (new Vector3(point.x, point.y, transform.position.z) - transform.position);
-			return new Vector2(scale.x != 0f ? p.x / scale.x : float.PositiveInfinity, scale.y != 0f ? p.y / scale.y : float.PositiveInfinity);
-		}
-	}
-
-	public class BoxCollider2D : Collider2D {
-		public Vector2 size = Vector2.one;
-
-		public override Bounds bounds { get { return Collider.BoxBounds(this, offset, new Vector3(size.x, size.y, 0f)); } }
-
-		public override bool OverlapPoint(Vector2 point) {
-			Vector2 p = ToLocal(point) - offset;
-			return Math.Abs(p.x) <= Math.Abs(size.x) * 0.5f && Math.Abs(p.y) <= Math.Abs(size.y) * 0.5f;
-		}
 	}
 
 	public class CircleCollider2D : Collider2D {
@@ -141,8 +107,6 @@ namespace UnityEngine {
 
 		float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
 		Vector3 WorldCenter { get { return transform.position + transform.rotation * Vector3.Scale(transform.lossyScale, offset); } }
-
-		public override Bounds bounds { get { float r = WorldRadius * 2f; return new Bounds(WorldCenter, new Vector3(r, r, 0f)); } }
 
 		public override bool OverlapPoint(Vector2 point) { return (point - (Vector2)WorldCenter).magnitude <= WorldRadius; }
 	}

@@ -1,12 +1,9 @@
-// Stand-in for the Unity engine: Random, one seedable generator (InitState or seed make runs repeatable).
+// Stand-in for the Unity engine: Random, one seedable generator (InitState makes runs repeatable).
 namespace UnityEngine {
 	public static class Random {
 		static System.Random generator = new System.Random();
-		static int currentSeed;
 
-		public static void InitState(int seed) { currentSeed = seed; generator = new System.Random(seed); }
-
-		public static int seed { get { return currentSeed; } set { InitState(value); } }
+		public static void InitState(int seed) { generator = new System.Random(seed); }
 
 		// 0..1, both ends included.
 		public static float value { get { return generator.Next(0x1000001) / (float)0x1000000; } }
@@ -19,15 +16,6 @@ namespace UnityEngine {
 			if (min < max) return (int)(min + (long)(generator.NextDouble() * ((long)max - min)));
 			if (min > max) return (int)(min - (long)(generator.NextDouble() * ((long)min - max)));
 			return min;
-		}
-
-		public static Vector2 insideUnitCircle {
-			get {
-				while (true) {
-					Vector2 p = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-					if (p.sqrMagnitude <= 1f) return p;
-				}
-			}
 		}
 
 		public static Vector3 insideUnitSphere {

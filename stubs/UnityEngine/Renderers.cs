@@ -63,7 +63,6 @@ namespace UnityEngine {
 		public float endWidth = 1f;
 		public Color startColor = Color.white;
 		public Color endColor = Color.white;
-		public bool useWorldSpace = true;
 
 		public int positionCount {
 			get { return positions.Length; }
@@ -78,8 +77,6 @@ namespace UnityEngine {
 			if (index < 0 || index >= positions.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
 			positions[index] = position;
 		}
-
-		public Vector3 GetPosition(int index) { return index >= 0 && index < positions.Length ? positions[index] : Vector3.zero; }
 	}
 
 	[RequireComponent(typeof(MeshRenderer))]
@@ -95,6 +92,5 @@ namespace UnityEngine {
 		public Material material;
 
 		public Font() { }
-		public Font(string name) { this.name = name; }
 	}
 }

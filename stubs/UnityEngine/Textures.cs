@@ -24,8 +24,6 @@ namespace UnityEngine {
 			pixels = new Color32[width * height];
 		}
 
-		public TextureFormat format { get { return textureFormat; } }
-
 		// Coordinates outside the texture are clamped to its edge.
 		public Color GetPixel(int x, int y) {
 			if (pixels.Length == 0) return Color.clear;
@@ -138,8 +136,6 @@ namespace UnityEngine {
 		}
 
 		public Texture2D texture { get { return m_Texture; } }
-		public Rect rect { get { return m_Rect; } }
-		public Vector2 pivot { get { return m_Pivot; } }
 		public float pixelsPerUnit { get { return m_PixelsPerUnit; } }
 
 		// In the sprite's own units, around its pivot.
@@ -153,15 +149,7 @@ namespace UnityEngine {
 	}
 
 	public class Shader : Object {
-		static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
-
 		Shader() { }
-
-		public static Shader Find(string name) {
-			Shader s;
-			if (!shaders.TryGetValue(name, out s)) shaders[name] = s = new Shader { name = name };
-			return s;
-		}
 	}
 
 	public class Material : Object {
@@ -187,7 +175,6 @@ namespace UnityEngine {
 		public void SetColor(string name, Color value) { properties["color:" + name] = value; }
 		public Color GetColor(string name) { return Get("color:" + name, Color.white); }
 		public void SetFloat(string name, float value) { properties["float:" + name] = value; }
-		public float GetFloat(string name) { return Get("float:" + name, 0f); }
 		public void SetTexture(string name, Texture value) { properties["texture:" + name] = value; }
 		public Texture GetTexture(string name) { return Get<Texture>("texture:" + name, null); }
 		public void SetTextureOffset(string name, Vector2 value) { properties["offset:" + name] = value; }

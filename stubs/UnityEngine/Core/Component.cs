@@ -17,9 +17,6 @@ namespace UnityEngine {
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { go.BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			go.BroadcastMessage(methodName, parameter, options);
-		}
 	}
 
 	public class Behaviour : Component {

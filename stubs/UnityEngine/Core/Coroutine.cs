@@ -41,10 +41,4 @@ namespace UnityEngine {
 		public bool MoveNext() { return keepWaiting; }
 		public void Reset() { }
 	}
-
-	public class WaitForSecondsRealtime : CustomYieldInstruction {
-		readonly float until;
-		public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
-	}
 }

@@ -34,7 +34,6 @@ namespace UnityEngine {
 
 		#region Destroy and Find
 		public static void Destroy(Object obj) { if (Alive(obj)) EngineLoop.pendingDestroy.Add(obj); }
-		public static void DestroyImmediate(Object obj) { EngineLoop.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target) {
 			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).go : null);
 			if (go == null) return;
@@ -65,8 +64,6 @@ namespace UnityEngine {
 		#region Instantiate
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, false, default(Vector3), default(Quaternion)); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, true, position, rotation); }
-		public static Object Instantiate(Object original) { return Clone(original, false, default(Vector3), default(Quaternion)); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, true, position, rotation); }
 
 		static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation) {
 			if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");

@@ -1,9 +1,8 @@
 // Stand-in for the Unity engine: Transform (position, rotation and scale along a real parent chain) and RectTransform.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		internal Vector3 localPos;
 		internal Quaternion localRot = Quaternion.identity;
 		internal Vector3 localScl = Vector3.one;
@@ -16,7 +15,6 @@ namespace UnityEngine {
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
 		public Vector3 position {
 			get { return parentT == null ? localPos : parentT.TransformPoint(localPos); }
@@ -28,13 +26,9 @@ namespace UnityEngine {
 			set { localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
 		public Vector3 lossyScale { get { return parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl); } }
 
 		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint(Vector3 point) {
 			Vector3 p = localRot * Vector3.Scale(localScl, point) + localPos;
@@ -49,7 +43,6 @@ namespace UnityEngine {
 
 		static float Divide(float a, float b) { return b == 0f ? 0f : a / b; }
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo) {
 			position += relativeTo == Space.World ? translation : rotation * translation;
 		}
@@ -76,7 +69,6 @@ namespace UnityEngine {
 
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 
@@ -115,18 +107,7 @@ namespace UnityEngine {
 
 	public sealed class RectTransform : Transform {
 		public Vector2 sizeDelta { get; set; }
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 
 		internal RectTransform() { }
-
-		// With the anchors together at the parent's pivot, the anchored position is the local position.
-		public Vector2 anchoredPosition {
-			get { return new Vector2(localPos.x, localPos.y); }
-			set { localPos = new Vector3(value.x, value.y, localPos.z); }
-		}
-
-		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
 	}
 }
