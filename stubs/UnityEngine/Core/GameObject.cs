@@ -125,7 +125,6 @@ namespace UnityEngine {
 		#endregion
 
 		#region Messages
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
 		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			int receivers = Broadcast(this, methodName, parameter);
