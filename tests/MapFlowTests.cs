@@ -229,6 +229,7 @@ public class MapFlowTests
 		view.optionButtonList[0].onButtonClick();
 		Play(scene, () => view.results.gameObject.activeSelf);
 		Assert.Equal(DatabaseTests.Text("rb_done").ToUpper(), view.results.doneButton.GetComponent<TMPro.TextMeshProUGUI>().text);
+		Assert.DoesNotContain("TEXT NOT FOUND", view.results.doneButton.GetComponent<TMPro.TextMeshProUGUI>().text);
 		Assert.Equal(2, view.results.GetComponentsInChildren<MapNarrativeUI_Token>().Length);
 
 		// Done slides the pop-up out; the outcome is checked, the plan goes on and the robot is paid.
