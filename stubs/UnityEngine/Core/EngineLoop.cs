@@ -268,8 +268,6 @@ namespace UnityEngine {
 				if (!load.Item2) {
 					foreach (GameObject g in gameObjects.FindAll(g => !g.destroyed && g.transform.parentT == null && !g.isPrefabAsset && !g.keptOnLoad))
 						DestroyNow(g);
-					gameObjects.RemoveAll(g => g.destroyed);
-					behaviours.RemoveAll(b => b.destroyed);
 					loadedSceneName = load.Item1;
 				}
 				sceneBuilders[load.Item1]();
