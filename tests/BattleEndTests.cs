@@ -450,9 +450,7 @@ public class BattleEndTests
 
 	static T Prefab<T>() where T : Component
 	{
-		T view = EngineLoop.CreatePrefab(typeof(T).Name).AddComponent<T>();
-		TestWorld.FillView(view, 3);
-		return view;
+		return TestWorld.Prefab<T>(3);
 	}
 
 

@@ -152,19 +152,19 @@ static class BattleScene
 		// attack screen, the HUD, the turn banner, the mulligan and versus panels.
 		RAssetDatabase assets = MonoSingleton<RAssetDatabase>.Instance;
 		BattlePanelDatabase panels = assets.battlePanelDatabase;
-		panels.UIPanels = Prefab<RBUIPanelsView>(0);
-		panels.modAnnouncePanel = Prefab<RBBattleModAnnouncePanel>(0);
-		panels.damageAnnouncePanel = Prefab<RBBattleModAnnouncePanel>(0);
-		panels.mapTutorialPopUpUIViewPrefab = Prefab<MapTutorialPopUpView>(1);
-		panels.infoPopUpUIViewPrefab = Prefab<RBInfoAndErrorUIView>(1);
-		panels.yesNoPopUpUIViewPrefab = Prefab<YesNoPopUpUIView>(1);
-		panels.threeOptionPopUpUIViewPrefab = Prefab<ThreeOptionPopUpUIView>(0);
-		panels.attackScreen = Prefab<RBAttackScreenView>(1);
-		panels.gameHUDView = Prefab<GameHUDView>(2);
-		panels.turnOverlayMenuUIView = Prefab<TurnOverlayMenuUIView>(1);
+		panels.UIPanels = TestWorld.Prefab<RBUIPanelsView>(0);
+		panels.modAnnouncePanel = TestWorld.Prefab<RBBattleModAnnouncePanel>(0);
+		panels.damageAnnouncePanel = TestWorld.Prefab<RBBattleModAnnouncePanel>(0);
+		panels.mapTutorialPopUpUIViewPrefab = TestWorld.Prefab<MapTutorialPopUpView>(1);
+		panels.infoPopUpUIViewPrefab = TestWorld.Prefab<RBInfoAndErrorUIView>(1);
+		panels.yesNoPopUpUIViewPrefab = TestWorld.Prefab<YesNoPopUpUIView>(1);
+		panels.threeOptionPopUpUIViewPrefab = TestWorld.Prefab<ThreeOptionPopUpUIView>(0);
+		panels.attackScreen = TestWorld.Prefab<RBAttackScreenView>(1);
+		panels.gameHUDView = TestWorld.Prefab<GameHUDView>(2);
+		panels.turnOverlayMenuUIView = TestWorld.Prefab<TurnOverlayMenuUIView>(1);
 		panels.turnOverlayMenuUIView.gameObject.AddComponent<Animator>();
 		panels.turnOverlayMenuUIView.gameObject.AddComponent<AnimationHandler2>();
-		panels.battleMulliganUIView = Prefab<RBBattleMulliganUIView>(1);
+		panels.battleMulliganUIView = TestWorld.Prefab<RBBattleMulliganUIView>(1);
 		panels.battleMulliganUIView.cardButtonList = new List<MulliganCardButton>();
 		for (int i = 0; i < RBGameProperties.FirstTurnFreeCards; i++)
 		{
@@ -175,7 +175,7 @@ static class BattleScene
 			TestWorld.FillView(card, 2);
 			panels.battleMulliganUIView.cardButtonList.Add(card);
 		}
-		panels.battleIntroVSUIViewPrefab = Prefab<RBBattleIntroVSUIView>(2);
+		panels.battleIntroVSUIViewPrefab = TestWorld.Prefab<RBBattleIntroVSUIView>(2);
 		panels.battleIntroVSUIViewPrefab.leftRobot.augmentIconList = panels.battleIntroVSUIViewPrefab.rightRobot.augmentIconList = new AugmentIconUIView[0];
 		GameObject animation = TestWorld.Child(panels.battleIntroVSUIViewPrefab.gameObject, "Intro");
 		animation.AddComponent<Animator>();
@@ -185,11 +185,11 @@ static class BattleScene
 
 		// The battlefield and its robot slots: circuits, pedestal, augments, and the robots' battle and versus prefabs.
 		BattleObjectDatabase objects = assets.battleObjectDatabase;
-		objects.battlefield = Prefab<RBBattlefieldView>(2);
+		objects.battlefield = TestWorld.Prefab<RBBattlefieldView>(2);
 		objects.battlefield.robots.robotPositionList = new List<Transform> { TestWorld.Child(objects.battlefield.gameObject, "Left").transform, TestWorld.Child(objects.battlefield.gameObject, "Right").transform };
 		Collider(objects.battlefield.fleeButtonInteractable);
 		Collider(objects.battlefield.tauntButtonInteractable);
-		objects.robotSlot = Prefab<RBRobotSlotView>(6);
+		objects.robotSlot = TestWorld.Prefab<RBRobotSlotView>(6);
 		RBCircuitView circuits = objects.robotSlot.UI.circuitView;
 		circuits.attackCircuit.topSlot = Slot<RBAttackCircuitLayoutSlotView>(circuits.attackCircuit);
 		circuits.attackCircuit.bottomSlot = Slot<RBAttackCircuitLayoutSlotView>(circuits.attackCircuit);
@@ -197,11 +197,11 @@ static class BattleScene
 		circuits.defenceCircuit.bottomSlot = Slot<RBDefenceCircuitLayoutSlotView>(circuits.defenceCircuit);
 		Outline(objects.robotSlot.pedestal);
 		Complete(objects.robotSlot);
-		RBRobotAugmentView augment = Prefab<RBRobotAugmentView>(1);
+		RBRobotAugmentView augment = TestWorld.Prefab<RBRobotAugmentView>(1);
 		Collider(augment);
 		objects.robotSlot.UI.augmentHolder.augmentViewPrefab = augment.gameObject;
 		assets.augmentViewDatabase = assets.gameObject.AddComponent<AugmentViewDatabase>();
-		RBRobotView robot = Prefab<RBRobotView>(0);
+		RBRobotView robot = TestWorld.Prefab<RBRobotView>(0);
 		// The renderer with its puppet, animator and taunt speech.
 		GameObject renderer = TestWorld.Child(robot.gameObject, "Renderer");
 		renderer.AddComponent<Puppet2D_GlobalControl>();
@@ -225,11 +225,11 @@ static class BattleScene
 		objects.floatNumber_UI.GetComponent<FloatNumber>().isUI = true;
 		objects.scaleNumber = Number<ScaleNumber, TMPro.TextMeshPro>();
 		objects.dock = Dock();
-		objects.dockLayoutActionCardSlotView = Prefab<DockLayoutSlotView>(0);
+		objects.dockLayoutActionCardSlotView = TestWorld.Prefab<DockLayoutSlotView>(0);
 		Collider(objects.dockLayoutActionCardSlotView);
-		objects.paidNewActionCardButton = Prefab<RBPaidNewActionCardButtonManager>(1);
-		objects.cursor = Prefab<RBCursor>(1);
-		objects.gamePadCursor = Prefab<RBGamePadCursorView>(0).gameObject;
+		objects.paidNewActionCardButton = TestWorld.Prefab<RBPaidNewActionCardButtonManager>(1);
+		objects.cursor = TestWorld.Prefab<RBCursor>(1);
+		objects.gamePadCursor = TestWorld.Prefab<RBGamePadCursorView>(0).gameObject;
 
 		// The battle asset database DatabaseLoader loads from Resources (the arenas, the tokens' views and flash),
 		// and the map's battle location.
@@ -243,8 +243,8 @@ static class BattleScene
 			field.SetValue(battleAssets.cardViewDatabase, CardView(field.FieldType));
 		EngineLoop.RegisterResource("AssetDatabases/RBAssetDatabase", database);
 		MapLocationProperties location = ScriptableObject.CreateInstance<MapLocationProperties>();
-		location.location_Grass = location.location_Forest = location.location_Mountain = location.location_Sea = location.location_Bridge = Prefab<RBArenaView>(0).gameObject;
-		location.attackScreenFX = Prefab<RBAttackScreenFX>(0).gameObject;
+		location.location_Grass = location.location_Forest = location.location_Mountain = location.location_Sea = location.location_Bridge = TestWorld.Prefab<RBArenaView>(0).gameObject;
+		location.attackScreenFX = TestWorld.Prefab<RBAttackScreenFX>(0).gameObject;
 		EngineLoop.RegisterResource("BattleLocationProperties/" + map + "LocationProperties", location);
 
 		// The scene, built inactive and woken at once as a load wakes it; the debug overlay is off.
@@ -274,7 +274,7 @@ static class BattleScene
 	/// <summary>The dock: its energy wheel, the end-turn button and the turn tags.</summary>
 	static RBDockView Dock()
 	{
-		RBDockView dock = Prefab<RBDockView>(2);
+		RBDockView dock = TestWorld.Prefab<RBDockView>(2);
 		dock.gameObject.AddComponent<Animator>();
 		GameObject fill = TestWorld.Child(dock.energyWheel.gameObject, "Fill");
 		fill.AddComponent<EnergyWheelEnergyFillRenderer>();
@@ -356,19 +356,5 @@ static class BattleScene
 	{
 		GameObject collider = TestWorld.Child(interactable.gameObject, "Collider");
 		collider.AddComponent<CardGame.CollisionProxy>();
-	}
-
-	/// <summary>A view prefab: its component (a menu on its canvas), and its fields filled to the given depth.</summary>
-	static T Prefab<T>(int depth) where T : Component
-	{
-		GameObject prefab = EngineLoop.CreatePrefab(typeof(T).Name);
-		if (typeof(UIMenu).IsAssignableFrom(typeof(T)))
-		{
-			prefab.AddComponent<RectTransform>();
-			prefab.AddComponent<Canvas>();
-		}
-		T view = prefab.AddComponent<T>();
-		TestWorld.FillView(view, depth);
-		return view;
 	}
 }

@@ -110,10 +110,8 @@ static class MapScene
 	/// <summary>A view prefab, filled to the given depth.</summary>
 	static T Prefab<T>(int depth) where T : Component
 	{
-		GameObject prefab = EngineLoop.CreatePrefab(typeof(T).Name);
-		T view = prefab.AddComponent<T>();
-		TestWorld.FillView(view, depth);
-		Complete(prefab);
+		T view = TestWorld.Prefab<T>(depth);
+		Complete(view.gameObject);
 		return view;
 	}
 

@@ -190,6 +190,20 @@ public static class TestWorld
 		return child;
 	}
 
+	/// <summary>A view prefab: its component (a menu on its canvas, which UIMenu.Start reads), filled to the given depth.</summary>
+	public static T Prefab<T>(int depth) where T : Component
+	{
+		GameObject prefab = EngineLoop.CreatePrefab(typeof(T).Name);
+		if (typeof(UIMenu).IsAssignableFrom(typeof(T)))
+		{
+			prefab.AddComponent<RectTransform>();
+			prefab.AddComponent<Canvas>();
+		}
+		T view = prefab.AddComponent<T>();
+		FillView(view, depth);
+		return view;
+	}
+
 	/// <summary>
 	/// What a view prefab holds: each unset public object field gets a child object, or a child
 	/// with a component of the field's type (itself filled, to the given depth).
