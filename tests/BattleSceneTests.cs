@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 4 through the Battle scene's own loading route, from RMModel.StartBattle to the first turns, and job 29's
-/// end-turn warning in that scene.
+/// Job 4 through the Battle scene's own loading route, from RMModel.StartBattle to the first turns: a token played
+/// into a circuit slot, and job 29's end-turn warning in that scene.
 /// </summary>
 public class BattleSceneTests
 {
@@ -15,6 +15,84 @@ public class BattleSceneTests
 	public void AMapBattleLoadsItsSceneAndEndingATurnWithEnergyLeftAsksFirst()
 	{
 		Main main = SceneRoute.StartMain();
+		RBattleState battle = FirstPlay(main);
+		RBModel model = battle.scene.model;
+		RBRobot human = model.p1Robot, ai = model.p2Robot;
+
+		// Ending the turn with energy left asks first: a click on the dock's end-turn button.
+		RBStandardView view = battle.scene.view.view;
+		EndTurnButtonManager endTurn = view.dock.endTurnButton;
+		YesNoPopUpUIView popUp = view.uiPanels.yesNoPopUpView;
+		List<CardGame.CardGameTurn> ended = new List<CardGame.CardGameTurn>();
+		model.turnManager.OnTurnEnd += ended.Add;
+		int energy = human.Energy;
+		Assert.True(energy > 0);
+		Assert.True(endTurn.button.gameObject.activeInHierarchy);
+		Assert.False(popUp.gameObject.activeSelf);
+		endTurn.button.CursorUp(battle.scene.controller.cursor);
+		Assert.Equal("RBEndTurnWarningState", model.StateMachine.currentState.StateId);
+		Assert.True(popUp.gameObject.activeSelf);
+		Assert.Equal(MonoSingleton<LocalizedTextDatabase>.Instance.ToUpper(DatabaseTests.Text("rb_warning_turn_energy").Replace("#energy", energy.ToString())), popUp.messageLabel.text);
+		Assert.Contains(energy.ToString(), popUp.messageLabel.text);
+		string[] answers = { popUp.yesButton.GetComponent<TMPro.TextMeshProUGUI>().text, popUp.noButton.GetComponent<TMPro.TextMeshProUGUI>().text };
+		Assert.Equal(new[] { DatabaseTests.Text("rb_ok").ToUpper(), DatabaseTests.Text("rb_cancel").ToUpper() }, answers);
+		Assert.DoesNotContain("TEXT NOT FOUND", popUp.messageLabel.text + answers[0] + answers[1]);
+
+		// Cancelled: back to play, the turn not ended.
+		popUp.noButton.onButtonClick();
+		Assert.Equal("RBPlayState", model.StateMachine.currentState.StateId);
+		Assert.False(popUp.gameObject.activeSelf);
+		Assert.Empty(ended);
+		Assert.Same(human, model.CurrentTurnRobot);
+		Assert.Equal(energy, human.Energy);
+
+		// Confirmed: play is left for the end-of-turn states, the turn ends and passes to the AI.
+		Assert.True(endTurn.button.gameObject.activeInHierarchy);
+		endTurn.button.CursorUp(battle.scene.controller.cursor);
+		Assert.Equal("RBEndTurnWarningState", model.StateMachine.currentState.StateId);
+		popUp.yesButton.onButtonClick();
+		Assert.Equal("RBPassDeviceState", model.StateMachine.currentState.StateId);
+		Assert.False(popUp.gameObject.activeSelf);
+		RunThrough(model.StateMachine.currentState, "CheckForTurnPenalty");
+		Assert.Equal("RBEndTurnState", model.StateMachine.currentState.StateId);
+		Assert.Same(human, ended.Single().owner);
+		RunThrough(model.StateMachine.currentState, "EndTurnAnimation");
+		Loop(main, () => model.StateMachine.currentState is RBStartTurnState);
+		Assert.Same(ai, model.CurrentTurnRobot);
+	}
+
+	[Fact]
+	public void ThePlayersFirstTokenFillsACircuitSlotWhoseFlashFades()
+	{
+		Main main = SceneRoute.StartMain();
+		RBattleState battle = FirstPlay(main);
+		RBRobot human = battle.scene.model.p1Robot;
+
+		// A fueled token dropped on an empty slot of the player's circuits: the move the drop finds, executed.
+		RBUpgradeCardMove play = human.Controller.moveManager.validMoves.OfType<RBUpgradeCardMove>().First();
+		RBCircuitLayoutSlotView slot = battle.scene.view.view.battlefield.robots.robotSlots.Single(r => r.model == human).UI.circuitView.slots.Single(v => v.model == play.slot);
+		human.Controller.moveManager.ExecuteMove(play);
+		Loop(main, () => play.slot.Filled);
+		Assert.Equal(play.upgradeCard.FuelValue, play.slot.FuelValue);
+		Assert.DoesNotContain(play.upgradeCard, human.hand.actionCards.Cards);
+		Assert.True(slot.renderer.full.activeSelf);
+
+		// The slot's flash, on the engine's default sprite material, fades from white to clear and ends itself.
+		SpriteFlashRenderer flash = slot.renderer.GetComponentInChildren<SpriteFlashRenderer>();
+		bool complete = false;
+		flash.OnComplete += () => complete = true;
+		for (int i = 0; i < 20 && !complete; i++)
+			flash.Loop(0.05f);
+		Assert.True(complete);
+		Assert.Equal(0f, flash.material.color.a);
+	}
+
+	/// <summary>
+	/// A tournament battle on the map, from RMModel.StartBattle through the Battle scene's load, the versus and
+	/// mulligan screens (the offered tokens kept) to the player's first play state.
+	/// </summary>
+	static RBattleState FirstPlay(Main main)
+	{
 		main.useTutorial = false;
 		main.currentGameMode = GameMode.Tournament;
 		main.currentTournament = new RMTournamentModel(TournamentDatabase.RetrieveTournamentDataByIndex(1));
@@ -63,47 +141,7 @@ public class BattleSceneTests
 		human.StartRobotTurn();
 		Loop(main, () => model.StateMachine.currentState is RBPlayState);
 		Assert.Equal(offered.Count + 1, human.hand.actionCards.Count);
-
-		// Ending the turn with energy left asks first: a click on the dock's end-turn button.
-		RBStandardView view = battle.scene.view.view;
-		EndTurnButtonManager endTurn = view.dock.endTurnButton;
-		YesNoPopUpUIView popUp = view.uiPanels.yesNoPopUpView;
-		List<CardGame.CardGameTurn> ended = new List<CardGame.CardGameTurn>();
-		model.turnManager.OnTurnEnd += ended.Add;
-		int energy = human.Energy;
-		Assert.True(energy > 0);
-		Assert.True(endTurn.button.gameObject.activeInHierarchy);
-		Assert.False(popUp.gameObject.activeSelf);
-		endTurn.button.CursorUp(battle.scene.controller.cursor);
-		Assert.Equal("RBEndTurnWarningState", model.StateMachine.currentState.StateId);
-		Assert.True(popUp.gameObject.activeSelf);
-		Assert.Equal(MonoSingleton<LocalizedTextDatabase>.Instance.ToUpper(DatabaseTests.Text("rb_warning_turn_energy").Replace("#energy", energy.ToString())), popUp.messageLabel.text);
-		Assert.Contains(energy.ToString(), popUp.messageLabel.text);
-		string[] answers = { popUp.yesButton.GetComponent<TMPro.TextMeshProUGUI>().text, popUp.noButton.GetComponent<TMPro.TextMeshProUGUI>().text };
-		Assert.Equal(new[] { DatabaseTests.Text("rb_ok").ToUpper(), DatabaseTests.Text("rb_cancel").ToUpper() }, answers);
-		Assert.DoesNotContain("TEXT NOT FOUND", popUp.messageLabel.text + answers[0] + answers[1]);
-
-		// Cancelled: back to play, the turn not ended.
-		popUp.noButton.onButtonClick();
-		Assert.Equal("RBPlayState", model.StateMachine.currentState.StateId);
-		Assert.False(popUp.gameObject.activeSelf);
-		Assert.Empty(ended);
-		Assert.Same(human, model.CurrentTurnRobot);
-		Assert.Equal(energy, human.Energy);
-
-		// Confirmed: play is left for the end-of-turn states, the turn ends and passes to the AI.
-		Assert.True(endTurn.button.gameObject.activeInHierarchy);
-		endTurn.button.CursorUp(battle.scene.controller.cursor);
-		Assert.Equal("RBEndTurnWarningState", model.StateMachine.currentState.StateId);
-		popUp.yesButton.onButtonClick();
-		Assert.Equal("RBPassDeviceState", model.StateMachine.currentState.StateId);
-		Assert.False(popUp.gameObject.activeSelf);
-		RunThrough(model.StateMachine.currentState, "CheckForTurnPenalty");
-		Assert.Equal("RBEndTurnState", model.StateMachine.currentState.StateId);
-		Assert.Same(human, ended.Single().owner);
-		RunThrough(model.StateMachine.currentState, "EndTurnAnimation");
-		Loop(main, () => model.StateMachine.currentState is RBStartTurnState);
-		Assert.Same(ai, model.CurrentTurnRobot);
+		return battle;
 	}
 
 	const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
@@ -238,6 +276,7 @@ static class BattleScene
 		battleAssets.battleArenaDatabase = database.AddComponent<BattleArenaDatabase>();
 		battleAssets.battleEffectDatabase = database.AddComponent<BattleEffectDatabase>();
 		battleAssets.battleEffectDatabase.cardSpriteFlash = EngineLoop.CreatePrefab("CardSpriteFlash").AddComponent<SpriteFlashRenderer>();
+		battleAssets.battleEffectDatabase.slotSpriteFlash = EngineLoop.CreatePrefab("SlotSpriteFlash").AddComponent<SpriteFlashRenderer>();
 		battleAssets.cardViewDatabase = database.AddComponent<CardViewDatabase>();
 		foreach (FieldInfo field in typeof(CardViewDatabase).GetFields().Where(f => typeof(RBCardView).IsAssignableFrom(f.FieldType)))
 			field.SetValue(battleAssets.cardViewDatabase, CardView(field.FieldType));
@@ -259,15 +298,17 @@ static class BattleScene
 			scene.view.view = TestWorld.Child(go, "View").AddComponent<RBStandardView>();
 			scene.view.view.camerasManager = TestWorld.Child(go, "Cameras").AddComponent<RBCamerasManager>();
 			TestWorld.FillView(scene.view.view.camerasManager, 1);
+			scene.view.view.camerasManager.battleCamera.gameObject.tag = "MainCamera";
 			go.SetActive(true);
 		});
 	}
 
-	/// <summary>A circuit's slot (the layout's slot fields are of the abstract slot type).</summary>
+	/// <summary>A circuit's slot with its renderer's fuel fill (the layout's slot fields are of the abstract slot type).</summary>
 	static T Slot<T>(RBCircuitLayoutView circuit) where T : RBCircuitLayoutSlotView
 	{
 		T slot = TestWorld.Child(circuit.gameObject, typeof(T).Name).AddComponent<T>();
 		TestWorld.FillView(slot, 1);
+		TestWorld.FillView(slot.renderer, 1);
 		return slot;
 	}
 

@@ -30,6 +30,7 @@ public static class TestWorld
 	public static void Start(int seed = 1)
 	{
 		EngineLoop.Reset();
+		ClearStaticEvents();
 		if (PersistentPath == null)
 			PersistentPath = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
 		EngineLoop.SetDataPaths(PersistentPath, StreamingAssetsPath);
@@ -40,6 +41,14 @@ public static class TestWorld
 			Directory.Delete(PersistentPath, true);
 		Directory.CreateDirectory(PersistentPath);
 		UnityEngine.Random.InitState(seed);
+	}
+
+	/// <summary>The battle's and the map's message buses without the handlers of an earlier test's scene objects.</summary>
+	static void ClearStaticEvents()
+	{
+		foreach (Type bus in new[] { typeof(RBMessageBus), typeof(RMapMessageBus) })
+			foreach (EventInfo e in bus.GetEvents(BindingFlags.Public | BindingFlags.Static))
+				bus.GetField(e.Name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	public static void RunFrames(int frames)

@@ -13,10 +13,10 @@ namespace UnityEngine {
 		public RenderTexture targetTexture;
 		float fixedAspect = -1f;
 
-		// The first enabled camera of the active scene objects (no tags are kept, so no camera is singled out).
+		// The first enabled camera of the active scene objects whose object is tagged "MainCamera".
 		public static Camera main {
 			get {
-				foreach (Camera c in FindObjectsOfType<Camera>()) if (c.isActiveAndEnabled) return c;
+				foreach (Camera c in FindObjectsOfType<Camera>()) if (c.isActiveAndEnabled && c.gameObject.tag == "MainCamera") return c;
 				return null;
 			}
 		}

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: renderers. Nothing is drawn; each renderer holds its materials, sorting and
-// drawing settings, and reports its world bounds from its transform.
+// Stand-in for the Unity engine: renderers. Nothing is drawn; each renderer holds its materials (a sprite
+// renderer starts with the default sprite material), sorting and drawing settings, and reports its world
+// bounds from its transform.
 using System;
 
 namespace UnityEngine {
@@ -45,8 +46,13 @@ namespace UnityEngine {
 	}
 
 	public class SpriteRenderer : Renderer {
+		// The engine's default sprite material, shared by every sprite renderer until another is set.
+		static readonly Material defaultMaterial = new Material((Shader)null) { name = "Sprites-Default" };
+
 		public Sprite sprite;
 		public Color color = Color.white;
+
+		public SpriteRenderer() { sharedMaterial = defaultMaterial; }
 
 		public override Bounds bounds {
 			get {

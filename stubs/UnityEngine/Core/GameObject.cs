@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: GameObject, a named node of the scene tree that holds components.
+// Stand-in for the Unity engine: GameObject, a named and tagged node of the scene tree that holds components.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -26,6 +26,7 @@ namespace UnityEngine {
 		public Transform transform { get { return transformValue; } }
 		public GameObject gameObject { get { return this; } }
 		public int layer { get; set; }
+		public string tag { get; set; } = "Untagged";
 
 		#region Active state
 		public bool activeSelf { get { return activeSelfValue; } internal set { activeSelfValue = value; } }

@@ -91,6 +91,7 @@ namespace UnityEngine {
 			map[src] = go;
 			go.activeSelf = src.activeSelf;
 			go.layer = src.layer;
+			go.tag = src.tag;
 			Transform st = src.transform, t = go.transform;
 			map[st] = t;
 			t.localPos = st.localPos; t.localRot = st.localRot; t.localScl = st.localScl;
