@@ -51,9 +51,17 @@ public class RMGridGuardModel
             AxCoord coord;
             HexData randomHexData;
 
+            // A guard for which no hex is left in the pool is not placed; the warning stands for it.
+            if (hexDataList.Count == 0)
+            {
+                Debug.LogWarning("CAN'T FIND A HEX FOR GUARD: " + i);
+                continue;
+            }
+
             // Retries until a hex holds no treasure, narrative or shop and does not border a
-            // bridge or wall. Each tried hex is dropped from the pool. When the pool empties, the
-            // last hex drawn is used anyway, even if it fails those tests.
+            // bridge or wall. Each tried hex is dropped from the pool; once no hex left in it is
+            // empty with energy at most 3, the draw returns whichever it drew last. When the pool
+            // empties, the last hex drawn is used anyway, even if it fails those tests.
             do
             {
                 coord = gridModel.RetrieveRandomCoord(hexDataList, 3);

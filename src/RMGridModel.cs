@@ -688,8 +688,9 @@ public class RMGridModel : MVCModelBase
 
 	/// <summary>
 	/// Draws distinct random hexes until one is empty with energy at most maxEnergy. After 1000
-	/// draws it logs an error and returns the last hex drawn, which may not qualify; a list shorter
-	/// than the draws needed fails on the index.
+	/// draws it logs an error and returns the last hex drawn, which may not qualify; when the list
+	/// runs out first it returns its last hex drawn, which may not qualify either. An empty list
+	/// fails on the index.
 	/// </summary>
 	public AxCoord RetrieveRandomCoord(List<HexData> hexDataList, int maxEnergy)
 	{
@@ -706,7 +707,7 @@ public class RMGridModel : MVCModelBase
 				break;
 			}
 
-		} while (count < 1000);
+		} while (count < 1000 && availableList.Count > 0);
 
 		if (count == 1000) {
 			Debug.LogError ("CAN'T FIND RANDOM COORD");

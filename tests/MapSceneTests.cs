@@ -47,6 +47,13 @@ static class MapScene
 		TestWorld.FillView(views.robotHealthView.AddComponent<RMRobotHealthView>(), 1);
 		TestWorld.FillView(views.gamePadCursor.AddComponent<RMGamePadCursorView>(), 1);
 		TestWorld.FillView(views.hexBattleDeath.AddComponent<DeathHex>(), 1);
+		TestWorld.FillView(views.hexFoggy.AddComponent<RMFogHex>(), 1);
+		// The guards' view: a guard prefab for each guard, and the outline of the hexes it covers.
+		GameObject guard = EngineLoop.CreatePrefab("Guard");
+		guard.AddComponent<RMGuardView>();
+		views.gridGuardView.AddComponent<RMGridGuardView>().guardPrefab = guard;
+		HexOutline outline = views.hexOutline.AddComponent<HexOutline>();
+		outline.outlineList = HexMath.AxDirections.Select((d, i) => TestWorld.Child(views.hexOutline, "Edge" + i)).ToArray();
 		// The move hexes' material, which the grid view takes from them.
 		foreach (GameObject moveHex in new[] { views.moveHex_Standard, views.moveHex_Invalid })
 			TestWorld.Child(moveHex, "Mesh").AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
@@ -189,6 +196,28 @@ public class MapSceneTests
 		Assert.Null(grave.robotController);
 		Assert.Equal(enemy.model.user.Robot.Character.robotId, grave.deathHexData.robotId);
 		Assert.IsType<RMPlanMoveState>(scene.model.stateMachine.currentState);
+	}
+
+	[Fact]
+	public void GuardsOfACrowdedArenaStandOnItsHexesAndTheMapStarts()
+	{
+		// Tournament 5's first arena for this seed: the Jungle with guards and five AI robots, which leave few hexes
+		// more than 3 away from them; the guards' draws use up those that are empty with energy at most 3.
+		Main main = SceneRoute.StartMain();
+		main.currentGameMode = GameMode.Tournament;
+		main.useTutorial = false;
+		main.currentTournament = new RMTournamentModel(TournamentDatabase.RetrieveTournamentDataByIndex(5));
+		UnityEngine.Random.InitState(7);
+		main.game.CreateNewGridAndUser(CharacterManager.Instance.RetrieveCharacter(CharacterId.Bobo), MapProperties.RetrieveMapPropertiesFromTournament(main.currentTournament, 0), false);
+		RMGridModel grid = main.game.gridModel;
+		Assert.True(grid.mapProperties.HasHazard(HazardId.Guards));
+		MapScene.Register(grid.mapProperties.mapId);
+
+		RMScene scene = SceneRoute.Load<RMapState>(main, GameStateId.Map).scene;
+		Assert.NotNull(scene.model.stateMachine);
+		List<RMGuardModel> guards = grid.guardModel.guardModelList;
+		Assert.Equal(HazardRankManager.RetrieveNumGuardsByRank(grid.mapProperties.hazardRankData.guardRank), guards.Count);
+		Assert.All(guards, g => Assert.Contains(grid.RetrieveHexData(g.hexCoord), grid.hexList.Values));
 	}
 
 	/// <summary>The game's loop as Main.Update runs it each frame, until the condition holds.</summary>
