@@ -160,9 +160,10 @@ public abstract class RBGamePadCursorSubState : StateRBGamePadCursor
             RBCircuitLayoutSlotView cslv = i as RBCircuitLayoutSlotView;
             RBRobotSlotView rsv = i as RBRobotSlotView;
 
-            if (cardView != null)
+            if (cardView != null && index < gridSizeX)
             {
-                // There is no bounds check, so more than 7 cards overflow the 7 columns and throw.
+                // Cards past the seventh have no column left and stay off the grid, where the
+                // pad's cursor does not reach them.
                 orderedInteractableGrid[index, 0] = i;
                 index++;
             }

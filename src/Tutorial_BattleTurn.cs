@@ -91,11 +91,10 @@ public abstract class Tutorial_BattleTurn
 
 	protected void ShowEndTurnMessage (string message, float delayTime)
 	{
-		// From here the only valid move is ending the turn; the rebuild applies that list right
-		// away.
+		// From here the only valid move is ending the turn, and that list is applied right away.
 		currentMoveListAction = CreateEndTurnValidMoveList;
 
-		moveManager.RebuildMoves ();
+		robot.Controller.moveManager.SetValidMoveList (retrieveValidMoveList ());
 
 		battleScene.view.view.dock.endTurnButton.SetReady (true);
 		endTurnCoroutine = MonoSingleton<MonoBehaviourProxy>.Instance.StartCoroutine (showEndTurnCoroutine (message, delayTime));

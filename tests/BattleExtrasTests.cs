@@ -14,10 +14,10 @@ using Xunit;
 public class BattleExtrasTests
 {
 	[Fact]
-	public void TheTitlesTutorialButtonBuildsFranklinAgainstASentryThatMovesFirst()
+	public void TheTitlesTutorialButtonBuildsFranklinAgainstASentryThatMovesFirstThenLeavesOnlyTheEndTurnAfterAnUpgrade()
 	{
-		Main main = T17Battle.Start();
-		CreateLoadingScreen();
+		Main main = SceneRoute.StartMain();
+		BattleScene.Register(HexMapId.Tutorial);
 		main.isMultiplayer = main.isOnline = main.isFriendBattle = true;
 
 		TitleModel(main).stateMachine.ChangeState("RT1PLocalTutorialState");
@@ -37,10 +37,65 @@ public class BattleExtrasTests
 		Assert.True(main.currentTournament.tournamentData.IsTutorial);
 		Assert.Equal(MenuId.TitleMenu, main.game.TitleMenuState.startFromMenuId);
 
-		// The battle it loads: the scripted enemy plays first.
-		RBModel model = T17Battle.CreateModel(main);
-		Assert.IsType<RBTutorialPlayerController>(model.p2Robot.Controller);
-		Assert.Same(model.p2Robot, model.turnManager.currentRound.CurrentTurnOwner);
+		// The Battle scene it loads, with its scripted turns; the versus panel starts the platform, whose licence
+		// check stops the frames, so Main's loop goes on by hand. The tutorial skips the mulligan.
+		TestWorld.RunUntil(() => EngineLoop.hasQuit);
+		RBattleState battle = (RBattleState)main.game.StateMachine.currentState;
+		RBModel model = battle.scene.model;
+		RBRobot human = model.p1Robot, ai = model.p2Robot;
+		RBBattleIntroVSUIView versus = ((RBVSState)model.StateMachine.GetState("RBVSState")).battleIntroVSUIView;
+		BattleSceneTests.AnimationEnd(versus.GetComponentInChildren<AnimationHandler2>(), "Outro");
+		BattleSceneTests.Loop(main, () => model.StateMachine.currentState is RBStartTurnState);
+
+		// The scripted enemy plays first: three draws and an upgrade of its attack, each move after the script's
+		// wait (and the upgrade's token carried to its slot), then its turn ends.
+		Assert.IsType<RBTutorialPlayerController>(ai.Controller);
+		Assert.Same(ai, model.CurrentTurnRobot);
+		ai.StartRobotTurn();
+		BattleSceneTests.Loop(main, () => model.StateMachine.currentState is RBPlayState);
+		object carrier = typeof(RBTutorialPlayerController).GetField("aiMoveExecuter", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ai.Controller);
+		for (int move = 0; move < 5; move++)
+		{
+			BattleSceneTests.RunThrough(ai.Controller, "ExecuteNextMoveCR");
+			BattleSceneTests.RunThrough(carrier, "UpdateMove");
+		}
+		Assert.True(ai.attackCircuit.topSlot.Filled);
+		Assert.Equal("RBPassDeviceState", model.StateMachine.currentState.StateId);
+		BattleSceneTests.RunThrough(model.StateMachine.currentState, "CheckForTurnPenalty");
+		BattleSceneTests.RunThrough(model.StateMachine.currentState, "EndTurnAnimation");
+		BattleSceneTests.Loop(main, () => model.StateMachine.currentState is RBStartTurnState);
+		human.StartRobotTurn();
+		BattleSceneTests.Loop(main, () => model.StateMachine.currentState is RBPlayState);
+
+		// The player's first scripted turn, after its wait: the new token's message, closed; the ready message and
+		// the two energy messages, read through.
+		object tutorial = typeof(RBScene).GetField("tutorial", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(battle.scene);
+		BattleSceneTests.RunThrough(tutorial, "InitCurrentTurn");
+		NewCardMessageOverlay message = UnityEngine.Object.FindObjectsOfType<NewCardMessageOverlay>().Single(m => m.gameObject.activeSelf);
+		Assert.Equal(DatabaseTests.Text("rb_new_card_upgradeAttack_title").ToUpper(), message.titleLabel.text);
+		message.closeButton.onButtonClick();
+		BattleSceneTests.RunThrough(message, "UpdateOutro");
+		MapTutorialPopUpView popUp = battle.scene.view.view.uiPanels.tutorialPopUpView;
+		popUp.mainMessageBox.button.onButtonClick();
+		BattleSceneTests.AnimationEnd(popUp.mainMessageBox.animatorHandler, "Outro");
+		MapTutorialPopUpContextMessageBox context = popUp.contextMessageBox;
+		for (int page = 0; page < 2; page++)
+			context.buttonPositions.Single(b => b.gameObject.activeSelf).onButtonClick();
+		BattleSceneTests.AnimationEnd(context.animatorHandler, "Outro");
+		Assert.All(human.Controller.moveManager.moves, m => Assert.IsType<RBUpgradeCardMove>(m));
+
+		// The player picks up an attack token and drops it on the attack circuit; the message of the energy it used,
+		// read, leaves ending the turn as the only move: another token dropped finds no move.
+		RBCardView token = battle.scene.view.view.dock.cards.actionCards.RetrieveHighestFueldCardByType<RBUpgradeAttackCardView>();
+		battle.scene.controller.cursor.slotView.FillSlot(token);
+		human.Controller.moveManager.ExecuteMove(RBMoveManager.RetrieveValidUpgradeMove(human.Controller, human.attackCircuit.bottomSlot, (RBUpgradeCard)token.Card, true));
+		Assert.True(human.attackCircuit.bottomSlot.Filled);
+		Assert.Equal(DatabaseTests.Text("rb_tutorial_1_1_energy").Replace("#energy", "1").ToUpper(), context.messageLabel.text);
+		context.buttonPositions.Single(b => b.gameObject.activeSelf).onButtonClick();
+		BattleSceneTests.AnimationEnd(context.animatorHandler, "Outro");
+		Assert.IsType<RBEndTurnMove>(human.Controller.moveManager.moves.Single());
+		RBUpgradeCard another = (RBUpgradeCard)human.hand.RetrieveCardByType(RBCardType.UpgradeAttack);
+		Assert.Null(RBMoveManager.RetrieveValidUpgradeMove(human.Controller, human.attackCircuit.topSlot, another, false));
 	}
 
 	[Fact]

@@ -87,6 +87,39 @@ public class BattleSceneTests
 		Assert.Equal(0f, flash.material.color.a);
 	}
 
+	[Fact]
+	public void AnAttacksEndWithEightTokensInHandGoesBackToPlay()
+	{
+		Main main = SceneRoute.StartMain();
+		RBattleState battle = FirstPlay(main);
+		RBModel model = battle.scene.model;
+		RBRobot human = model.p1Robot;
+		// The attack's lessons were had in earlier battles.
+		foreach (string seen in new[] { GameSaveDataId.hasSeenSuccessAttackMessage, GameSaveDataId.hasSeenFailAttackMessage, GameSaveDataId.hasSeenDrawAttackMessage })
+			GameSaveManager.StoreBoolValue(seen, true);
+
+		// As some turns later: the attack circuit charged, the turn's energy, and the tokens kept from the turns'
+		// draws, eight in hand.
+		T17Battle.Fill(human.attackCircuit.topSlot, 3);
+		T17Battle.Fill(human.attackCircuit.bottomSlot, 3);
+		human.Energy = 3;
+		while (human.hand.actionCards.Count < 8)
+			human.Controller.DrawTurnActionCard();
+		human.Controller.moveManager.RebuildMoves();
+
+		// The attack: its screen and the pad's cursor in its attack state (with the mouse too), then the end of the
+		// hit, where the pad's cursor lays out its grid of tokens again, and play goes on.
+		human.Controller.moveManager.ExecuteMove(RBMoveManager.RetrieveValidAttackMove(human.Controller, true));
+		RBAttackState attack = Assert.IsType<RBAttackState>(model.StateMachine.currentState);
+		RBGamePadCursor pad = battle.scene.controller.cursor.gamePadCursor;
+		Assert.IsType<RBGamePadAttackCursorState>(pad.stateMachine.currentState);
+		Loop(main, () => attack.StateMachine.currentState is RBAttackAnimationState);
+		RunThrough(attack.StateMachine.currentState, "EndState", 0f);
+		Assert.Equal("RBPlayState", model.StateMachine.currentState.StateId);
+		Assert.Same(human, model.CurrentTurnRobot);
+		Assert.Equal(8, human.hand.actionCards.Count);
+	}
+
 	/// <summary>
 	/// A tournament battle on the map, from RMModel.StartBattle through the Battle scene's load, the versus and
 	/// mulligan screens (the offered tokens kept) to the player's first play state.
@@ -141,13 +174,21 @@ public class BattleSceneTests
 		human.StartRobotTurn();
 		Loop(main, () => model.StateMachine.currentState is RBPlayState);
 		Assert.Equal(offered.Count + 1, human.hand.actionCards.Count);
+		// The drawn token is new to this save: its message is shown over play, and the player closes it.
+		NewCardMessageOverlay message = Object.FindObjectOfType<NewCardMessageOverlay>();
+		string drawn = human.hand.actionCards.Cards.Last().cardId;
+		Assert.Equal(DatabaseTests.Text("rb_new_card_" + drawn + "_title").ToUpper(), message.titleLabel.text);
+		message.closeButton.onButtonClick();
+		RunThrough(message, "UpdateOutro");
+		Assert.False(message.gameObject.activeSelf);
+		Assert.False(RBCardFactory.IsNewCard(drawn));
 		return battle;
 	}
 
 	const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
 	/// <summary>Main's loop, as Main.Update runs it each frame, until the condition holds.</summary>
-	static void Loop(Main main, System.Func<bool> condition)
+	internal static void Loop(Main main, System.Func<bool> condition)
 	{
 		for (int i = 0; i < 600 && !condition(); i++)
 			main.Loop();
@@ -155,7 +196,7 @@ public class BattleSceneTests
 	}
 
 	/// <summary>The end of an animation clip that AnimationHandler2 reports.</summary>
-	static void AnimationEnd(AnimationHandler2 handler, string clip)
+	internal static void AnimationEnd(AnimationHandler2 handler, string clip)
 	{
 		Raise(handler, "OnAnimationEnd", clip);
 	}
@@ -169,9 +210,12 @@ public class BattleSceneTests
 	/// A coroutine of the game that begins with its wait, run through as the engine would resume it once its waits
 	/// have passed (the frames have stopped, so the engine does not).
 	/// </summary>
-	static void RunThrough(object owner, string coroutine)
+	internal static void RunThrough(object owner, string coroutine, params object[] args)
 	{
-		IEnumerator routine = (IEnumerator)owner.GetType().GetMethod(coroutine, Private).Invoke(owner, null);
+		MethodInfo method = null;
+		for (System.Type type = owner.GetType(); method == null; type = type.BaseType)
+			method = type.GetMethod(coroutine, Private | BindingFlags.Public);
+		IEnumerator routine = (IEnumerator)method.Invoke(owner, args);
 		while (routine.MoveNext())
 		{
 		}
@@ -193,15 +237,29 @@ static class BattleScene
 		panels.UIPanels = TestWorld.Prefab<RBUIPanelsView>(0);
 		panels.modAnnouncePanel = TestWorld.Prefab<RBBattleModAnnouncePanel>(0);
 		panels.damageAnnouncePanel = TestWorld.Prefab<RBBattleModAnnouncePanel>(0);
-		panels.mapTutorialPopUpUIViewPrefab = TestWorld.Prefab<MapTutorialPopUpView>(1);
+		panels.mapTutorialPopUpUIViewPrefab = TestWorld.Prefab<MapTutorialPopUpView>(3);
+		// The tutorial's context message: its arrow's place and its pivot on each side, and its two buttons.
+		MapTutorialPopUpContextMessageBox context = panels.mapTutorialPopUpUIViewPrefab.contextMessageBox;
+		int sides = System.Enum.GetValues(typeof(PopUpArrowPosition)).Length;
+		context.arrowPositions = Enumerable.Range(0, sides).Select(i => TestWorld.Child(context.gameObject, "Arrow" + i).transform).ToArray();
+		context.pivotPositions = Enumerable.Range(0, sides).Select(i => TestWorld.Child(context.gameObject, "Pivot" + i).transform).ToArray();
+		context.buttonPositions = Enumerable.Range(0, 2).Select(i =>
+		{
+			GameObject button = TestWorld.Child(context.gameObject, "Button" + i);
+			foreach (System.Type part in new[] { typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button), typeof(TMPro.TextMeshProUGUI), typeof(UiTextButton) })
+				button.AddComponent(part);
+			return button.AddComponent<CustomUI.UIButton>();
+		}).ToArray();
 		panels.infoPopUpUIViewPrefab = TestWorld.Prefab<RBInfoAndErrorUIView>(1);
 		panels.yesNoPopUpUIViewPrefab = TestWorld.Prefab<YesNoPopUpUIView>(1);
 		panels.threeOptionPopUpUIViewPrefab = TestWorld.Prefab<ThreeOptionPopUpUIView>(0);
 		panels.attackScreen = TestWorld.Prefab<RBAttackScreenView>(1);
+		panels.attackScreenUIViewPrefab = TestWorld.Prefab<RBAttackScreenUIView>(1);
 		panels.gameHUDView = TestWorld.Prefab<GameHUDView>(2);
 		panels.turnOverlayMenuUIView = TestWorld.Prefab<TurnOverlayMenuUIView>(1);
 		panels.turnOverlayMenuUIView.gameObject.AddComponent<Animator>();
 		panels.turnOverlayMenuUIView.gameObject.AddComponent<AnimationHandler2>();
+		panels.newCardMessageOverlayPrefab = TestWorld.Prefab<NewCardMessageOverlay>(2);
 		panels.battleMulliganUIView = TestWorld.Prefab<RBBattleMulliganUIView>(1);
 		panels.battleMulliganUIView.cardButtonList = new List<MulliganCardButton>();
 		for (int i = 0; i < RBGameProperties.FirstTurnFreeCards; i++)
@@ -267,7 +325,16 @@ static class BattleScene
 		Collider(objects.dockLayoutActionCardSlotView);
 		objects.paidNewActionCardButton = TestWorld.Prefab<RBPaidNewActionCardButtonManager>(1);
 		objects.cursor = TestWorld.Prefab<RBCursor>(1);
-		objects.gamePadCursor = TestWorld.Prefab<RBGamePadCursorView>(0).gameObject;
+		// The cursor's slot drags what it holds.
+		objects.cursor.slotView.gameObject.AddComponent<DragGameObject>();
+		objects.gamePadCursor = TestWorld.Prefab<RBGamePadCursorView>(2).gameObject;
+		// The robots' speech bubble (its text, its animation), and the effects, blank.
+		GameObject speech = objects.battleSpeechBubble = EngineLoop.CreatePrefab("BattleSpeechBubble");
+		speech.AddComponent<Animator>();
+		speech.AddComponent<AnimationHandler2>();
+		TestWorld.FillView(speech.AddComponent<SpeechBubble>(), 1);
+		foreach (FieldInfo field in typeof(BattleObjectDatabase).GetFields().Where(f => f.FieldType == typeof(GameObject) && f.GetValue(objects) == null))
+			field.SetValue(objects, EngineLoop.CreatePrefab(field.Name));
 
 		// The battle asset database DatabaseLoader loads from Resources (the arenas, the tokens' views and flash),
 		// and the map's battle location.
@@ -286,12 +353,13 @@ static class BattleScene
 		location.attackScreenFX = TestWorld.Prefab<RBAttackScreenFX>(0).gameObject;
 		EngineLoop.RegisterResource("BattleLocationProperties/" + map + "LocationProperties", location);
 
-		// The scene, built inactive and woken at once as a load wakes it; the debug overlay is off.
+		// The scene with its pad feedback, built inactive and woken at once as a load wakes it; the debug overlay is off.
 		EngineLoop.RegisterScene(GameStateId.Battle, () =>
 		{
 			GameObject go = new GameObject("RBScene");
 			go.SetActive(false);
 			RBScene scene = go.AddComponent<RBScene>();
+			T17Battle.AddPadFeedback(go);
 			scene.view = go.AddComponent<RBViewManager>();
 			scene.view.debugView = go.AddComponent<RBDebugView>();
 			scene.view.debugView.enabled = false;

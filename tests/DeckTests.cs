@@ -122,22 +122,22 @@ static class T17Battle
 		main.useTutorial = false;
 		TestWorld.CreateCharacterManager();
 		TestWorld.CreateAssetDatabase();
-		CreatePadFeedback();
+		GameObject feedback = new GameObject("BattlePadFeedback");
+		feedback.SetActive(false);
+		AddPadFeedback(feedback);
+		feedback.SetActive(true);
 		return main;
 	}
 
-	/// <summary>The battle scene's rumble and pad-colour settings for charged circuits.</summary>
-	static void CreatePadFeedback()
+	/// <summary>The battle scene's rumble and pad-colour settings for charged circuits, on an inactive object.</summary>
+	public static void AddPadFeedback(GameObject go)
 	{
-		GameObject go = new GameObject("BattlePadFeedback");
-		go.SetActive(false);
 		BattleVibrationDatabase vibration = go.AddComponent<BattleVibrationDatabase>();
 		vibration.attackCharged = new PadVibrationSettings { LeftVibrationSettings = new PadIndividualVibrationSettings() };
 		vibration.defenceCharged = new PadVibrationSettings { LeftVibrationSettings = new PadIndividualVibrationSettings() };
 		BattlePadColourDatabase colour = go.AddComponent<BattlePadColourDatabase>();
 		colour.attackCharged = new PadColourOverTime { Colours = new Gradient(), Duration = 1f };
 		colour.defenceCharged = new PadColourOverTime { Colours = new Gradient(), Duration = 1f };
-		go.SetActive(true);
 	}
 
 	public static Main StartTournament(int tournamentIndex)

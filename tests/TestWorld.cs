@@ -30,7 +30,7 @@ public static class TestWorld
 	public static void Start(int seed = 1)
 	{
 		EngineLoop.Reset();
-		ClearStaticEvents();
+		ClearProcessState();
 		if (PersistentPath == null)
 			PersistentPath = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
 		EngineLoop.SetDataPaths(PersistentPath, StreamingAssetsPath);
@@ -43,12 +43,19 @@ public static class TestWorld
 		UnityEngine.Random.InitState(seed);
 	}
 
-	/// <summary>The battle's and the map's message buses without the handlers of an earlier test's scene objects.</summary>
-	static void ClearStaticEvents()
+	/// <summary>
+	/// What the game keeps for the life of the process, as a new process has it: the battle's and the map's message
+	/// buses without the handlers of an earlier test's scene objects, no shared loading deck yet, and the narratives
+	/// not yet read (their rewards are rolled as they are read), so that each test draws the same random numbers
+	/// alone and after any other.
+	/// </summary>
+	static void ClearProcessState()
 	{
 		foreach (Type bus in new[] { typeof(RBMessageBus), typeof(RMapMessageBus) })
 			foreach (EventInfo e in bus.GetEvents(BindingFlags.Public | BindingFlags.Static))
 				bus.GetField(e.Name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(RBActionDeck).GetField("_randomActionDeck", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(NarrativeDatabase).GetField("narrativeDataDictionary", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	public static void RunFrames(int frames)
