@@ -7,7 +7,7 @@ using Xunit;
 
 /// <summary>
 /// Job 4 through the Battle scene's own loading route, from RMModel.StartBattle to the first turns: a token played
-/// into a circuit slot, and job 29's end-turn warning in that scene.
+/// into a circuit slot, an attack's end with eight tokens in hand, and job 29's end-turn warning in that scene.
 /// </summary>
 public class BattleSceneTests
 {
