@@ -246,8 +246,7 @@ static class BattleScene
 		context.buttonPositions = Enumerable.Range(0, 2).Select(i =>
 		{
 			GameObject button = TestWorld.Child(context.gameObject, "Button" + i);
-			foreach (System.Type part in new[] { typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button), typeof(TMPro.TextMeshProUGUI), typeof(UiTextButton) })
-				button.AddComponent(part);
+			TestWorld.AddButtonParts(button);
 			return button.AddComponent<CustomUI.UIButton>();
 		}).ToArray();
 		panels.infoPopUpUIViewPrefab = TestWorld.Prefab<RBInfoAndErrorUIView>(1);

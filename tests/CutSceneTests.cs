@@ -16,7 +16,6 @@ public class CutSceneTests
 	public void ATournamentsCutSceneEndsByItselfOrIsSkippedThenTheMapLoads()
 	{
 		Main main = SceneRoute.StartMain();
-		main.currentGameMode = GameMode.Tournament;
 		VideoClip[] clips = Enumerable.Range(0, 3).Select(i => new VideoClip { frameCount = 90 }).ToArray();
 		EngineLoop.RegisterScene(GameStateId.CutScene, () =>
 		{
@@ -65,9 +64,7 @@ public class CutSceneTests
 	/// <summary>A tournament's grid and user made as RTState.LoadMap makes them, and the cut scene loaded where it leads.</summary>
 	static RCutSceneState CutScene(Main main, int tournament)
 	{
-		main.currentTournament = new RMTournamentModel(TournamentDatabase.RetrieveTournamentDataByIndex(tournament));
-		main.game.CreateNewGridAndUser(CharacterManager.Instance.RetrieveCharacter(CharacterId.Franklin), MapProperties.RetrieveMapPropertiesFromTournament(main.currentTournament, 0), false);
-		MapScene.Register(main.game.gridModel.mapProperties.mapId);
+		MapScene.SetUpTournament(main, tournament, CharacterId.Franklin);
 		return SceneRoute.Load<RCutSceneState>(main, GameStateId.CutScene);
 	}
 }

@@ -114,6 +114,19 @@ static class MapScene
 		});
 	}
 
+	/// <summary>
+	/// A tournament as the tournament menu and RTState.LoadMap set it up: its first arena's grid and users made around
+	/// the robot, and the Map scene registered for that arena's map.
+	/// </summary>
+	public static void SetUpTournament(Main main, int tournamentIndex, string robotId)
+	{
+		main.currentGameMode = GameMode.Tournament;
+		main.useTutorial = false;
+		main.currentTournament = new RMTournamentModel(TournamentDatabase.RetrieveTournamentDataByIndex(tournamentIndex));
+		main.game.CreateNewGridAndUser(CharacterManager.Instance.RetrieveCharacter(robotId), MapProperties.RetrieveMapPropertiesFromTournament(main.currentTournament, 0), false);
+		Register(main.game.gridModel.mapProperties.mapId);
+	}
+
 	/// <summary>A view prefab, filled to the given depth.</summary>
 	static T Prefab<T>(int depth) where T : Component
 	{
@@ -142,13 +155,8 @@ public class MapSceneTests
 	public void AStartedTournamentLoadsTheMapWhereThePlayerMovesAndARobotDies()
 	{
 		Main main = SceneRoute.StartMain();
-		// As the tournament menu and RTState.LoadMap set it up for a tournament past the third, which goes straight
-		// to the map.
-		main.currentGameMode = GameMode.Tournament;
-		main.useTutorial = false;
-		main.currentTournament = new RMTournamentModel(TournamentDatabase.RetrieveTournamentDataByIndex(3));
-		main.game.CreateNewGridAndUser(CharacterManager.Instance.RetrieveCharacter(CharacterId.Franklin), MapProperties.RetrieveMapPropertiesFromTournament(main.currentTournament, 0), false);
-		MapScene.Register(main.game.gridModel.mapProperties.mapId);
+		// A tournament past the third, which goes straight to the map.
+		MapScene.SetUpTournament(main, 3, CharacterId.Franklin);
 
 		RMapState state = SceneRoute.Load<RMapState>(main, GameStateId.Map);
 		RMScene scene = state.scene;
@@ -204,14 +212,10 @@ public class MapSceneTests
 		// Tournament 5's first arena for this seed: the Jungle with guards and five AI robots, which leave few hexes
 		// more than 3 away from them; the guards' draws use up those that are empty with energy at most 3.
 		Main main = SceneRoute.StartMain();
-		main.currentGameMode = GameMode.Tournament;
-		main.useTutorial = false;
-		main.currentTournament = new RMTournamentModel(TournamentDatabase.RetrieveTournamentDataByIndex(5));
 		UnityEngine.Random.InitState(7);
-		main.game.CreateNewGridAndUser(CharacterManager.Instance.RetrieveCharacter(CharacterId.Bobo), MapProperties.RetrieveMapPropertiesFromTournament(main.currentTournament, 0), false);
+		MapScene.SetUpTournament(main, 5, CharacterId.Bobo);
 		RMGridModel grid = main.game.gridModel;
 		Assert.True(grid.mapProperties.HasHazard(HazardId.Guards));
-		MapScene.Register(grid.mapProperties.mapId);
 
 		RMScene scene = SceneRoute.Load<RMapState>(main, GameStateId.Map).scene;
 		Assert.NotNull(scene.model.stateMachine);

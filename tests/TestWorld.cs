@@ -240,12 +240,7 @@ public static class TestWorld
 			{
 				GameObject child = Child(view.gameObject, field.Name);
 				if (typeof(CustomUI.UIButton).IsAssignableFrom(field.FieldType))
-				{
-					child.AddComponent<UnityEngine.UI.Image>();
-					child.AddComponent<UnityEngine.UI.Button>();
-					child.AddComponent<TMPro.TextMeshProUGUI>();
-					child.AddComponent<UiTextButton>();
-				}
+					AddButtonParts(child);
 				if (field.FieldType == typeof(AnimationHandler2))
 					child.AddComponent<Animator>();
 				Component added = child.AddComponent(field.FieldType);
@@ -253,5 +248,14 @@ public static class TestWorld
 				FillView(added, depth - 1);
 			}
 		}
+	}
+
+	/// <summary>What a UI button's object holds beside its UIButton: its image, button, label and text button.</summary>
+	public static void AddButtonParts(GameObject button)
+	{
+		button.AddComponent<UnityEngine.UI.Image>();
+		button.AddComponent<UnityEngine.UI.Button>();
+		button.AddComponent<TMPro.TextMeshProUGUI>();
+		button.AddComponent<UiTextButton>();
 	}
 }
