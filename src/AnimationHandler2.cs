@@ -48,7 +48,7 @@ public class AnimationHandler2 : MonoBehaviour
 
     public void Play(string animationName, bool forceRestart)
     {
-        Play(animationName, string.Empty, forceRestart);
+        Play(animationName, animationName, forceRestart);
     }
 
 	public void Play(string animationName, string endAnimationName, bool forceRestart)
