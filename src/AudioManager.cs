@@ -39,6 +39,8 @@ public class AudioManager : MonoSingleton<AudioManager>
 		set
 		{
 			_muteMusic = value;
+			for (int i = 0; i < channelMusicList.Count; i++)
+				channelMusicList[i].mute = _muteMusic;
 			// Unmuting restores the full saved level, not any duck or fade in progress.
 			SetVolume(Type.Music, muteMusic ? 0 : maxVolumeMusic * GameSaveManager.GetMusicLevel());
 			if (OnMuteMusicChanged != null)
@@ -116,6 +118,8 @@ public class AudioManager : MonoSingleton<AudioManager>
 	public void StopSound(AudioChannel source)
 	{
 		AudioChannel audioSource = FindSource(source);
+		if (audioSource == null)
+			audioSource = source;
 
 		audioSource.Stop();
 	}
@@ -266,7 +270,7 @@ public class AudioManager : MonoSingleton<AudioManager>
 	//Play sfx sound.
 	public AudioChannel PlaySFX(AudioClip clip)
 	{
-		return PlaySFX(clip, maxVolumeSFX * GameSaveManager.GetSFXLevel(), false);
+		return PlaySFX(clip, -1, false);
 	}
 
 	public AudioChannel PlaySFX(AudioClip clip, float volume, bool reverse = false)
@@ -296,7 +300,12 @@ public class AudioManager : MonoSingleton<AudioManager>
 
 	public AudioChannel PlayVoice(AudioClip clip, bool reverse = false)
 	{
-		return PlaySFX(clip, maxVolumeVoice * GameSaveManager.GetSFXLevel(), reverse);
+		if (_muteSFX)
+			return null;
+
+		DuckMusic();
+
+		return PlaySound(clip, Type.SFX, muteSFX, false, maxVolumeVoice * GameSaveManager.GetSFXLevel(), reverse ? -1 : 1);
 	}
 
 	//Play music sound.
@@ -343,9 +352,9 @@ public class AudioManager : MonoSingleton<AudioManager>
 				changed = true;
 			}
 		}
-		else if (fadeTimer >= 0)
+		else if (fadeTimer > 0)
 		{
-			// The fade runs while fadeTimer is not negative. Once it drops below zero this branch
+			// The fade runs while fadeTimer is positive. Once it reaches zero this branch
 			// stops running and music keeps its last volume. With FadeTime 0.6, 0.3 s in gives
 			// mult 0.5.
 			fadeTimer -= Time.deltaTime;
@@ -359,7 +368,7 @@ public class AudioManager : MonoSingleton<AudioManager>
 			}
 		}
 
-		if (changed)
+		if (changed && !_muteMusic)
 		{
 			float newVolume = maxVolumeMusic * GameSaveManager.GetMusicLevel() * mult;
 			SetVolume(Type.Music, newVolume);
@@ -371,7 +380,8 @@ public class AudioManager : MonoSingleton<AudioManager>
 		// duckTimer becomes 0.01 + 0.1 = 0.11 s. The drop to 85% happens here, and Update only
 		// raises it back.
 		duckTimer = DuckTime + DuckIncreaseTime;
-		SetVolume(Type.Music, maxVolumeMusic * GameSaveManager.GetMusicLevel() * DuckVolumePercentage);
+		if (!_muteMusic)
+			SetVolume(Type.Music, maxVolumeMusic * GameSaveManager.GetMusicLevel() * DuckVolumePercentage);
 	}
 
 	public void FadeOutMusic()
