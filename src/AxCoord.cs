@@ -33,6 +33,10 @@ public class AxCoord
 		AxCoord inCoord = ((AxCoord)obj);
 		return inCoord.r == r && inCoord.q == q;
 	}
+	public override int GetHashCode()
+	{
+		return unchecked((q * 397) ^ r);
+	}
 
 	public static AxCoord zero { get { return new AxCoord( 0, 0); } }
 	/// <summary>
