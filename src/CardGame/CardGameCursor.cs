@@ -149,6 +149,9 @@ namespace CardGame
 
 				newHitTargetList = RetrieveHitTargetListFromHitList();
 
+				if(!CheckIfDifferent(hitTargetList, newHitTargetList))
+					return;
+
 				if(newHitTargetList.Count > 0)
 				{
 					DispatchOnHitExit(newHitTargetList);  //	Dispatch the hit exits FIRST because if two cards are anchored on top of each other, we want to make sure card B doesn't pop out before card A gets it OnHitExit
