@@ -38,17 +38,16 @@ public abstract class CardLayoutRowView<T> : RBMVCView<RBRobot> where T : RBCard
 		base.UnsubscribeFromGameController ();
 	}
 	private void HandleOnSlotFilled(ISlottableView newSlottedObject) {
-		// The direct cast throws if the cursor's last slot is some other slot type, so the type
-		// check below does not guard it.
-		DockLayoutSlotView dockSlot = (DockLayoutSlotView)gameController.cursor.slotView.lastSlot;
-		if (TypeX.IsTypeOf<DockLayoutSlotView> (dockSlot)) {
+		// The cursor's last slot may be some other slot type, in which case it is ignored.
+		DockLayoutSlotView dockSlot = gameController.cursor.slotView.lastSlot as DockLayoutSlotView;
+		if (dockSlot != null) {
 			dockSlot.HoldingCard = true;
 		}
 	}
 
 	private void HandleOnSlotEmptied(ISlottableView newSlottedObject) {
-		DockLayoutSlotView dockSlot = (DockLayoutSlotView)gameController.cursor.slotView.lastSlot;
-		if (TypeX.IsTypeOf<DockLayoutSlotView> (dockSlot)) {
+		DockLayoutSlotView dockSlot = gameController.cursor.slotView.lastSlot as DockLayoutSlotView;
+		if (dockSlot != null) {
 			dockSlot.HoldingCard = false;
 		}
 	}
