@@ -157,11 +157,20 @@ public class CharacterProperties : ScriptableObject
     {
         // Get replacable sprites set
         Dictionary<string, Sprite> sprites = GetRobotSprites();
+        if (sprites == null)
+        {
+            return;
+        }
         // Get all images
         Image[] spriteRendererArray = obj.transform.GetComponentsInChildren<Image>(true);
 
         for (int i = 0; i < spriteRendererArray.Length; i++)
         {
+            if (spriteRendererArray[i].sprite == null)
+            {
+                continue;
+            }
+
             string spriteName = spriteRendererArray[i].sprite.name;
 
             // Matching is by sprite name, so a variant sheet has to reuse the original's sprite
@@ -179,6 +188,10 @@ public class CharacterProperties : ScriptableObject
     {
         // Get replacable sprites set
         var sprites = GetRobotSprites();
+        if (sprites == null)
+        {
+            return;
+        }
 
         // Get all renders
         SpriteRenderer[] spriteRendererArray = obj.GetComponentsInChildren<SpriteRenderer>(true);
