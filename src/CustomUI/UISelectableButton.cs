@@ -19,6 +19,7 @@ namespace CustomUI
 
         private void Awake()
         {
+            base.Awake();
             // selected must be assigned. It starts hidden.
             selected.SetActive(false);
 
