@@ -55,6 +55,8 @@ public class EnergyWheelEnergyFillRenderer : MonoBehaviour {
         } else if(energy < this.currentEnergy) {
             this.animateUp = false;
             this.inAnimation = true;
+        } else {
+            this.inAnimation = false;
         }
     }
 
