@@ -83,7 +83,7 @@ public class LocalizedTextDatabase : MonoSingleton<LocalizedTextDatabase>
 	{
 		if (textDataDictionary != null && textDataDictionary.ContainsKey(key))
 		{
-			var textValue = string.Format(textDataDictionary[key].Get(language));
+			var textValue = textDataDictionary[key].Get(language);
 
 			if (PersistentMonoSingleton<Main>.Instance.isScrambled)
 				return StringX.RandomCharacters(textValue.Length);
