@@ -231,6 +231,8 @@ public class Main : PersistentMonoSingleton<Main>
 	{
 		alwaysShowHand = false;
 		ignoreTournamentForAugment = false;
+		ignoreArenaForAugment = false;
+		ignoreTokensForAugment = false;
 		isPerfectAI = false;
 		GameConfig.isKioskMode = false;
 		useCheats = false;
