@@ -12,6 +12,12 @@ public class MapIntroUIView_Properties : MonoBehaviour {
 	List<Transform> tagList; 
 
 	public void Init(MapProperties mapProperties) {
+		if(tagList != null) {
+			for(int i=0; i < tagList.Count; i++) {
+				if(tagList[i] != null) Destroy(tagList[i].gameObject);
+			}
+			tagList.Clear();
+		}
 		if(mapProperties.NumHazards > 0) {
 			ShowHazardTagList(mapProperties);
 			noHazardLabel.gameObject.SetActive(false);
