@@ -40,6 +40,8 @@ public class MapNarrativeUIView : SlideUIMenu {
 
 	Color robotStoryColor = Color.yellow;
 
+	float[] optionButtonStartX;
+
 	public void Init() {
 		gameObject.SetActive(false);
 	}
@@ -165,6 +167,8 @@ public class MapNarrativeUIView : SlideUIMenu {
 		results.Show(robotController.model.user.Robot, currentOptionData);
 		results.doneButton.OnClick += OnDoneButtonClick;
 
+		unlockedNarrativeCoord = default(AxCoord);
+
 		//new narrative
 		if(currentOptionData.outcomeUnlockId.Trim() != string.Empty) {
 			string narrativeUnlockId = currentOptionData.outcomeUnlockId;
@@ -264,12 +268,19 @@ public class MapNarrativeUIView : SlideUIMenu {
 		OptionBackground_2.SetActive(narrativeData.optionDataList.Count <= 2);
 		OptionBackground_4.SetActive(narrativeData.optionDataList.Count > 2);
 
+		if(optionButtonStartX == null) {
+			optionButtonStartX = new float[optionButtonList.Length];
+			for (int j = 0; j < optionButtonList.Length; j++) {
+				optionButtonStartX[j] = optionButtonList[j].transform.localPosition.x;
+			}
+		}
+
 		for (int i = 0; i < optionButtonList.Length; i++) {
 			if(i < narrativeData.optionDataList.Count) {
 				optionButtonList[i].gameObject.SetActive(true);
 				optionButtonList[i].Init(narrativeData.optionDataList[i]);
 
-				float x = optionButtonList[i].transform.localPosition.x;
+				float x = optionButtonStartX[i];
 				float y = 0;
 				if(narrativeData.optionDataList.Count > 2) {
 					if (i < 2) {
