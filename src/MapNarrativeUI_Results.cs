@@ -114,7 +114,7 @@ public class MapNarrativeUI_Results : MonoBehaviour
 	private GameObject InstantiateToken(GameObject prefab)
 	{
 		var newObj = Instantiate<GameObject>(prefab);
-		newObj.transform.SetParent(transform as Transform);
+		newObj.transform.SetParent(transform as Transform, false);
 		tokenList.Add(newObj.transform);
 		return newObj;
 	}
