@@ -389,7 +389,7 @@ TextureImporter:
 ";
 		// Group 1 keeps the indent and key, group 2 takes the whole number, so only integer values
 		// are rewritten and decimals in the outlines stay as they are.
-		string pattern = @"([\\n][ ]+[xywidthheg]+:) ([0-9]+)";
+		string pattern = @"([\n][ ]+[xywidthheg]+:) ([0-9]+)";
 		string pattern2 = @"[\\n][ ]+name: ([a-z0-9_]+)";
 
 		// Each integer is multiplied and rounded, e.g. width 260 becomes 250 (249.99), height 195
