@@ -417,15 +417,15 @@ public class MultiplayerSelectRobotUI_RobotUIView : MonoBehaviour
 
         int newIndex = LoopIndex(currentRobotIndex - 1);
 
-        // The robot the other panel holds is skipped once, but only when canOtherRobotBeSame is
-        // false. The availability loop can still land back on it.
+        // The robot the other panel holds is skipped, but only when canOtherRobotBeSame is
+        // false. The availability loop skips it as well.
         if (!canOtherRobotBeSame && otherRobot.CurrentRobotId == CharacterId.mode2PCharacterIdList[newIndex])
         {
             newIndex = LoopIndex(newIndex - 1);
         }
 
         // This loops forever if no robot in the list is available.
-        while (IsNotAvailable(CharacterId.mode2PCharacterIdList[newIndex]))
+        while (IsNotAvailable(CharacterId.mode2PCharacterIdList[newIndex]) || (!canOtherRobotBeSame && otherRobot.CurrentRobotId == CharacterId.mode2PCharacterIdList[newIndex]))
         {
             newIndex--;
             newIndex = LoopIndex(newIndex);
@@ -446,7 +446,7 @@ public class MultiplayerSelectRobotUI_RobotUIView : MonoBehaviour
             newIndex = LoopIndex(newIndex + 1);
         }
 
-        while (IsNotAvailable(CharacterId.mode2PCharacterIdList[newIndex]))
+        while (IsNotAvailable(CharacterId.mode2PCharacterIdList[newIndex]) || (!canOtherRobotBeSame && otherRobot.CurrentRobotId == CharacterId.mode2PCharacterIdList[newIndex]))
         {
             newIndex++;
             newIndex = LoopIndex(newIndex);
