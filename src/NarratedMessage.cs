@@ -43,6 +43,7 @@ public class NarratedMessage : MonoBehaviour
 	public void Init(string message, Color overrideColor, TMPro.FontStyles overrideFontStyle = FontStyles.Normal)
 	{
 		originalColor = overrideColor;
+		text = GetComponent<TextMeshProUGUI>();
 		text.fontStyle = overrideFontStyle;
 		Init(message, true);
 	}
