@@ -78,7 +78,7 @@ public class QuaternionTween : TypeTween<Quaternion>
     {
         // Quaternion multiplication is not commutative, so swapping these operands changes
         // deltaValue.
-        deltaValue = myCurrentValue * myLastValue;
+        deltaValue = myCurrentValue * Quaternion.Inverse(myLastValue);
     }
 
     #endregion
