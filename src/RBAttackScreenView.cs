@@ -101,6 +101,8 @@ public class RBAttackScreenView : RBMVCView<RBRobot>
 
             gameObject.SetActive(true);
         } else {
+            overkillBackground.SetActive(false);
+            attackBackground.SetActive(true);
             gameObject.SetActive(false);
         }
     }
