@@ -33,9 +33,9 @@ public class RBBattleBoostUIOverlay : UIMenu
         if (animationTimer > 0)
         {
             animationTimer -= Time.deltaTime;
-            // Strictly below zero, so a frame landing exactly on zero waits one more frame; the
-            // timer then stays negative and EndAnimation fires only once.
-            if (animationTimer < 0)
+            // At or below zero, so a frame landing exactly on zero also ends it; the timer then
+            // stays non-positive and EndAnimation fires only once.
+            if (animationTimer <= 0)
             {
                 EndAnimation();
             }
