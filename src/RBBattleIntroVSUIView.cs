@@ -21,6 +21,7 @@ public class RBBattleIntroVSUIView : UIMenu
     private float timeCounter;
     private bool hasToUpdateTimer;
     private float totalElapsedTime;
+    private bool outroStarted;
 
     public void Init( 
         MapLocationProperties locationProperties,
@@ -33,6 +34,7 @@ public class RBBattleIntroVSUIView : UIMenu
         battleNumber.text = battleIndexMessage.ToUpper();
 
         totalElapsedTime = 0;
+        outroStarted = false;
         // Seconds to hold the screen after the intro ends before the outro starts.
         timeCounter = 1.75f;
         animationHander = GetComponentInChildren<AnimationHandler2>();
@@ -65,7 +67,7 @@ public class RBBattleIntroVSUIView : UIMenu
         totalElapsedTime += Time.deltaTime;
         // A click or Action1 skips the hold and starts the outro at once, even while the intro is
         // still playing.
-        if (HasToClose())
+        if (!outroStarted && HasToClose())
         {
             MonoSingleton<AudioManager>.Instance.
                 PlaySFX(
@@ -73,17 +75,19 @@ public class RBBattleIntroVSUIView : UIMenu
                     MonoSingleton<GeneralAudioDatabase>.Instance.ClickLevel
                 );
             hasToUpdateTimer = false;
+            outroStarted = true;
             animationHander.Play("Outro");
         }
 
         // After 5 seconds the countdown runs even if "Intro" never reported its end, so the screen
         // cannot stay open forever.
-        if( hasToUpdateTimer || totalElapsedTime > 5f )
+        if( !outroStarted && (hasToUpdateTimer || totalElapsedTime > 5f) )
         {
             timeCounter -= Time.deltaTime;
             if (timeCounter <= 0)
             {
                 hasToUpdateTimer = false;
+                outroStarted = true;
                 animationHander.Play("Outro");
             }
         }
