@@ -37,8 +37,8 @@ public class RBBoostSlot : RBCircuitLayoutSlot {
 
     public void DispatchOnSetBoostVisible(bool isVisible, bool doReveal) {
         this.isVisible = isVisible;
-        // Reveal is reported only when the slot is hidden and a reveal was asked for.
-        bool isRevealed = !isVisible && doReveal;
+        // Reveal is reported only when the slot is made visible and a reveal was asked for.
+        bool isRevealed = isVisible && doReveal;
 
         if (OnSetBoostVisible != null) {
             OnSetBoostVisible(isVisible, isRevealed);
