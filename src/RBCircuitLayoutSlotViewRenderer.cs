@@ -11,6 +11,8 @@ public class RBCircuitLayoutSlotViewRenderer : RBMVCView<RBCircuitLayoutSlot>
 	public RBSlotFuelFillRenderer fillRenderer;
 
 	private RBCircuitLayourSlotStealthAnimator stealthAnimator;
+
+	private RBFuelCard subscribedFuelCard;
 	
 	protected override void SubscribeToModel()
 	{
@@ -51,9 +53,11 @@ public class RBCircuitLayoutSlotViewRenderer : RBMVCView<RBCircuitLayoutSlot>
 			fuelCard = fuelActionCard.FuelCard;
 		}
 
-		// Subscribes so later fuel changes on the card redraw the fill; this handler is never
-		// removed in the shown code.
+		// Subscribes so later fuel changes on the card redraw the fill; the handler is removed
+		// when the slot empties or the view unbinds.
+		this.UnsubscribeFromFuelCard();
 		fuelCard.OnChangeFuelValue += this.HandleOnChangeFuelValue;
+		this.subscribedFuelCard = fuelCard;
 		this.HandleOnChangeFuelValue(fuelCard.FuelValue);
 	}
 
@@ -62,6 +66,7 @@ public class RBCircuitLayoutSlotViewRenderer : RBMVCView<RBCircuitLayoutSlot>
 		this.Flash();
 		this.empty.SetActive(true);
 		this.full.SetActive(false);
+		this.UnsubscribeFromFuelCard();
 		this.fillRenderer.SetFuelValue(0, Color.yellow);
 	}
 
@@ -69,7 +74,17 @@ public class RBCircuitLayoutSlotViewRenderer : RBMVCView<RBCircuitLayoutSlot>
 	{
 		this.model.OnSlotFilled -= this.HandleOnCircuitSlotFilled;
 		this.model.OnSlotEmptied -= this.HandleOnCircuitSlotEmptied;
+		this.UnsubscribeFromFuelCard();
 		base.UnsubscribeFromModel();
+	}
+
+	private void UnsubscribeFromFuelCard()
+	{
+		if (this.subscribedFuelCard != null)
+		{
+			this.subscribedFuelCard.OnChangeFuelValue -= this.HandleOnChangeFuelValue;
+			this.subscribedFuelCard = null;
+		}
 	}
 
 	private void Flash()
