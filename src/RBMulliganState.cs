@@ -69,7 +69,7 @@ public class RBMulliganState : RBState
         // stops this after the local choice is sent.
         if (PersistentMonoSingleton<Main>.Instance.isOnline && !hasEnded)
         {
-            if (elapsedTimeInState > 20)
+            if (elapsedTimeInState > 20 && battleMulliganUIView != null)
             {
                 battleMulliganUIView.doneButton.onButtonClick();
             }
