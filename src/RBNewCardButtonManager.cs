@@ -58,8 +58,8 @@ public abstract class RBNewCardButtonManager : RBMVCView<RBRobot>, ISlottableVie
 
     public void ExitSlot()
     {
-        // Enabled is set true on exit as well as entry; input stays live after unslotting.
-        SetEnabled(true);
+        // Enabled is cleared on exit; input stops after unslotting.
+        SetEnabled(false);
 
         // Raised before ContainerSlot is cleared so listeners still receive the slot being left.
         if (OnUnslotted != null)
