@@ -224,6 +224,7 @@ public class RBPlayDraggingRobotCursorState : RBPlayCursorSubState
         // null renderer.
         Object.Destroy(this.attackArrowRenderer.gameObject);
         this.attackArrowRenderer = null;
+        this.context.owner.model.TemporarySpendEnergy = 0;
         this.ResetOutlinesFromMoves();
         base.Exit();
     }
