@@ -111,7 +111,7 @@ public class RBPlayState : RBState
         if (currentRobot.Controller.CanUseCursor || currentRobot.Controller.IsAI)
             return;
 
-        // inPause stops a second menu from opening; CancelQuit clears it.
+        // inPause stops a second menu from opening; CancelQuit and HandleOnPauseMenuEnd clear it.
         if (inPause == false)
         {
             inPause = true;
@@ -163,16 +163,19 @@ public class RBPlayState : RBState
 		this.pauseMenuUIView.resumeButton.OnClick -= HandleOnResumeButtonClick;
         this.pauseMenuUIView.OnEnd -= HandleOnPauseMenuEnd;
         Object.Destroy((Object)pauseMenuUIView.gameObject);
+        inPause = false;
     }
 
     /// <summary>
-    /// This removes the quit and resume handlers and does not add them back, so the reshown menu's
-    /// buttons no longer respond.
+    /// This removes the quit and resume handlers and adds them back once, so the reshown menu's
+    /// buttons still respond.
     /// </summary>
     private void CancelQuit()
     {
         this.pauseMenuUIView.quitButton.OnClick -= HandleOnQuitButtonClick;
 		this.pauseMenuUIView.resumeButton.OnClick -= HandleOnResumeButtonClick;
+        this.pauseMenuUIView.quitButton.OnClick += HandleOnQuitButtonClick;
+        this.pauseMenuUIView.resumeButton.OnClick += HandleOnResumeButtonClick;
 
 		this.pauseMenuUIView.gameObject.SetActive(true);
         this.pauseMenuUIView.SetMenuActive(true);
