@@ -18,6 +18,7 @@ public class RBRobotTauntSpeech : MonoBehaviour
 		this.robotAnimator = robotAnimator;
 		// Any taunt broadcast on the bus closes the current bubble, including one just started
 		// here.
+		RBMessageBus.OnSpeakTaunt -= OnSpeakTaunt;
 		RBMessageBus.OnSpeakTaunt += OnSpeakTaunt;
 	}
 
@@ -64,6 +65,11 @@ public class RBRobotTauntSpeech : MonoBehaviour
 	private void OnSpeakTaunt()
 	{
 		CancelSpeak();
+	}
+
+	private void OnDestroy()
+	{
+		RBMessageBus.OnSpeakTaunt -= OnSpeakTaunt;
 	}
 
 	private void OnSpeechEnd()
