@@ -39,7 +39,7 @@ public class RBSlotFuelFillAnimator
 		this.endIndex = startIndex + value - 1;
 		this.endIndex = Mathf.Clamp(this.endIndex, 0, 5);
 		this.isActive = true;
-		this.currentIndex = 0;
+		this.currentIndex = this.startIndex;
 	}
 
 	public void Hide()
