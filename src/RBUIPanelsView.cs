@@ -74,7 +74,7 @@ public class RBUIPanelsView : RBMVCView
             transform);
         threeOptionPopUpView.Init();
 
-        // Static bus events keep a reference to this view; nothing here ever unsubscribes them.
+        // Static bus events keep a reference to this view; OnDestroy unsubscribes them.
         RBMessageBus.OnShowInfoPopUp += OnShowInfoPopUp;
         RBMessageBus.OnHideInfoPopUp += OnHideInfoPopUp;
 
@@ -176,5 +176,14 @@ public class RBUIPanelsView : RBMVCView
     private void OnHideComboPopUp()
     {
         infoPopUpView.HideComboPopUp();
+    }
+
+    private void OnDestroy()
+    {
+        RBMessageBus.OnShowInfoPopUp -= OnShowInfoPopUp;
+        RBMessageBus.OnHideInfoPopUp -= OnHideInfoPopUp;
+        RBMessageBus.OnShowErrorPopUp -= OnShowErrorPopUp;
+        RBMessageBus.OnShowComboPopUp -= OnShowComboPopUp;
+        RBMessageBus.OnHideComboPopUp -= OnHideComboPopUp;
     }
 }
