@@ -93,7 +93,7 @@ public class RCutScene : MonoBehaviour {
         if (currentState == State.PlayingVideo) {
             // The last frame index is frameCount - 1. Checking for the end frame starts the
             // fade-out just before playback stops.
-            if ((ulong)videoPlayer.frame >= videoPlayer.clip.frameCount - 1) {
+            if (videoPlayer.frame >= 0 && (ulong)videoPlayer.frame >= videoPlayer.clip.frameCount - 1) {
                 screenFade.FadeToBlack();
                 currentState = State.FadingOut;
             }
