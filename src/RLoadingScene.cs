@@ -27,7 +27,8 @@ public class RLoadingScene : BaseSceneController
 
         RLoadingState loadingState = (RLoadingState)gameState;
 
-        loadingUIView.Show(loadingState.actionCardToShow, false);
+        if (loadingState.actionCardToShow != null)
+            loadingUIView.Show(loadingState.actionCardToShow, false);
     }
 
     public override void Begin()
