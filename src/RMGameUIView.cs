@@ -353,13 +353,13 @@ public class RMGameUIView : UIMenu
 
 	private void HandleOnAugmentButtonClick(AugmentModel augment)
 	{
-		// Jet pack and balloon are matched by id, while cloaking and whirlwind are matched by
+		// Jet pack is matched by id, while balloon, cloaking and whirlwind are matched by
 		// category, and any other augment does nothing here.
 		if (augment.augmentData.id == AugmentId.JetPack)
 		{
 			currentRobotController.ActivateJetPack(augment);
 		} 
-		else if (augment.augmentData.id == AugmentCategory.Balloon)
+		else if (augment.augmentData.category == AugmentCategory.Balloon)
         { 
             currentRobotController.ActivateBalloon(augment);
         } 
