@@ -41,7 +41,7 @@ public class RMGridCloudController
             Vector2 v = currentRobot.model.hexCoord.V2 - this.cloudModel.currentHexCoord.V2;
             // Keeps only the sign of each axis, so the step is one hex toward the target before
             // scaling, e.g. (3,-5) becomes (1,-1).
-            v = new Vector2(Mathf.Sign(v.x), Mathf.Sign(v.y));
+            v = new Vector2(Math.Sign(v.x), Math.Sign(v.y));
             axCoord = new AxCoord(v);
         }
         // Scales the step by moveDistance; the result is not checked against the grid bounds here.
