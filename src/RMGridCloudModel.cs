@@ -30,10 +30,9 @@ public class RMGridCloudModel
         var hexDataList = new List<HexData>(gridModel.hexList.Values);
         var userList = game.NonAIUserList;
 
-        // Draws candidate hexes at random without replacement until one is acceptable. Nothing
-        // ends the loop if every hex is rejected; once the copy is empty, Random.Range(0, 0)
-        // returns 0 and indexing the empty list throws.
-        while (true)
+        // Draws candidate hexes at random without replacement until one is acceptable. The loop
+        // ends when the copy is empty; if every hex was rejected, the cloud starts on any hex.
+        while (hexDataList.Count > 0)
         {
             var randomIndex = UnityEngine.Random.Range(0, hexDataList.Count);
             var hexData = hexDataList[randomIndex];
@@ -54,7 +53,7 @@ public class RMGridCloudModel
             }
 
             // A start hex is rejected when its energy exceeds 10 or a non-AI robot is within 5
-            // hexes, so the cloud never appears on top of a player.
+            // hexes, so the cloud avoids appearing on top of a player whenever another hex qualifies.
             if (hexData.Energy > 10 ||
                 closestDistance <= 5)
             {
@@ -66,6 +65,13 @@ public class RMGridCloudModel
             this.hexDataList = new List<HexData>();
             UpdateHexCoord(hexData.hexCoord);
             break;
+        }
+
+        if (this.hexDataList == null)
+        {
+            var allHexList = new List<HexData>(gridModel.hexList.Values);
+            this.hexDataList = new List<HexData>();
+            UpdateHexCoord(allHexList[UnityEngine.Random.Range(0, allHexList.Count)].hexCoord);
         }
     }
 
