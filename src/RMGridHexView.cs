@@ -176,8 +176,7 @@ public class RMGridHexView : MonoBehaviour, IInfoPopUpInteractable
 
     private void HandleOnInDangerChanged(bool inDanger, int turnsRemaining)
     {
-        // Leaving danger does not remove the overlay; this handler only creates it or recolours
-        // it.
+        // Leaving danger removes the overlay; otherwise this handler creates it or recolours it.
         if (inDanger)
         {
             if (hexDanger == null)
@@ -196,6 +195,11 @@ public class RMGridHexView : MonoBehaviour, IInfoPopUpInteractable
             {
                 spriteChild.color = dangerColours[spriteRendererIndex];
             }
+        }
+        else if (hexDanger != null)
+        {
+            Destroy(hexDanger);
+            hexDanger = null;
         }
     }
 
