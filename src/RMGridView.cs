@@ -243,6 +243,12 @@ public class RMGridView : MVCViewBase<RMGridModel, RMGridController>
             }
         }
 
+        //remove old ids of the moved hexViews
+        foreach (RMGridHexView hexView in hexViews)
+        {
+            hexViewList.Remove(MapShapeGenerator.CreateHexId(hexView.hexData.hexCoord));
+        }
+
         //update new hexView
         foreach (RMGridHexView hexView in hexViews)
         {
@@ -381,6 +387,10 @@ public class RMGridView : MVCViewBase<RMGridModel, RMGridController>
     void OnAddNarrativeHex(AxCoord hexCoord, bool hasBeenUnlocked)
     {
         RMGridHexView hexView = RetrieveHexView(hexCoord);
+        if (hexView == null)
+        {
+            return;
+        }
         GameObject assetObject = InstantiateHexObject(hexCoord, hasBeenUnlocked? MonoSingleton<RMAssetDatabase>.Instance.mapViewDatabase.hexNarrativeNew : MonoSingleton<RMAssetDatabase>.Instance.mapViewDatabase.hexNarrative);
         hexView.AddNarrativeHex(assetObject);
     }
@@ -388,6 +398,10 @@ public class RMGridView : MVCViewBase<RMGridModel, RMGridController>
     void OnAddTreasureHex(AxCoord hexCoord)
     {
         RMGridHexView hexView = RetrieveHexView(hexCoord);
+        if (hexView == null)
+        {
+            return;
+        }
         GameObject assetObject = InstantiateHexObject(hexCoord, MonoSingleton<RMAssetDatabase>.Instance.mapViewDatabase.hexTreasure);
         hexView.AddTreasureHex(assetObject);
     }
