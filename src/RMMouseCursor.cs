@@ -109,11 +109,12 @@ public class RMMouseCursor {
     }
 
     private void UpdateCursorUp() {
+        if(!hasHitDown) { return; }
         hasHitDown = false;
         hidePopUp();
 
         // A tap is a release with no drag, no popup and no UI under the pointer. OnCursorDragUp
-        // fires on every release.
+        // fires on every release of a press that started on the map.
         if(!hasDragged && !hasShownPopUp && !EventSystem.current.IsPointerOverGameObject() && OnCursorUp != null) {
             OnCursorUp();
         }
