@@ -175,13 +175,13 @@ public class RMPreBattleState: RMState {
     }
 
     /// <summary>
-    /// Resolves the fight in one step. The index check picks robot 1 as "AI" when robot 0 is AI, so
-    /// the labels follow that test rather than the names.
+    /// Resolves the fight in one step. The index check picks robot 1 as "AI" when robot 0 is human,
+    /// so the labels match the controllers.
     /// </summary>
     void SimulateHumanVsAIAutoBattle() {
         RMRobot robotAI;
         RMRobot robotHuman;
-        if (robotList[0].controller.IsAI) {
+        if (!robotList[0].controller.IsAI) {
             robotAI = robotList[1];
             robotHuman = robotList[0];
         }
