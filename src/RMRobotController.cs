@@ -140,6 +140,7 @@ public class RMRobotController : MVCControllerBase<RMRobotModel>
 		if(!IsAI)
 		{
 			scene.view.sceneUIView.endTurnButton.SetEnabled(true);
+			scene.view.sceneUIView.endTurnButton.button.OnClick	-= onSceneUIViewEndTurnButtonClick;
 			scene.view.sceneUIView.endTurnButton.button.OnClick	+= onSceneUIViewEndTurnButtonClick;
 
 			// The defence bonus is reset, not accumulated, when this is not a reset turn or during
