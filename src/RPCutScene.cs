@@ -11,6 +11,8 @@ public class RPCutScene : BaseSceneController {
     public RCutScene cutSceneMenu;
     public UIButton skipButton;
 
+    private bool hasEnded;
+
     protected override bool hasToCheckForDisconnectedGamepads { get { return false; } }
 
     // -------------------------------------------------------------------------
@@ -39,7 +41,7 @@ public class RPCutScene : BaseSceneController {
     }
 
     void Update() {
-        if (Input.GetMouseButtonDown(0))
+        if (!hasEnded && Input.GetMouseButtonDown(0))
             HandleOnScreenClick();
     }
 
@@ -56,6 +58,9 @@ public class RPCutScene : BaseSceneController {
     /// </summary>
     void HandleOnCutSceneMenuEnd() {
         Debug.Log("HandleOnCutSceneMenuEnd");
+        if (hasEnded)
+            return;
+        hasEnded = true;
 
         // prevent bugs.
         skipButton.gameObject.SetActive(false);
