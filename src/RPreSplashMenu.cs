@@ -149,6 +149,6 @@ public class RPreSplashMenu : MonoBehaviour
 			return true;
 		}
 		// Treated as finished 3 frames early; e.g. a 300-frame clip ends at frame 297.
-		return (ulong)AnimatedDallanoLogo.frame >= AnimatedDallanoLogo.clip.frameCount - 3;
+		return AnimatedDallanoLogo.frame >= 0 && (ulong)AnimatedDallanoLogo.frame >= AnimatedDallanoLogo.clip.frameCount - 3;
 	}
 }
