@@ -47,6 +47,7 @@ public class RT2POnlineFriendSelectMPModeState : RTState
         PersistentMonoSingleton<Main>.Instance.networkManager.OnJoinLobby -= this.HandleOnJoinLobby;
         PersistentMonoSingleton<Main>.Instance.networkManager.OnAllPlayersInRoomReady -= this.HandleOnPlayerListReady;
         PersistentMonoSingleton<Main>.Instance.networkManager.OnJoinRoom -= this.HandleOnJoinRoom;
+        PersistentMonoSingleton<Main>.Instance.networkManager.OnJoinRoomFailed -= this.HandleOnJoinRoomFailed;
 
         if (this.mpModeOptionUIView != null)
         {
@@ -173,6 +174,7 @@ public class RT2POnlineFriendSelectMPModeState : RTState
     private void HandleOnJoinRoomFailed()
     {
         PersistentMonoSingleton<Main>.Instance.networkManager.OnJoinRoomFailed -= this.HandleOnJoinRoomFailed;
+        this.ReturnToTitleMenu();
     }
 
     private void HandleOnJoinRoom(string roomName, bool isMasterClient)
