@@ -251,7 +251,7 @@ public class RT2POnlineSelectRobotState : RTState {
 		// The opponent may already be ready, in which case this starts the battle at once.
 		CheckCanStartOnlineBattle();
 
-		isWaitingForOpponent = true;
+		isWaitingForOpponent = !battleIsStarting;
 
 	}
 
