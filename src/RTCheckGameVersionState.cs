@@ -70,9 +70,9 @@ public class RTCheckGameVersionState : RTState {
 			
 			Debug.Log("VERSION: " + gameVersionText);
 			
-			// One active version per line, split on the platform's newline; the first line is
+			// One active version per line, split on any common line ending; the first line is
 			// shown as the version to update to.
-			string[] activeVersions = gameVersionText.Split(new string[]{Environment.NewLine}, StringSplitOptions.None);
+			string[] activeVersions = gameVersionText.Split(new string[]{"\r\n", "\n", "\r"}, StringSplitOptions.None);
 			
 			HideMessageFadeUIView();
 
