@@ -95,7 +95,7 @@ public class RTCheckSeasonState : RTState
         DateTime currentDate = DateTime.Now;
         // The date must match dd/MM/yyyy exactly; any other server reply counts as a server
         // problem.
-        if(!DateTime.TryParseExact(currentStringDate, "dd/MM/yyyy", null, DateTimeStyles.None, out currentDate))
+        if(!DateTime.TryParseExact(currentStringDate, "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out currentDate))
         {
             ShowWarningPopUp(MonoSingleton<LocalizedTextDatabase>.Instance.Get("rb_server_problem"));
             yield break;
@@ -122,7 +122,7 @@ public class RTCheckSeasonState : RTState
 
                 // ParseExact throws on a malformed date in the file, which ends the coroutine
                 // without a popup.
-                DateTime otaTime = DateTime.ParseExact(endSeasonDateString, "dd/MM/yyyy", null);
+                DateTime otaTime = DateTime.ParseExact(endSeasonDateString, "dd/MM/yyyy", CultureInfo.InvariantCulture);
 
                 Debug.Log(currentStringDate + " - " + endSeasonDateString);
                 Debug.Log(currentDate + " - " + otaTime + " - " + seasonId + " - " + PersistentMonoSingleton<RankManager>.Instance.SeasonId);
