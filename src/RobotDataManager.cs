@@ -117,6 +117,7 @@ public class RobotDataManager
             {
 			    newMPRobotIdList.Add(robotId);
             }
+		    GameSaveManager.StoreListValue(GameSaveDataId.newMPRobotIdList, newMPRobotIdList);
         }
 
 		// Checked on every call, so the achievement is requested again each time the full set is
