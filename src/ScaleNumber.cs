@@ -49,8 +49,7 @@ public class ScaleNumber : MonoBehaviour {
 
 	public void SetMessage(string message, Single scale) {
 		isActive = true;
-		textColor = Color.white;
-		outlineColor = darkBlueColor;
+		SetColor(Color.white, darkBlueColor);
 		SetLabelText(message, scale);
 		animator.Play("FloatNumber_01");
 	}
@@ -58,6 +57,8 @@ public class ScaleNumber : MonoBehaviour {
 	public void SetColor(Color textColor, Color outlineColor) {
 		this.textColor = textColor;
 		this.outlineColor = outlineColor;
+		numberLabel.color = textColor;
+		numberLabel.outlineColor = outlineColor;
 	}
 
 	#endregion
