@@ -31,18 +31,18 @@ public class SceneLoader : MonoSingleton<SceneLoader>
 		SceneLoaderObject sceneLoad = sceneLoader;
 
 		// The asset database swap happens before the checks below, so it also happens when the
-		// request then fails.
-		if (sceneLoader.sceneNameToLoad == SceneName.TitleMenu)
+		// request then fails for a reason other than a load already in progress.
+		if (currentLoad == null && sceneLoader.sceneNameToLoad == SceneName.TitleMenu)
 		{
 			PersistentMonoSingleton<Main>.Instance.databaseLoader.UnloadDatabases();
 			PersistentMonoSingleton<Main>.Instance.databaseLoader.LoadTitleAssetDatabase();
 		}
-		else if (sceneLoader.sceneNameToLoad == SceneName.Map)
+		else if (currentLoad == null && sceneLoader.sceneNameToLoad == SceneName.Map)
 		{
 			PersistentMonoSingleton<Main>.Instance.databaseLoader.UnloadDatabases();
 			PersistentMonoSingleton<Main>.Instance.databaseLoader.LoadMapAssetDatabase();
 		}
-		else if (sceneLoader.sceneNameToLoad == SceneName.Battle)
+		else if (currentLoad == null && sceneLoader.sceneNameToLoad == SceneName.Battle)
 		{
 			PersistentMonoSingleton<Main>.Instance.databaseLoader.UnloadDatabases();
 			PersistentMonoSingleton<Main>.Instance.databaseLoader.LoadBattleAssetDatabase();
