@@ -48,7 +48,7 @@ public class ServerFileDownloadHelper
 
         // Only a non-empty response replaces the local copy, but the completion event fires either
         // way so callers can inspect the result.
-        if (fileWWW != null && !fileWWW.text.IsNullOrEmpty())
+        if (fileWWW != null && string.IsNullOrEmpty(fileWWW.error) && !fileWWW.text.IsNullOrEmpty())
         {
             SaveFileOnPersistentDataPath(fileWWW);
         }
