@@ -122,6 +122,8 @@ public class ShopCursor
 					// to its slot.
 					customiseMenu.UpdateData();
 				}
+
+				currentAugment = null;
 			}
 		}
 
