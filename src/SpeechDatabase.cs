@@ -38,6 +38,10 @@ public class SpeechDatabase
             }
 
             string line = lines[i];
+            if (line.Trim() == string.Empty)
+            {
+                continue;
+            }
             string[] values = line.Split('\t');
 
             // Reads the column "Message_" plus the language code; that column must exist or the
