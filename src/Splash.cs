@@ -65,8 +65,12 @@ public class Splash : MonoBehaviour
 		}
 		else
 		{
-			// Reached after the last message even if a skip already changed state.
-			splashScene.game.StateMachine.ChangeState("RTitleMenuState");
+			// Reached after the last message; a skip that already changed state stops it here.
+			if (!hasLoadedScene)
+			{
+				hasLoadedScene = true;
+				splashScene.game.StateMachine.ChangeState("RTitleMenuState");
+			}
 		}
 	}
 
