@@ -55,7 +55,7 @@ public class TimeManager : MonoSingleton<TimeManager>
         set
         {
             timeScale = value;
-            UnityEngine.Time.timeScale = Mathf.Clamp(UnityEngine.Time.timeScale, 0f, 100f);
+            UnityEngine.Time.timeScale = Mathf.Clamp(value, 0f, 100f);
 
             if (OnTimeScaleChange != null)
             {
