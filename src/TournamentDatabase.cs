@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -317,34 +318,34 @@ public class TournamentDatabase {
                 tournamentData.numAIAugmentsIncrement = int.Parse(RetrieveDatabaseValue(ColumnId.NumAIAugmentsIncrement, values));
                 tournamentData.aiFuelDeckDifficultyLevel = int.Parse(RetrieveDatabaseValue(ColumnId.aiFuelDeckDifficultyLevel, values));
                 tournamentData.isAITokenDeckSimple = bool.Parse(RetrieveDatabaseValue(ColumnId.isAITokenDeckSimple, values));
-                tournamentData.minAIPercentage = float.Parse(RetrieveDatabaseValue(ColumnId.minAIPercentage, values));
-                tournamentData.maxAIPercentage = float.Parse(RetrieveDatabaseValue(ColumnId.maxAIPercentage, values));
-                tournamentData.aiPercentageIncrement = float.Parse(RetrieveDatabaseValue(ColumnId.aiPercentageIncrement, values));
+                tournamentData.minAIPercentage = float.Parse(RetrieveDatabaseValue(ColumnId.minAIPercentage, values), CultureInfo.InvariantCulture);
+                tournamentData.maxAIPercentage = float.Parse(RetrieveDatabaseValue(ColumnId.maxAIPercentage, values), CultureInfo.InvariantCulture);
+                tournamentData.aiPercentageIncrement = float.Parse(RetrieveDatabaseValue(ColumnId.aiPercentageIncrement, values), CultureInfo.InvariantCulture);
                 tournamentData.aiRobotHealth = int.Parse(RetrieveDatabaseValue(ColumnId.aiRobotHealth, values));
                 tournamentData.hasAugments = bool.Parse(RetrieveDatabaseValue(ColumnId.hasAugments, values));
                 tournamentData.hasSpecialBoosts = bool.Parse(RetrieveDatabaseValue(ColumnId.hasSpecialBoosts, values));
                 tournamentData.isHandHidden = bool.Parse(RetrieveDatabaseValue(ColumnId.HandHidden, values));
                 tournamentData.mapComplexity = int.Parse(RetrieveDatabaseValue(ColumnId.MapIslandComplexity, values));
-                tournamentData.mazeProbability = float.Parse(RetrieveDatabaseValue(ColumnId.MazeProbability, values));
-                tournamentData.islandProbability = float.Parse(RetrieveDatabaseValue(ColumnId.IslandProbability, values));
-                tournamentData.fogProbability = float.Parse(RetrieveDatabaseValue(ColumnId.FogProbability, values));
-                tournamentData.ringProbability = float.Parse(RetrieveDatabaseValue(ColumnId.RingProbability, values));
-                tournamentData.cloudProbability = float.Parse(RetrieveDatabaseValue(ColumnId.CloudProbability, values));
-                tournamentData.nightProbability = float.Parse(RetrieveDatabaseValue(ColumnId.NightProbability, values));
-                tournamentData.stormProbability = float.Parse(RetrieveDatabaseValue(ColumnId.StormProbability, values));
-                tournamentData.guardsProbability = float.Parse(RetrieveDatabaseValue(ColumnId.GuardsProbability, values));
-                tournamentData.earthquakeProbability = float.Parse(RetrieveDatabaseValue(ColumnId.EarthquakeProbability, values));
-                tournamentData.currentProbability = float.Parse(RetrieveDatabaseValue(ColumnId.CurrerntProbability, values));
-                tournamentData.meteorProbability = float.Parse(RetrieveDatabaseValue(ColumnId.MeteorProbability, values));
+                tournamentData.mazeProbability = float.Parse(RetrieveDatabaseValue(ColumnId.MazeProbability, values), CultureInfo.InvariantCulture);
+                tournamentData.islandProbability = float.Parse(RetrieveDatabaseValue(ColumnId.IslandProbability, values), CultureInfo.InvariantCulture);
+                tournamentData.fogProbability = float.Parse(RetrieveDatabaseValue(ColumnId.FogProbability, values), CultureInfo.InvariantCulture);
+                tournamentData.ringProbability = float.Parse(RetrieveDatabaseValue(ColumnId.RingProbability, values), CultureInfo.InvariantCulture);
+                tournamentData.cloudProbability = float.Parse(RetrieveDatabaseValue(ColumnId.CloudProbability, values), CultureInfo.InvariantCulture);
+                tournamentData.nightProbability = float.Parse(RetrieveDatabaseValue(ColumnId.NightProbability, values), CultureInfo.InvariantCulture);
+                tournamentData.stormProbability = float.Parse(RetrieveDatabaseValue(ColumnId.StormProbability, values), CultureInfo.InvariantCulture);
+                tournamentData.guardsProbability = float.Parse(RetrieveDatabaseValue(ColumnId.GuardsProbability, values), CultureInfo.InvariantCulture);
+                tournamentData.earthquakeProbability = float.Parse(RetrieveDatabaseValue(ColumnId.EarthquakeProbability, values), CultureInfo.InvariantCulture);
+                tournamentData.currentProbability = float.Parse(RetrieveDatabaseValue(ColumnId.CurrerntProbability, values), CultureInfo.InvariantCulture);
+                tournamentData.meteorProbability = float.Parse(RetrieveDatabaseValue(ColumnId.MeteorProbability, values), CultureInfo.InvariantCulture);
 
-                tournamentData.userModToUberModRatio = float.Parse(RetrieveDatabaseValue(ColumnId.UserModToUberModRatio, values));
-                tournamentData.userSpecialBoostRatio = float.Parse(RetrieveDatabaseValue(ColumnId.UserSpecialBoostRatio, values));
-                tournamentData.aiModToUberModRatio = float.Parse(RetrieveDatabaseValue(ColumnId.AIModToUberModRatio, values));
-                tournamentData.aiSpecialBoostRatio = float.Parse(RetrieveDatabaseValue(ColumnId.AISpecialBoostRatio, values));
+                tournamentData.userModToUberModRatio = float.Parse(RetrieveDatabaseValue(ColumnId.UserModToUberModRatio, values), CultureInfo.InvariantCulture);
+                tournamentData.userSpecialBoostRatio = float.Parse(RetrieveDatabaseValue(ColumnId.UserSpecialBoostRatio, values), CultureInfo.InvariantCulture);
+                tournamentData.aiModToUberModRatio = float.Parse(RetrieveDatabaseValue(ColumnId.AIModToUberModRatio, values), CultureInfo.InvariantCulture);
+                tournamentData.aiSpecialBoostRatio = float.Parse(RetrieveDatabaseValue(ColumnId.AISpecialBoostRatio, values), CultureInfo.InvariantCulture);
                 tournamentData.maxHealthUpgrade = int.Parse(RetrieveDatabaseValue(ColumnId.MaxHealthUpgrade, values));
                 tournamentData.maxAugSlotsUpgrade = int.Parse(RetrieveDatabaseValue(ColumnId.MaxAugSlotsUpgrade, values));
 
-                tournamentData.aiChaseHumanModifier = float.Parse(RetrieveDatabaseValue(ColumnId.AIChaseHumanModifier, values));
+                tournamentData.aiChaseHumanModifier = float.Parse(RetrieveDatabaseValue(ColumnId.AIChaseHumanModifier, values), CultureInfo.InvariantCulture);
 
                 // Ranks from the file are clamped into the manager's range, so out-of-range values
                 // load as the nearest bound instead of failing.
