@@ -63,6 +63,8 @@ public class Tutorial_Battle1_Turn1 : Tutorial_BattleTurn
 			return;
 		}
 		battleScene.controller.cursor.slotView.OnSlotFilled -= OnCursorSlotFilled;
+		battleScene.controller.cursor.gamePadCursor.OnCardSelected -= HandleOnCardSelected;
+		battleScene.controller.cursor.gamePadCursor.OnCardCancelled -= HandleOnCardCancelled;
 	}
 
 	private IEnumerator ShowPickUpMessageOnPause()
@@ -226,8 +228,8 @@ public class Tutorial_Battle1_Turn1 : Tutorial_BattleTurn
 		Vector3 position = robotSlotView.UI.circuitView.attackCircuit.transform.position;
 		Vector3 vignettePosition = ScreenDimension.WorldToScreenPosition(battleScene.view.view.camerasManager.battleCamera, position);
 		battleScene.view.view.uiPanels.tutorialPopUpView.ShowContextVignette(vignettePosition, false);
-		// Can be added again on each card selection, so the move handler may be subscribed more
-		// than once.
+		// Runs again on each card selection, so the move handler is removed before it is added.
+		moveManager.OnExecuteMove -= OnExecuteMove_HandleDropOnAttackSlot;
 		moveManager.OnExecuteMove += OnExecuteMove_HandleDropOnAttackSlot;
 	}
 
