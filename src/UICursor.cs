@@ -38,8 +38,7 @@ public class UICursor : MonoBehaviour
     }
 
     /// <summary>
-    /// Tries RectTransform, then SpriteRenderer, then the Image texture. Bounds extents are
-    /// half-sizes.
+    /// Tries RectTransform, then SpriteRenderer, then the Image texture.
     /// </summary>
     private Vector2 GetNormalSize()
     {
@@ -51,7 +50,7 @@ public class UICursor : MonoBehaviour
         SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
         if (spriteRenderer != null)
         {
-            Vector2 spriteBounds = spriteRenderer.bounds.extents;
+            Vector2 spriteBounds = spriteRenderer.bounds.size;
             float PPU = spriteRenderer.sprite.pixelsPerUnit;
             return spriteBounds * PPU;
         }
