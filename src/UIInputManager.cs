@@ -46,6 +46,8 @@ public class UIInputManager : PersistentMonoSingleton<UIInputManager>
         // stick flags are refreshed for readers later in the frame.
         inputController.Update();
 
+        CheckForGamepadDisconnection();
+
         InputDevice player = PersistentMonoSingleton<UserManager>.Instance.GetActiveInputDeviceForUser(0);
     }
 
