@@ -59,11 +59,11 @@ public class UILabelAndImageHolder : MonoBehaviour
             imageX -= totalWidth / 2;
             labelX -= totalWidth / 2;
         }
-        // In LabelAndImage mode the two computed x values are exchanged between label and image.
+        // In LabelAndImage mode the label takes the left slot and the image the right slot, each offset by its own width.
         if (mode == Mode.LabelAndImage)
         {
-            label.rectTransform.localPosition = Vector3X.SetX(label.rectTransform.localPosition, imageX);
-            image.rectTransform.localPosition = Vector3X.SetX(image.rectTransform.localPosition, labelX);
+            label.rectTransform.localPosition = Vector3X.SetX(label.rectTransform.localPosition, imageX + (labelWidth - imageWidth) / 2);
+            image.rectTransform.localPosition = Vector3X.SetX(image.rectTransform.localPosition, labelX + (labelWidth - imageWidth) / 2);
         }
         else
         {
