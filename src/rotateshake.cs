@@ -62,7 +62,7 @@ public class RotateShake
 			{
 				currentAngle += delta;
 			}
-			transform.rotation = Quaternion.identity;
+			transform.rotation = initRotation;
 			transform.Rotate(rotateVector , currentAngle);
 		}
 	}
