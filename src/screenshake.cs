@@ -14,6 +14,7 @@ public class ScreenShake
 	Transform transform;
 	Vector3 shakeVector;
 	Vector3 initPosition;
+	private bool shaking;
 	public ScreenShake(Transform transform)
 	{
 		this.transform = transform;
@@ -25,9 +26,11 @@ public class ScreenShake
 		this.shakeTime = shakeTime;
 		this.shakeIntensity = shakeIntensity;
 		currentTime = 0;
-		// Each call saves the current position as the rest point and starts another coroutine; an
+		// The rest point is saved only when no shake is running. Each call starts another coroutine; an
 		// earlier one keeps running.
-		initPosition = transform.localPosition;
+		if (!shaking)
+			initPosition = transform.localPosition;
+		shaking = true;
 		// The coroutine runs on a proxy object because this class is not a MonoBehaviour.
 		MonoSingleton<MonoBehaviourProxy>.Instance.StartCoroutine(UpdateShake());
 	}
@@ -59,5 +62,6 @@ public class ScreenShake
 			yield return new WaitForSeconds(Time.deltaTime);
 		}
 		transform.localPosition = initPosition;
+		shaking = false;
 	}
 }
