@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -72,7 +73,7 @@ public class QuickBattleDatabase {
                 quickBattleData.userRobotHealth = int.Parse(RetrieveDatabaseValue(ColumnId.UserRobotHealth, values));
                 quickBattleData.aiRobotId = RetrieveDatabaseValue(ColumnId.AIRobotId, values);
                 quickBattleData.aiRobotHealth = int.Parse(RetrieveDatabaseValue(ColumnId.AIRobotHealth, values));
-                quickBattleData.aiPercentage = float.Parse(RetrieveDatabaseValue(ColumnId.AIPercentage, values));
+                quickBattleData.aiPercentage = float.Parse(RetrieveDatabaseValue(ColumnId.AIPercentage, values), CultureInfo.InvariantCulture);
                 quickBattleData.aiFuelDeckDifficultyLevel = int.Parse(RetrieveDatabaseValue(ColumnId.aiFuelDeckDifficultyLevel, values));
                 quickBattleData.isAITokenDeckSimple = bool.Parse(RetrieveDatabaseValue(ColumnId.isAITokenDeckSimple, values));
                 quickBattleData.numAugments = int.Parse(RetrieveDatabaseValue(ColumnId.NumAugments, values));
