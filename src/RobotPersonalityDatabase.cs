@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -111,11 +112,11 @@ public class RobotPersonalityDatabase {
 
                 RobotPersonalityData robotPersonalityData = new RobotPersonalityData();
                 robotPersonalityData.robotId = RetrieveDatabaseValue(ColumnId.RobotId, values);
-                robotPersonalityData.aggressive = float.Parse(RetrieveDatabaseValue(ColumnId.Aggressive, values));
-                robotPersonalityData.defensive = float.Parse(RetrieveDatabaseValue(ColumnId.Defensive, values));
-                robotPersonalityData.greedy = float.Parse(RetrieveDatabaseValue(ColumnId.Greedy, values));
-                robotPersonalityData.cautious = float.Parse(RetrieveDatabaseValue(ColumnId.Cautious, values));
-                robotPersonalityData.exploratory = float.Parse(RetrieveDatabaseValue(ColumnId.Exploratory, values));
+                robotPersonalityData.aggressive = float.Parse(RetrieveDatabaseValue(ColumnId.Aggressive, values), CultureInfo.InvariantCulture);
+                robotPersonalityData.defensive = float.Parse(RetrieveDatabaseValue(ColumnId.Defensive, values), CultureInfo.InvariantCulture);
+                robotPersonalityData.greedy = float.Parse(RetrieveDatabaseValue(ColumnId.Greedy, values), CultureInfo.InvariantCulture);
+                robotPersonalityData.cautious = float.Parse(RetrieveDatabaseValue(ColumnId.Cautious, values), CultureInfo.InvariantCulture);
+                robotPersonalityData.exploratory = float.Parse(RetrieveDatabaseValue(ColumnId.Exploratory, values), CultureInfo.InvariantCulture);
 
                 // A repeated robot id is logged and ignored, keeping the first row.
                 if (robotPersonalityDataDictionary.ContainsKey(robotPersonalityData.robotId)) {
