@@ -102,9 +102,12 @@ public class TitleMenuTests
 		Assert.Equal(Text("rb_music").ToUpper() + ": " + Text("rb_disabled").ToUpper(), options.pauseHelp.text);
 		Assert.DoesNotContain("TEXT NOT FOUND", options.pauseHelp.text);
 		Assert.Equal(0f, music.volume, 3);
+		// The music of a scene that starts while music is muted is heard again once it is unmuted.
+		AudioChannel sceneMusic = audio.PlayMusic(AudioClip.Create("Map", 44100, 1, 44100, false));
 		options.muteMusicButton.onButtonClick();
 		Assert.Equal(1, GameSaveManager.RetrieveIntValue(GameSaveDataId.musicLevel));
 		Assert.False(audio.muteMusic);
+		Assert.False(sceneMusic.mute);
 		Assert.Equal(AudioManager.maxVolumeMusic / 10, music.volume, 3);
 		options.muteSFXButton.onButtonClick();
 		Assert.Equal(0, GameSaveManager.RetrieveIntValue(GameSaveDataId.sfxLevel));
