@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -72,6 +74,33 @@ public class DatabaseTests
 		Assert.Equal("TEXT NOT FOUND [rb_after]", Text("rb_after"));
 		Assert.DoesNotContain("NarrativeTextData", log);
 		Assert.False(complete);
+	}
+
+	// A player whose locale writes decimals with a comma (German here): the files' dotted decimals read the same.
+	[Fact]
+	public void ALocaleWithADecimalCommaReadsTheFilesDottedDecimals()
+	{
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		try {
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			ForgetDatabases();
+			TestWorld.StartBehindLicenceCheck();
+
+			TournamentData tournament = TournamentDatabase.RetrieveTournamentDataByIndex(1);
+			Assert.Equal(0.45f, tournament.maxAIPercentage);
+			Assert.Equal(1.5f, tournament.userSpecialBoostRatio);
+			Assert.Equal(0.3f, QuickBattleDatabase.RetrieveQuickBattleDataByIndex(0).aiPercentage);
+		} finally {
+			Thread.CurrentThread.CurrentCulture = culture;
+			ForgetDatabases();
+		}
+	}
+
+	/// <summary>The tournament and quick battle tables as a new process has them: not yet read.</summary>
+	static void ForgetDatabases()
+	{
+		typeof(TournamentDatabase).GetField("tournamentDataDictionary", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(QuickBattleDatabase).GetField("quickBattleDataDictionary", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	internal static string Text(string key)
