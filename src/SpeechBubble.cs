@@ -42,9 +42,9 @@ public class SpeechBubble : MonoBehaviour
 		message.transform.localScale = Vector3.one.SetX(isFlipped ? (-1) : 1);
 		animationHandler = GetComponent<AnimationHandler2>();
 		animationHandler.Play("Intro");
-		int num = StringX.WordCount(text);
+		int wordCount = StringX.WordCount(text);
 		// Minimum display time of 0.4 s per word; e.g. 5 words stay at least 2 s.
-		minTime = (float)num * 0.4f;
+		minTime = wordCount * minTimePerWord;
 		time = 0f;
 		active = true;
 		audio = MonoSingleton<AudioManager>.Instance.PlayVoice(clip, isReversed);

@@ -78,14 +78,14 @@ public class Splash : MonoBehaviour
 	{
 		float time = 0f;
 		float alpha = 0f;
-		while (time < 1.92f)
+		while (time < seconds)
 		{
 			// First 0.2 s fades in, last 0.2 s fades out; between these alpha exceeds 1, which
 			// clamps to full.
-			bool isFadeIn = time < 0.2f;
+			bool isFadeIn = time < fadeTime;
 			time += Time.deltaTime;
 			// E.g. at time 1.82 alpha is (1.92-1.82)/0.2 = 0.5.
-			alpha = ((!isFadeIn) ? ((1.92f - time) / 0.2f) : (time / 0.2f));
+			alpha = ((!isFadeIn) ? ((seconds - time) / fadeTime) : (time / fadeTime));
 			message.color = new Color(message.color.r, message.color.g, message.color.b, alpha);
 			yield return new WaitForSeconds(Time.deltaTime);
 		}
