@@ -35,9 +35,9 @@ public class RBModel
 				{
 					return false;
 				}
-				bool flag = !UIInputManager.Instance.IsGamepadInputMode;
-				bool flag2 = UIInputManager.Instance.IsGamepadInputMode && UIInputManager.Instance.NumGamePads <= 1;
-				return flag2 || flag;
+				bool isPointerInput = !UIInputManager.Instance.IsGamepadInputMode;
+				bool hasOnePadOrNone = UIInputManager.Instance.IsGamepadInputMode && UIInputManager.Instance.NumGamePads <= 1;
+				return hasOnePadOrNone || isPointerInput;
 			}
 			return false;
 		}
@@ -172,30 +172,30 @@ public class RBModel
 			// Pairs each user with the next one, wrapping around; with two users, user 0 faces
 			// user 1 and user 1 faces user 0.
 			int index = CustomMath.LoopedIndex(i + 1, 0, scene.game.battleConfig.userList.Count - 1);
-			RUser user2 = scene.game.battleConfig.userList[index];
+			RUser opponentUser = scene.game.battleConfig.userList[index];
 			RBPlayerController robotUserController;
-			RBRobot rBRobot;
+			RBRobot robot;
 			if (user.IsAI)
 			{
 				if (Main.Instance.useTutorial)
 				{
-					rBRobot = CreateBattleRobot(user);
-					robotUserController = new RBTutorialPlayerController(scene, user, rBRobot);
+					robot = CreateBattleRobot(user);
+					robotUserController = new RBTutorialPlayerController(scene, user, robot);
 				}
 				else
 				{
 					float aILevelPercentage = CalculateAILevelPercentage();
 					// An AI facing the robot that names it as arch-enemy always plays at full
 					// strength.
-					if (user2.Robot.archEnemyId == user.Robot.arenaRobotId)
+					if (opponentUser.Robot.archEnemyId == user.Robot.arenaRobotId)
 					{
 						aILevelPercentage = 1f;
 					}
-					bool aIHiddenHand = Main.Instance.IsAIHandHidden;
-					bool aIHiddenHand2 = Main.Instance.IsAIHandHidden;
+					bool isHandHidden = Main.Instance.IsAIHandHidden;
+					bool isBoostHidden = Main.Instance.IsAIHandHidden;
 					bool canAttack = Main.Instance.CanAIAttack;
-					rBRobot = CreateBattleRobot(user);
-					robotUserController = new RBAIPlayerController(aILevelPercentage, canAttack, scene, scene.game.battleConfig.userList[i], rBRobot, aIHiddenHand, aIHiddenHand2);
+					robot = CreateBattleRobot(user);
+					robotUserController = new RBAIPlayerController(aILevelPercentage, canAttack, scene, scene.game.battleConfig.userList[i], robot, isHandHidden, isBoostHidden);
 				}
 			}
 			else
@@ -213,10 +213,10 @@ public class RBModel
 						{
 							showHand = (isSlave = false);
 						}
-						rBRobot = CreateBattleRobot(user);
-						robotUserController = new RBOnlineUserController(scene, user, rBRobot, isSlave, showHand);
+						robot = CreateBattleRobot(user);
+						robotUserController = new RBOnlineUserController(scene, user, robot, isSlave, showHand);
 						// Online, each device drives its own robot, so both use P1 input.
-						rBRobot.inputController = new InputController(InputIndex.P1);
+						robot.inputController = new InputController(InputIndex.P1);
 						if (i == 0)
 						{
 							RobotNetworkController robotNetworkController = PhotonNetwork.Instantiate("NetworkResources/RobotNetworkController", Vector3.zero, Quaternion.identity, 0).GetComponent<RobotNetworkController>();
@@ -231,39 +231,39 @@ public class RBModel
 					}
 					else
 					{
-						bool showHand2 = false;
-						bool flag = CustomUtil.IsDeviceHandheld();
-						rBRobot = CreateBattleRobot(user);
-						robotUserController = new RBHumanUserController(scene, scene.game.battleConfig.userList[i], rBRobot, showHand2, flag);
+						bool isHandHidden = false;
+						bool isBoostHidden = CustomUtil.IsDeviceHandheld();
+						robot = CreateBattleRobot(user);
+						robotUserController = new RBHumanUserController(scene, scene.game.battleConfig.userList[i], robot, isHandHidden, isBoostHidden);
 						if (i == 0)
 						{
-							rBRobot.inputController = new InputController(InputIndex.P1);
+							robot.inputController = new InputController(InputIndex.P1);
 						}
 						else
 						{
-							rBRobot.inputController = new InputController(InputIndex.P2);
+							robot.inputController = new InputController(InputIndex.P2);
 						}
 					}
 				}
 				else
 				{
-					bool showHand3 = false;
-					bool canShowEmotes2 = false;
-					rBRobot = CreateBattleRobot(user);
-					robotUserController = new RBHumanUserController(scene, scene.game.battleConfig.userList[i], rBRobot, showHand3, canShowEmotes2);
-					rBRobot.inputController = new InputController(InputIndex.Any);
+					bool isHandHidden = false;
+					bool isBoostHidden = false;
+					robot = CreateBattleRobot(user);
+					robotUserController = new RBHumanUserController(scene, scene.game.battleConfig.userList[i], robot, isHandHidden, isBoostHidden);
+					robot.inputController = new InputController(InputIndex.Any);
 				}
 				if (Main.Instance.isMultiplayer)
 				{
 					// Dock time limits apply only to human robots in multiplayer.
-					rBRobot.isDockTimed = true;
+					robot.isDockTimed = true;
 				}
 			}
 			// The controller and robot must be linked to each other before the robot joins
 			// playerManager.
 			robotUserController.ChangeGameModel(this);
-			rBRobot.Controller = robotUserController;
-			playerManager.AddPlayer(rBRobot);
+			robot.Controller = robotUserController;
+			playerManager.AddPlayer(robot);
 			userControllerList.Add(robotUserController);
 		}
 	}
@@ -275,17 +275,17 @@ public class RBModel
 	/// </summary>
 	private RBRobot CreateBattleRobot(RUser user)
 	{
-		List<RBCardType> list;
+		List<RBCardType> fuelCardTypeList;
 		TournamentData tournamentData = Main.Instance.currentTournament.tournamentData;
 		QuickBattleData currentQuickBattleData = Main.Instance.currentQuickBattleData;
 		float userModRatio;
 		float userSpecialBoostRatio;
-		List<RBCardType> list2;
+		List<RBCardType> startingCardTypeList;
 		if (user.IsAI)
 		{
 			if (Main.Instance.IsQuickBattle)
 			{
-				list = RBPoolDeckDatabase.RetrieveAIFuelDeckByDifficultyLevel(currentQuickBattleData.aiFuelDeckDifficultyLevel);
+				fuelCardTypeList = RBPoolDeckDatabase.RetrieveAIFuelDeckByDifficultyLevel(currentQuickBattleData.aiFuelDeckDifficultyLevel);
 			}
 			else
 			{
@@ -305,22 +305,22 @@ public class RBModel
 					difficultyLevel = 10;
 					break;
 				}
-				list = RBPoolDeckDatabase.RetrieveAIFuelDeckByDifficultyLevel(difficultyLevel);
+				fuelCardTypeList = RBPoolDeckDatabase.RetrieveAIFuelDeckByDifficultyLevel(difficultyLevel);
 			}
 			userModRatio = tournamentData.aiModToUberModRatio;
 			userSpecialBoostRatio = tournamentData.aiSpecialBoostRatio;
-			list2 = RetrieveDeckByBattleIndex(Main.Instance.currentBattleIndex, true);
+			startingCardTypeList = RetrieveDeckByBattleIndex(Main.Instance.currentBattleIndex, true);
 		}
 		else
 		{
-			list = RBPoolDeckDatabase.RetrieveUserFuelDeckByBattleIndex();
+			fuelCardTypeList = RBPoolDeckDatabase.RetrieveUserFuelDeckByBattleIndex();
 			userModRatio = tournamentData.userModToUberModRatio;
 			userSpecialBoostRatio = tournamentData.userSpecialBoostRatio;
-			list2 = RetrieveDeckByBattleIndex(Main.Instance.currentBattleIndex, false);
+			startingCardTypeList = RetrieveDeckByBattleIndex(Main.Instance.currentBattleIndex, false);
 		}
 		DeckConfig config = new DeckConfig(userSpecialBoostRatio, userModRatio);
-		RBPoolDeck pool = new RBPoolDeck(user.Robot, config, list);
-		RBPoolDeck deck = new RBPoolDeck(user.Robot, config, list2, Main.Instance.currentTournament.RetrieveSpecialBoostList());
+		RBPoolDeck pool = new RBPoolDeck(user.Robot, config, fuelCardTypeList);
+		RBPoolDeck deck = new RBPoolDeck(user.Robot, config, startingCardTypeList, Main.Instance.currentTournament.RetrieveSpecialBoostList());
 		config.UpdateDeckForAugments(user.Robot);
 		return new RBRobot(scene.game, user.Robot, playerManager, pool, deck, user.IsAI, null);
 	}
@@ -428,23 +428,23 @@ public class RBModel
 		float minAIPercentage = Main.Instance.currentTournament.tournamentData.minAIPercentage;
 		float maxAIPercentage = Main.Instance.currentTournament.tournamentData.maxAIPercentage;
 		float aiPercentageIncrement = Main.Instance.currentTournament.tournamentData.aiPercentageIncrement;
-		float num = 0f;
+		float aiLevelPercentage = 0f;
 		switch (Main.Instance.GetDifficultyLevel())
 		{
 		case Main.DifficultyLevel.Normal:
-			num = minAIPercentage + (float)battleIndex * aiPercentageIncrement;
+			aiLevelPercentage = minAIPercentage + battleIndex * aiPercentageIncrement;
 			break;
 		case Main.DifficultyLevel.Hard:
-			num = maxAIPercentage;
+			aiLevelPercentage = maxAIPercentage;
 			break;
 		case Main.DifficultyLevel.Deadly:
 			return 1f;
 		}
-		num = Mathf.Clamp(num, minAIPercentage, maxAIPercentage);
+		aiLevelPercentage = Mathf.Clamp(aiLevelPercentage, minAIPercentage, maxAIPercentage);
 		float arenaWinsNormalised = GameSaveManager.GetArenaWinsNormalised();
-		num += arenaWinsNormalised * 0.2f;
-		num = Mathf.Clamp(num, 0.1f, 1f);
-		return num;
+		aiLevelPercentage += arenaWinsNormalised * 0.2f;
+		aiLevelPercentage = Mathf.Clamp(aiLevelPercentage, 0.1f, 1f);
+		return aiLevelPercentage;
 	}
 
 	/// <summary>
