@@ -186,20 +186,20 @@ public class CharacterManager : MonoSingleton<CharacterManager>
 		if (CharacterVariants.ContainsKey(key))
 		{
 			List<CharacterProperties> list = CharacterVariants[key];
-			int num = 0;
+			int variantIndex = 0;
 			// maxVariantIndex picks a fixed weight table. 1 always gives the first variant. 2 to 4
 			// favour early variants, for example 65/20/10/5 % for 4. Any other value, including
 			// the default -1, uses AutoWeightedIndex over the whole list.
 			switch (maxVariantIndex)
 			{
 			case 1:
-				num = 0;
+				variantIndex = 0;
 				break;
 			case 2:
-				num = RandomX.WeightedIndex(new List<float> { 0.9f, 0.1f });
+				variantIndex = RandomX.WeightedIndex(new List<float> { 0.9f, 0.1f });
 				break;
 			case 3:
-				num = RandomX.WeightedIndex(new List<float>
+				variantIndex = RandomX.WeightedIndex(new List<float>
 				{
 					0.7f,
 					0.2f,
@@ -207,7 +207,7 @@ public class CharacterManager : MonoSingleton<CharacterManager>
 				});
 				break;
 			case 4:
-				num = RandomX.WeightedIndex(new List<float>
+				variantIndex = RandomX.WeightedIndex(new List<float>
 				{
 					0.65f,
 					0.2f,
@@ -216,16 +216,16 @@ public class CharacterManager : MonoSingleton<CharacterManager>
 				});
 				break;
 			default:
-				num = RandomX.AutoWeightedIndex(list.Count);
+				variantIndex = RandomX.AutoWeightedIndex(list.Count);
 				break;
 			}
 			// Clamps to the last variant when a weight table is longer than this robot's variant
 			// list.
-			if (num >= list.Count)
+			if (variantIndex >= list.Count)
 			{
-				num = list.Count - 1;
+				variantIndex = list.Count - 1;
 			}
-			return list[num];
+			return list[variantIndex];
 		}
 		// For an unknown base id, falls back to a plain lookup, which may also return null.
 		Debug.LogError("A character with the base ID '" + baseId + "' could not be found. Returning base character.");
@@ -280,22 +280,22 @@ public class CharacterManager : MonoSingleton<CharacterManager>
 	/// </summary>
 	private void CreateVariants(CharacterProperties character)
 	{
-		List<int> value = null;
-		characterVariantsReindex.TryGetValue(character.robotId, out value);
+		List<int> reindex = null;
+		characterVariantsReindex.TryGetValue(character.robotId, out reindex);
 		for (int i = 0; i < character.numberOfVariants; i++)
 		{
-			int num;
-			if (value != null)
+			int variantIndex;
+			if (reindex != null)
 			{
-				num = value[i] - 1;
+				variantIndex = reindex[i] - 1;
 			}
 			else
 			{
-				num = i;
+				variantIndex = i;
 			}
 			CharacterProperties characterProperties = Object.Instantiate(character);
 			characterProperties.baseRobotId = character.robotId;
-			characterProperties.robotId = characterProperties.robotId + "_ver" + (num + 1);
+			characterProperties.robotId = characterProperties.robotId + "_ver" + (variantIndex + 1);
 			characterProperties.healthMultiplier = 1f + 2f * (float)i / 10f;
 			characterProperties.extraAugments = i;
 			characterProperties.variantIndex = i + 1;

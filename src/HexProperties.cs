@@ -82,8 +82,8 @@ public class HexProperties : ScriptableObject
             LocationType[] array = (LocationType[])Enum.GetValues(typeof(LocationType));
             for (int i = 0; i < array.Length; i++)
             {
-                LocationType locationType2 = array[i];
-                HexProperties.stringToEnumLocationTypeDictionary.Add(locationType2.ToString(), locationType2);
+                LocationType locationTypeValue = array[i];
+                HexProperties.stringToEnumLocationTypeDictionary.Add(locationTypeValue.ToString(), locationTypeValue);
             }
         }
         return HexProperties.stringToEnumLocationTypeDictionary[locationType];

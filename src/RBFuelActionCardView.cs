@@ -38,10 +38,10 @@ public abstract class RBFuelActionCardView : RBActionCardView
 		base.SetSpriteSortLayer(sortingLayerName);
 		// The slotted fuel view and multiplier tag are separate objects, so they need the layer
 		// set too.
-		RBFuelCardView rBFuelCardView = fuelCardSlot.SlottedObject as RBFuelCardView;
-		if (rBFuelCardView != null)
+		RBFuelCardView fuelCardView = fuelCardSlot.SlottedObject as RBFuelCardView;
+		if (fuelCardView != null)
 		{
-			rBFuelCardView.SetSpriteSortLayer(sortingLayerName);
+			fuelCardView.SetSpriteSortLayer(sortingLayerName);
 		}
 		if (multiplierTag != null)
 		{
@@ -92,15 +92,15 @@ public abstract class RBFuelActionCardView : RBActionCardView
 
 	protected virtual void CreateFuelCellView()
 	{
-		RBFuelCardView rBFuelCardView = (RBFuelCardView)MonoSingleton<RBAssetDatabase>.Instance.cardViewDatabase.Create((RBFuelCard)model.fuelCardSlot.SlottedObject, MonoSingleton<RBAssetDatabase>.Instance.cardViewDatabase.slottedFuel);
-		fuelCardSlot.FillSlot(rBFuelCardView);
+		RBFuelCardView fuelCardView = (RBFuelCardView)MonoSingleton<RBAssetDatabase>.Instance.cardViewDatabase.Create((RBFuelCard)model.fuelCardSlot.SlottedObject, MonoSingleton<RBAssetDatabase>.Instance.cardViewDatabase.slottedFuel);
+		fuelCardSlot.FillSlot(fuelCardView);
 	}
 
 	protected virtual void DestroyFuelCellView()
 	{
 		// Assumes the slot held an RBFuelCardView; an empty slot would throw here.
-		RBFuelCardView rBFuelCardView = fuelCardSlot.EmptySlot() as RBFuelCardView;
-		UnityEngine.Object.Destroy(rBFuelCardView.gameObject);
+		RBFuelCardView fuelCardView = fuelCardSlot.EmptySlot() as RBFuelCardView;
+		UnityEngine.Object.Destroy(fuelCardView.gameObject);
 	}
 
 	private void OnMultiplierChange(int multiplierValue)

@@ -33,20 +33,20 @@ public class RMGridCloudController
     {
         // With chance chaseProb the cloud heads toward the target, otherwise in a random
         // direction.
-        float num = UnityEngine.Random.Range(0f, 1f);
-        bool flag = num < this.cloudModel.chaseProb;
-        AxCoord axCoord = HexMath.RandomAxDirection();
-        if (flag)
+        float chance = UnityEngine.Random.Range(0f, 1f);
+        bool isChasing = chance < this.cloudModel.chaseProb;
+        AxCoord step = HexMath.RandomAxDirection();
+        if (isChasing)
         {
             Vector2 v = currentRobot.model.hexCoord.V2 - this.cloudModel.currentHexCoord.V2;
             // Keeps only the sign of each axis, so the step is one hex toward the target before
             // scaling, e.g. (3,-5) becomes (1,-1).
             v = new Vector2(Math.Sign(v.x), Math.Sign(v.y));
-            axCoord = new AxCoord(v);
+            step = new AxCoord(v);
         }
         // Scales the step by moveDistance; the result is not checked against the grid bounds here.
-        axCoord *= this.cloudModel.moveDistance;
-        this.cloudModel.UpdateHexCoord(this.cloudModel.currentHexCoord + axCoord);
+        step *= this.cloudModel.moveDistance;
+        this.cloudModel.UpdateHexCoord(this.cloudModel.currentHexCoord + step);
         MonoSingleton<AudioManager>.Instance.PlaySFX(MonoSingleton<MapAudioDatabase>.Instance.AcidCloudMoves);
         if (this.OnMove != null)
         {

@@ -53,9 +53,9 @@ public class RMGridStormController
 
     public void CheckIsReady()
     {
-        float num = UnityEngine.Random.Range(0f, 1f);
+        float chance = UnityEngine.Random.Range(0f, 1f);
         // Becomes ready with chance turnProb each round.
-        if (num < this.stormModel.turnProb)
+        if (chance < this.stormModel.turnProb)
         {
             MonoSingleton<AudioManager>.Instance.PlaySFX(MonoSingleton<MapAudioDatabase>.Instance.ElectricStormStarts);
             this.SetReady();

@@ -59,11 +59,11 @@ public class RMGuardController
                 " is targetting ",
                 this.targetRobotController.model.user.Robot.RobotName
             }));
-            double num;
+            double pathCost;
             this.hasComeBack = false;
             this.inMove = true;
             // The path leads to the hex nearest the target; its cost is returned but not used.
-            this.path = this.guardModel.gridModel.RetrieveNearestAdjacentHex(new Func<HexData, int>(this.guardModel.gridModel.RetrieveDefaultHexCost), this.guardModel.hexCoord, this.targetRobotController.model.hexCoord, out num);
+            this.path = this.guardModel.gridModel.RetrieveNearestAdjacentHex(new Func<HexData, int>(this.guardModel.gridModel.RetrieveDefaultHexCost), this.guardModel.hexCoord, this.targetRobotController.model.hexCoord, out pathCost);
             this.currentPath = new List<HexData>(this.path);
             // Unsubscribed when the return trip ends, so each chase adds one handler.
             this.moveController.onMoveEnd += new Action<AxCoord>(this.HandleOnMoveEnd);
@@ -85,11 +85,11 @@ public class RMGuardController
         AxCoord axCoord = this.currentPath[0].hexCoord;
         HexData hexData = this.guardModel.gridModel.RetrieveHexData(axCoord);
         Vector3 position = this.guardModel.gridModel.HexToWorld(axCoord);
-        bool flag = this.guardModel.gridModel.scene.view.gameCamera.IsWorldPositionOnScreen(position);
-        bool flag2 = hexData.hasFog || hexData.hasNight;
+        bool isOnScreen = this.guardModel.gridModel.scene.view.gameCamera.IsWorldPositionOnScreen(position);
+        bool isDark = hexData.hasFog || hexData.hasNight;
         // Hidden, fogged, night or off-screen steps jump with no tween, and the end-of-step
         // handler is called directly.
-        if (this.guardModel.isHidden || flag2 || !flag)
+        if (this.guardModel.isHidden || isDark || !isOnScreen)
         {
             Debug.Log("Guard " + this.index + " is currently hidden or off screen so jumping to hex.");
             this.moveController.putOnHex(this.currentPath[0].hexCoord);

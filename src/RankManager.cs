@@ -328,9 +328,9 @@ public class RankManager : PersistentMonoSingleton<RankManager>
 
 		var result = CubicEaseOut(t, 0f, 1f, 1f);
 
-		int num = 1 + Mathf.FloorToInt(result * 4f);
-		num = Mathf.Clamp(num, minRanksPerUnlock, maxStarsPerRank);
-		return num;
+		int numStars = 1 + Mathf.FloorToInt(result * 4f);
+		numStars = Mathf.Clamp(numStars, minRanksPerUnlock, maxStarsPerRank);
+		return numStars;
 	}
 
 	/// <summary>
@@ -342,11 +342,11 @@ public class RankManager : PersistentMonoSingleton<RankManager>
 
 		var result = CubicEaseOut(t, 0f, 1f, 1f);
 
-		int num = 1 + Mathf.FloorToInt(result * 3);
+		int numRanks = 1 + Mathf.FloorToInt(result * 3);
 
-		num = Mathf.Clamp(num, minRanksPerUnlock, maxRanksPerUnlock);
+		numRanks = Mathf.Clamp(numRanks, minRanksPerUnlock, maxRanksPerUnlock);
 
-		return num;
+		return numRanks;
 	}
 
 	#endregion Static Utils

@@ -20,30 +20,30 @@ public class Tutorial_Battle1_Turn1 : Tutorial_BattleTurn
 	{
 		base.Create(battleScene, moveManager, robot, aiRobot);
 		// Tutorial decks are fixed so the player's hand holds only upgrade cards.
-		RBPoolDeck type_Pool_Common = new RBPoolDeck(robot.robot, new List<RBCardType>
+		RBPoolDeck actionPool = new RBPoolDeck(robot.robot, new List<RBCardType>
 		{
 			RBCardType.UpgradeAttack,
 			RBCardType.UpgradeDefence,
 			RBCardType.UpgradeEither
 		});
-		RBPoolDeck type_Pool_Reaction = new RBPoolDeck(robot.robot, new List<RBCardType> { RBCardType.FuelCell3 });
-		robot.actionDeck = new RBActionDeck(type_Pool_Common, type_Pool_Reaction);
-		RBPoolDeck type_Pool_Common2 = new RBPoolDeck(aiRobot.robot, new List<RBCardType>
+		RBPoolDeck fuelPool = new RBPoolDeck(robot.robot, new List<RBCardType> { RBCardType.FuelCell3 });
+		robot.actionDeck = new RBActionDeck(actionPool, fuelPool);
+		RBPoolDeck aiActionPool = new RBPoolDeck(aiRobot.robot, new List<RBCardType>
 		{
 			RBCardType.UpgradeAttack,
 			RBCardType.UpgradeDefence
 		});
-		RBPoolDeck type_Pool_Reaction2 = new RBPoolDeck(aiRobot.robot, new List<RBCardType>
+		RBPoolDeck aiFuelPool = new RBPoolDeck(aiRobot.robot, new List<RBCardType>
 		{
 			RBCardType.FuelCell3,
 			RBCardType.FuelCell1
 		});
-		aiRobot.actionDeck = new RBActionDeck(type_Pool_Common2, type_Pool_Reaction2);
+		aiRobot.actionDeck = new RBActionDeck(aiActionPool, aiFuelPool);
 		// The player starts with three upgrade attack cards in hand.
 		for (int i = 0; i < 3; i++)
 		{
-			RBActionCard rBActionCard = robot.actionDeck.DrawByType(RBCardType.UpgradeAttack);
-			robot.hand.AddCard(rBActionCard, 0);
+			RBActionCard actionCard = robot.actionDeck.DrawByType(RBCardType.UpgradeAttack);
+			robot.hand.AddCard(actionCard, 0);
 		}
 		robotSlotView = battleScene.view.view.battlefield.RetrieveRobotSlotViewByRobotModel(robot);
 	}
@@ -298,8 +298,8 @@ public class Tutorial_Battle1_Turn1 : Tutorial_BattleTurn
 			delegate
 			{
 				// Throws if no fuelable upgrade attack card is in the AI hand.
-				RBUpgradeAttackCard rBUpgradeAttackCard = robot.hand.actionCards.GetFuelableCards<RBUpgradeAttackCard>(true)[0];
-				return new RBUpgradeCardMove(robot.Controller, robot.attackCircuit.topSlot, rBUpgradeAttackCard, 1, 1f);
+				RBUpgradeAttackCard upgradeAttackCard = robot.hand.actionCards.GetFuelableCards<RBUpgradeAttackCard>(true)[0];
+				return new RBUpgradeCardMove(robot.Controller, robot.attackCircuit.topSlot, upgradeAttackCard, 1, 1f);
 			}
 		};
 	}
