@@ -12,12 +12,12 @@ public class MapGameStateDataManager {
 	public static MapGameStateData LoadMapGameStateData() {
 		// A missing save and a deleted save both come back empty, and both make this return null
 		// rather than throw.
-		string jsonSerialized = GameSaveManager.RetrieveStringValue (gameSaveManagerPath);
+		string base64Serialized = GameSaveManager.RetrieveStringValue (gameSaveManagerPath);
 
-		if(!string.IsNullOrEmpty(jsonSerialized))
+		if(!string.IsNullOrEmpty(base64Serialized))
 		{
 			// Reverses SaveStateData: Base64 text back to bytes, then bytes back to the object.
-			byte[] bytes = Convert.FromBase64String (jsonSerialized);
+			byte[] bytes = Convert.FromBase64String (base64Serialized);
 			return BynarySerializer.ReadFromBinaryArray<MapGameStateData> (bytes);
 		}
 
@@ -27,9 +27,9 @@ public class MapGameStateDataManager {
 	public static void SaveStateData(MapGameStateData mapGameStateData) {
 		byte[] bytes = BynarySerializer.WriteToBinaryArray<MapGameStateData> (mapGameStateData);
 		// Base64 turns arbitrary serializer bytes into text that can go through StoreStringValue.
-		string jsonSerialized = Convert.ToBase64String(bytes);
+		string base64Serialized = Convert.ToBase64String(bytes);
 
-		GameSaveManager.StoreStringValue (gameSaveManagerPath, jsonSerialized);
+		GameSaveManager.StoreStringValue (gameSaveManagerPath, base64Serialized);
 	}
 
 	public static void DeleteGameStateData() {
