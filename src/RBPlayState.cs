@@ -167,16 +167,10 @@ public class RBPlayState : RBState
     }
 
     /// <summary>
-    /// This removes the quit and resume handlers and adds them back once, so the reshown menu's
-    /// buttons still respond.
+    /// The quit and resume handlers stay attached, so the reshown menu's buttons still respond.
     /// </summary>
     private void CancelQuit()
     {
-        this.pauseMenuUIView.quitButton.OnClick -= HandleOnQuitButtonClick;
-		this.pauseMenuUIView.resumeButton.OnClick -= HandleOnResumeButtonClick;
-        this.pauseMenuUIView.quitButton.OnClick += HandleOnQuitButtonClick;
-        this.pauseMenuUIView.resumeButton.OnClick += HandleOnResumeButtonClick;
-
 		this.pauseMenuUIView.gameObject.SetActive(true);
         this.pauseMenuUIView.SetMenuActive(true);
         inPause = false;
