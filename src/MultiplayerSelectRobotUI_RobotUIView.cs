@@ -417,15 +417,9 @@ public class MultiplayerSelectRobotUI_RobotUIView : MonoBehaviour
 
         int newIndex = LoopIndex(currentRobotIndex - 1);
 
-        // The robot the other panel holds is skipped, but only when canOtherRobotBeSame is
-        // false. The availability loop skips it as well.
-        if (!canOtherRobotBeSame && otherRobot.CurrentRobotId == CharacterId.mode2PCharacterIdList[newIndex])
-        {
-            newIndex = LoopIndex(newIndex - 1);
-        }
-
-        // This loops forever if no robot in the list is available.
-        while (IsNotAvailable(CharacterId.mode2PCharacterIdList[newIndex]) || (!canOtherRobotBeSame && otherRobot.CurrentRobotId == CharacterId.mode2PCharacterIdList[newIndex]))
+        // Unavailable robots, and the one the other panel holds, are skipped. This loops forever
+        // if no robot in the list can be picked.
+        while (IsNotAvailable(CharacterId.mode2PCharacterIdList[newIndex]) || IsHeldByOtherPanel(CharacterId.mode2PCharacterIdList[newIndex]))
         {
             newIndex--;
             newIndex = LoopIndex(newIndex);
@@ -441,12 +435,7 @@ public class MultiplayerSelectRobotUI_RobotUIView : MonoBehaviour
 
         int newIndex = LoopIndex(currentRobotIndex + 1);
 
-        if (!canOtherRobotBeSame && otherRobot.CurrentRobotId == CharacterId.mode2PCharacterIdList[newIndex])
-        {
-            newIndex = LoopIndex(newIndex + 1);
-        }
-
-        while (IsNotAvailable(CharacterId.mode2PCharacterIdList[newIndex]) || (!canOtherRobotBeSame && otherRobot.CurrentRobotId == CharacterId.mode2PCharacterIdList[newIndex]))
+        while (IsNotAvailable(CharacterId.mode2PCharacterIdList[newIndex]) || IsHeldByOtherPanel(CharacterId.mode2PCharacterIdList[newIndex]))
         {
             newIndex++;
             newIndex = LoopIndex(newIndex);
@@ -465,6 +454,14 @@ public class MultiplayerSelectRobotUI_RobotUIView : MonoBehaviour
         if (index < 0) index = CharacterId.mode2PCharacterIdList.Count - 1;
         if (index > CharacterId.mode2PCharacterIdList.Count - 1) index = 0;
         return index;
+    }
+
+    /// <summary>
+    /// Only when canOtherRobotBeSame is false does the other panel's robot count as taken.
+    /// </summary>
+    private bool IsHeldByOtherPanel(string robotId)
+    {
+        return !canOtherRobotBeSame && otherRobot.CurrentRobotId == robotId;
     }
 
     private bool IsRobotLocked(string robotId)
