@@ -30,7 +30,7 @@ public class RBActionDeck
     }
     /// <summary>
     /// Until the help message has been seen, this redraws until an upgrade card comes up. Each
-    /// rejected draw is returned to the pool by type.
+    /// rejected draw is returned to the pile by type afterwards.
     /// </summary>
     public RBActionCard DrawForTurnStart()
     {
@@ -38,12 +38,14 @@ public class RBActionDeck
         // for the first game, make sure player gets to see upgrade
         if (!GameSaveManager.RetrieveBoolValue(GameSaveDataId.hasSeenHelpModeMessage))
         {
+            List<RBCardType> rejectedCardTypes = new List<RBCardType>();
             while (!drawnCard.IsUpgradeCard())
             {
+                rejectedCardTypes.Add(drawnCard.cardType);
                 drawnCard = Draw();
-                // put back card
-                actionCardDrawDeck.PutBackInDeck(drawnCard.cardType);
             }
+            // put back cards after the loop, so a pile of rejected cards alone still runs out and refills
+            rejectedCardTypes.ForEach(actionCardDrawDeck.PutBackInDeck);
         }
         return drawnCard;
     }
@@ -55,12 +57,14 @@ public class RBActionDeck
     {
         RBActionCard drawnCard = Draw();
         // make sure we're not drawing new mod at the start of the game
+        List<RBCardType> rejectedCardTypes = new List<RBCardType>();
         while (RBCardFactory.IsNewCard(drawnCard.cardId))
         {
+            rejectedCardTypes.Add(drawnCard.cardType);
             drawnCard = Draw();
-            // put back card
-            actionCardDrawDeck.PutBackInDeck(drawnCard.cardType);
         }
+        // put back cards after the loop, so a pile of rejected cards alone still runs out and refills
+        rejectedCardTypes.ForEach(actionCardDrawDeck.PutBackInDeck);
         return drawnCard;
     }
 

@@ -153,6 +153,10 @@ public class BattleExtrasTests
 		List<RBActionCard> aiHand = ai.hand.actionCards.Cards.ToList();
 		Assert.Equal(RBGameProperties.FirstTurnFreeCards, aiHand.Count);
 		Assert.DoesNotContain(aiHand, c => RBCardFactory.IsNewCard(c.cardId));
+		// The unseen hacks drawn on the way go back into the pile; the tokens dealt leave it.
+		List<RBCardType> pile = ai.actionDeck.actionCardDrawDeck.cardPool.ToList();
+		aiHand.ForEach(c => pile.Remove(c.cardType));
+		Assert.Equal(pile.OrderBy(t => t), ai.actionDeck.actionCardDrawDeck.cards.OrderBy(t => t));
 
 		// The player chooses on the panel: the first token is marked and replaced.
 		RBBattleMulliganUIView panel = UnityEngine.Object.FindObjectOfType<RBBattleMulliganUIView>();

@@ -109,6 +109,15 @@ public class DeckTests
 		// Until the help message is seen, a turn's draw is always an upgrade card.
 		for (int i = 0; i < 20; i++)
 			Assert.True(deck.DrawForTurnStart().IsUpgradeCard());
+
+		// A hack drawn first goes back into the pile, and the upgrade kept leaves it.
+		RBCardType upgrade = pool.First(t => t != RBCardType.Hack);
+		for (int i = 0; i < 10; i++)
+		{
+			deck.actionCardDrawDeck.cards = new List<RBCardType> { RBCardType.Hack, upgrade };
+			Assert.Equal(upgrade, deck.DrawForTurnStart().cardType);
+			Assert.Equal(RBCardType.Hack, Assert.Single(deck.actionCardDrawDeck.cards));
+		}
 	}
 }
 
