@@ -20,7 +20,7 @@ public abstract class RBDrawCardMove: RBMove
 	}
 
 	/// <summary>
-	/// Subclasses also call DispatchOnEnd after this, so the end is dispatched twice per draw.
+	/// Subclasses call DispatchOnEnd after this, so the end is dispatched once per draw.
 	/// </summary>
 	protected void AddActionCardToHand(RBActionCard actionCard, int moveCost)
 	{
@@ -28,7 +28,5 @@ public abstract class RBDrawCardMove: RBMove
 
 		MonoSingleton<AudioManager>.Instance.PlaySFX(MonoSingleton<AudioDatabase>.Instance.DrawToken,
 			MonoSingleton<AudioDatabase>.Instance.DrawTokenLevel);
-
-		DispatchOnEnd();
 	}
 }

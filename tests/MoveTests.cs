@@ -97,5 +97,13 @@ public class MoveTests
 		// The circuit is complete now: only the attack's cost stands in its way.
 		RBInitiateAttackMove attack = player.moveManager.invalidMoves.OfType<RBInitiateAttackMove>().Single();
 		Assert.Equal("Attacking costs 3", attack.invalidReasons.Single().errorText);
+
+		// A draw puts one card in the hand and ends once.
+		RBDrawActionCardMove draw = new RBDrawActionCardMove(player, 1);
+		int ends = 0;
+		draw.OnEnd += () => ends++;
+		player.moveManager.ExecuteMove(draw);
+		Assert.Single(robot.hand.actionCards.Cards);
+		Assert.Equal(1, ends);
 	}
 }
