@@ -22,14 +22,14 @@ public class RMFleeState : RMState {
         }
 
         Debug.Log("RMFleeState: Enter - fleeing robot:" + robotController.model.user.Robot.RobotName);
-        // Subscribe before Flee in case the flee ends at once.
-        robotController.OnFleeEnd += OnRobotFleeEnd;
-        robotController.Flee(9, robotController.model.hexCoord);
-
         // Only a flee the player picks costs FleePrice; a narrative flee is free.
         if(!comesFromNarrative) {
             robotController.model.user.Robot.Money -= robotController.model.user.Robot.FleePrice;
         }
+
+        // Subscribe before Flee in case the flee ends at once.
+        robotController.OnFleeEnd += OnRobotFleeEnd;
+        robotController.Flee(9, robotController.model.hexCoord);
 
         base.Enter();
     }

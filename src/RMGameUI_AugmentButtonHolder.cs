@@ -62,9 +62,9 @@ public class RMGameUI_AugmentButtonHolder : MonoBehaviour
 		
 			float rbPositionX = buttonList[buttonList.Count - 1].transform.position.x + 50;
 			rbImage.transform.position = lbImage.transform.position.SetX(rbPositionX);
-		
-			UpdateActiveButtonList();
 		}
+
+		UpdateActiveButtonList();
 	}
 	
 	//--------------------------------------------------------------

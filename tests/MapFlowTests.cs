@@ -147,6 +147,42 @@ public class MapFlowTests
 		Assert.Contains("RMEndTurnState", entered);
 		// The temporary turn is undone, and the turn that ends is the attacker's.
 		Assert.Same(main.game.userList[2], main.game.turnManager.CurrentUser);
+
+		// Hemmed in by robots, the player pays, stays on its hex and the turn ends.
+		foreach (HexData hex in end.Neighbours)
+			hex.PutRobotController(scene.model.aiRobotList[0].controller);
+		player.Robot.Money = 1500;
+		mapState.ChangeToFleeState(player);
+		Assert.Equal(500, player.Robot.Money);
+		Assert.Same(franklin, end.robotController);
+		Assert.Equal(2, entered.Count(s => s == "RMEndTurnState"));
+	}
+
+	[Fact]
+	public void TheHudOffersTheAugmentButtonsOfTheRobotItShows()
+	{
+		Main main = MapWorld.Start(1);
+		main.game.CreateNewGridAndUser(MapWorld.Character(CharacterId.Franklin), MapProperties.RetrieveMapPropertiesFromTournament(main.currentTournament, 0));
+		RMGameUIView ui = CreateScene(main.game).view.sceneUIView;
+		RAssetDatabase assets = RAssetDatabase.Instance;
+		assets.augmentViewDatabase = assets.gameObject.AddComponent<AugmentViewDatabase>();
+		foreach (FieldInfo f in typeof(AugmentViewDatabase).GetFields().Where(f => f.FieldType == typeof(Sprite)))
+			f.SetValue(assets.augmentViewDatabase, new Sprite());
+		GameObject prefab = EngineLoop.CreatePrefab("AugmentButton");
+		prefab.AddComponent<UnityEngine.UI.Button>();
+		ui.augmentButtonHolder.augmentButtonPrefab = prefab.AddComponent<RMGameUI_AugmentButton>();
+		((RMGameUI_AugmentButton)ui.augmentButtonHolder.augmentButtonPrefab).icon = prefab.AddComponent<UnityEngine.UI.Image>();
+		AugmentModel jetPack = new AugmentModel(AugmentDatabase.RetrieveAugmentDataById("jetPack"));
+		jetPack.SetCharge(jetPack.augmentData.turnsToCharge);
+		main.game.userList[0].Robot.augmentManager.OwnAndEquipAugment(jetPack);
+		ui.UpdateAugmentList();
+		Assert.True(ui.augmentButtonHolder.IsAvailable);
+
+		// Then a robot with no augment to activate: no button is left to press.
+		RUser plain = main.game.userList.First(u => !u.Robot.augmentManager.equippedAugmentList.Any(a => a.augmentData.hasToBeActivated));
+		typeof(RMGameUIView).GetField("robot", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ui, plain.Robot);
+		ui.UpdateAugmentList();
+		Assert.False(ui.augmentButtonHolder.IsAvailable);
 	}
 
 	[Fact]
