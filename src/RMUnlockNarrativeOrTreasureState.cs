@@ -18,11 +18,11 @@ public class RMUnlockNarrativeOrTreasureState : RMState {
         Debug.Log("RMUnlockNarrativeOrTreasureState: Enter");
         base.Enter();
 
+        hexData = context.grid.model.RetrieveHexData(unlockHexCoord);
         // Subscribe before MoveTo in case the camera finishes and fires OnEndMove within the call.
         context.scene.view.gameCamera.OnEndMove += HandleOnCameraMoveToNarrative;
         var cameraPosition = context.grid.model.RetrieveHexPosition(unlockHexCoord);
         context.scene.view.gameCamera.MoveTo(cameraPosition, 0.5f);
-        hexData = context.grid.model.RetrieveHexData(unlockHexCoord);
     }
 
     public override void Exit() {

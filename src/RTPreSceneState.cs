@@ -20,6 +20,8 @@ public class RTPreSceneState : RTState
     // The state machine automatically calls this upon entering the state.
     public override void Enter()
     {
+        titleMenuState = (RTitleMenuState)context.scene.State;
+
         // Subscribe before LoadData so a load that completes synchronously still reaches the
         // handler.
         GameSaveManager.OnLoaded += HandleDataLoaded;
@@ -28,8 +30,6 @@ public class RTPreSceneState : RTState
 
         context.scene.view.titleMenuSceneView.Hide();
         context.scene.view.pressAUiView.gameObject.SetActive(false);
-
-        titleMenuState = (RTitleMenuState)context.scene.State;
 
         // A start menu other than TitleMenu means this reload came from gameplay, so a loading
         // screen with an action card is shown.
