@@ -48,10 +48,10 @@ public class RMGamePadCursorController
     }
 
     /// <summary>
-    /// This class is not a MonoBehaviour, so Unity never calls this; it runs only if something
-    /// calls it directly.
+    /// This class is not a MonoBehaviour, so Unity never calls this; the map scene calls it when it
+    /// dies.
     /// </summary>
-    private void OnDestroy()
+    public void OnDestroy()
     {
         if (PersistentMonoSingleton<UIInputManager>.Instance != null)
         {

@@ -201,6 +201,7 @@ public class RMScene : BaseSceneController
             mapTuto.Kill();
         }
 
+		model.gamePadCursorController.OnDestroy();
 		base.Die();
 	}
 }

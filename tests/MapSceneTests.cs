@@ -222,6 +222,12 @@ public class MapSceneTests
 		List<RMGuardModel> guards = grid.guardModel.guardModelList;
 		Assert.Equal(HazardRankManager.RetrieveNumGuardsByRank(grid.mapProperties.hazardRankData.guardRank), guards.Count);
 		Assert.All(guards, g => Assert.Contains(grid.RetrieveHexData(g.hexCoord), grid.hexList.Values));
+
+		// The map loaded again lets the old map's gamepad cursor go: only the new one hears input changes.
+		main.game.LoadScene(GameStateId.Map);
+		TestWorld.RunUntil(() => main.game.StateMachine.currentState is RMapState && ((RMapState)main.game.StateMachine.currentState).sceneLoaded && ((RMapState)main.game.StateMachine.currentState).scene != scene);
+		System.Delegate listeners = (System.Delegate)typeof(UIInputManager).GetField("OnInputMethodChange", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UIInputManager.Instance);
+		Assert.Single(listeners.GetInvocationList(), l => l.Target is RMGamePadCursorController);
 	}
 
 	/// <summary>The game's loop as Main.Update runs it each frame, until the condition holds.</summary>
