@@ -1729,6 +1729,7 @@ public class RMGridModel : MVCModelBase
 				TreasureData.Type type = (TreasureData.Type)Enum.Parse (typeof(TreasureData.Type), stateData.treasureData.type);
 				TreasureData treasureData = new TreasureData(type, stateData.treasureData.isRecursive, hexData);
 				hexData.AddTreasureData(treasureData);
+				this.beaconHexDataList.Add (hexData);
 				this.treasureHexList.Add (hexData);
 			}
 

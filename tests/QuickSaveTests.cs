@@ -18,6 +18,17 @@ public class QuickSaveTests
 			h.narrativeId, h.IsShop ? h.shopData.id + ":" + string.Join(",", h.shopData.augmentIdList) + ":" + string.Join(",", h.shopData.soldOutAgumentList) : "-");
 	}
 
+	/// <summary>The hexes a beacon shows once night has fallen on every hex.</summary>
+	static List<string> Beacons(RMGridModel grid)
+	{
+		List<string> shown = null;
+		foreach (HexData hex in grid.hexList.Values)
+			hex.SetHasNight(true);
+		grid.OnShowBeaconHexCoordList += coords => shown = coords.Select(c => c.q + "," + c.r).OrderBy(c => c).ToList();
+		grid.DispatchOnShowBeaconHexList();
+		return shown;
+	}
+
 	[Fact]
 	public void QuickSavedMapRebuildsTheSameUsersGridTurnAndHazards()
 	{
@@ -40,6 +51,7 @@ public class QuickSaveTests
 		shop.soldOutAgumentList.Add("heal_1");
 		List<string> users = game.userList.Select(Describe).ToList();
 		List<string> hexes = game.gridModel.hexList.Values.Select(Describe).OrderBy(s => s).ToList();
+		List<string> beacons = Beacons(game.gridModel);
 		AxCoord storm = game.gridModel.stormModel.currentHexCoord;
 
 		// As RMPauseState.QuickSave does; the game goes back to the title, whose tournament menu starts over,
@@ -63,6 +75,8 @@ public class QuickSaveTests
 		Assert.Equal(users, game.userList.Select(Describe));
 		Assert.Equal(hexes, game.gridModel.hexList.Values.Select(Describe).OrderBy(s => s));
 		Assert.Equal(game.gridModel.hexList.Values.Count(h => h.HasTreasure), game.gridModel.treasureHexList.Count);
+		// A beacon at night still shows the treasures, shops and stories.
+		Assert.Equal(beacons, Beacons(game.gridModel));
 		Assert.Equal(2, game.turnManager.currentTurnIndex);
 		Assert.Same(game.userList[2], game.turnManager.CurrentUser);
 		Assert.Equal(HexMapId.Desert, game.gridModel.mapProperties.mapId);
