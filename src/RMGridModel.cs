@@ -722,13 +722,12 @@ public class RMGridModel : MVCModelBase
 		int randIndex;
 		HexData hexData;
 		do {
-			// Draws from the original list, not the copy, so hexes can be drawn again and this
-			// loops until a matching empty hex of the location type is found; with none it never
-			// ends.
-			randIndex = UnityEngine.Random.Range(0, hexDataList.Count);
-			hexData = hexDataList[randIndex];
+			// Draws distinct hexes until a matching empty hex of the location type is found; when
+			// the list runs out first it returns its last hex drawn, which may not qualify.
+			randIndex = UnityEngine.Random.Range(0, availableList.Count);
+			hexData = availableList[randIndex];
 			availableList.Remove(hexData);
-		} while (hexData.properties.type != locationType || !hexData.IsEmpty);
+		} while ((hexData.properties.type != locationType || !hexData.IsEmpty) && availableList.Count > 0);
 		return hexData.hexCoord;
 	}
 

@@ -110,6 +110,22 @@ public class HazardTreasureNarrativeTests
 		Assert.Equal(all, Shown(night));
 	}
 
+	[Fact]
+	public void AStoryUnlockedWhereNoHexNearbyHasItsTerrainStillTakesANearbyHex()
+	{
+		Main main = MapWorld.Start(1);
+		main.game.CreateNewGridAndUser(MapWorld.Character(CharacterId.Franklin), MapProperties.RetrieveMapPropertiesFromTournament(main.currentTournament, 0));
+		RMGridModel grid = main.game.gridModel;
+		AxCoord parent = grid.Hexes().First(h => !h.IsFence && h.Neighbours.Count() == 6).hexCoord;
+		List<HexData> near = grid.RetrieveHexDataListInRadius(parent, 1);
+		LocationType absent = System.Enum.GetValues(typeof(LocationType)).Cast<LocationType>().First(t => t != LocationType.None && near.All(h => h.properties.type != t));
+
+		var placing = System.Threading.Tasks.Task.Run(() => grid.AddNarrativeToRandomHex(parent, "old_bunker_vault", 1, absent, true));
+		Assert.True(placing.Wait(5000), "placing the story never ends");
+		Assert.Contains(grid.RetrieveHexData(placing.Result), near);
+		Assert.Equal("old_bunker_vault", grid.RetrieveHexData(placing.Result).narrativeId);
+	}
+
 	static IEnumerable<string> Shown(MapProperties map)
 	{
 		return NarrativeDatabase.RetrieveActiveNarrativeIdListByMapProperties(map).OrderBy(id => id, System.StringComparer.Ordinal);
