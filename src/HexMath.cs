@@ -155,7 +155,7 @@ public static class HexMath
 	/// <summary>
 	/// Nearest hex to a fractional axial point (cube rounding).
 	/// </summary>
-	static AxCoord RoundAx(float q, float r)
+	public static AxCoord RoundAx(float q, float r)
 	{
 		float s = -q - r;
 		float rq = Mathf.Round(q), rr = Mathf.Round(r), rs = Mathf.Round(s);

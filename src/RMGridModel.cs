@@ -1211,9 +1211,8 @@ public class RMGridModel : MVCModelBase
 	public AxCoord worldToHex(Vector3 position)
 	{
 		Vector2 point = HexMath.worldToHex(this.hexType, position, hexSize);
-		// The fractional axial result is truncated toward zero by the int cast, not rounded, so
-		// -0.6 becomes 0.
-		return new AxCoord ((int)point.x, (int)point.y);
+		// The fractional axial result is rounded to the hex that holds it.
+		return HexMath.RoundAx (point.x, point.y);
 	}
 
 

@@ -156,6 +156,9 @@ public class MapTests
 		Assert.Equal(6, ring.Distinct().Count());
 		Assert.All(ring, c => Assert.Equal(1, HexMath.AxDistance(c.V2, new AxCoord(-6, -2).V2)));
 		Assert.Equal(ring.OrderBy(c => c.q).ThenBy(c => c.r), grid.retrieveNeighbours(new AxCoord(-6, -2)).OrderBy(c => c.q).ThenBy(c => c.r));
+		// A point off a hex's centre, inside it, falls on that hex.
+		foreach (HexData hex in grid.Hexes())
+			Assert.Equal(hex.hexCoord, grid.worldToHex(grid.HexToWorld(hex.hexCoord) + new Vector3(0.4f, 0f, 0.3f)));
 
 		double cost;
 		List<HexData> path = PathFind.PathFind.FindPathHexDataCanWalkTo(grid.RetrieveHexData(from), grid.RetrieveHexData(to), franklin, out cost);
