@@ -224,8 +224,7 @@ public class MapSceneTests
 		Assert.All(guards, g => Assert.Contains(grid.RetrieveHexData(g.hexCoord), grid.hexList.Values));
 
 		// The map loaded again lets the old map's gamepad cursor go: only the new one hears input changes.
-		main.game.LoadScene(GameStateId.Map);
-		TestWorld.RunUntil(() => main.game.StateMachine.currentState is RMapState && ((RMapState)main.game.StateMachine.currentState).sceneLoaded && ((RMapState)main.game.StateMachine.currentState).scene != scene);
+		SceneRoute.Load<RMapState>(main, GameStateId.Map);
 		System.Delegate listeners = (System.Delegate)typeof(UIInputManager).GetField("OnInputMethodChange", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UIInputManager.Instance);
 		Assert.Single(listeners.GetInvocationList(), l => l.Target is RMGamePadCursorController);
 	}

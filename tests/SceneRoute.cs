@@ -31,11 +31,18 @@ static class SceneRoute
 		return main;
 	}
 
-	/// <summary>Game.LoadScene, then frames until the scene's game state has loaded it.</summary>
+	/// <summary>
+	/// Game.LoadScene, then frames until the game has left its state and the scene's game state has loaded it, so a
+	/// scene loaded again waits for its new copy.
+	/// </summary>
 	public static T Load<T>(Main main, string sceneName) where T : RGameState
 	{
+		bool left = false;
+		System.Action<System.Type, System.Type> onChange = (last, next) => left = true;
+		main.game.StateMachine.OnStateChanged += onChange;
 		main.game.LoadScene(sceneName);
-		TestWorld.RunUntil(() => main.game.StateMachine.currentState is T && ((T)main.game.StateMachine.currentState).sceneLoaded);
+		TestWorld.RunUntil(() => left && main.game.StateMachine.currentState is T && ((T)main.game.StateMachine.currentState).sceneLoaded);
+		main.game.StateMachine.OnStateChanged -= onChange;
 		Assert.Equal(sceneName, Application.loadedLevelName);
 		return (T)main.game.StateMachine.currentState;
 	}
